@@ -1087,6 +1087,7 @@ namespace STW2
             ISFSArray array = new SFSArray();
 
             int randPrevbetTotal = 0;
+            int funds = 0;
             try
             {
                 ValidateRandBet(section, chip);
@@ -1178,6 +1179,8 @@ namespace STW2
                     }
                 }
 
+                // The verdict below is taken against the funds before SendRandomBetRequest takes the stakes.
+                funds = balance + randPrevbetTotal;
                 SendRandomBetRequest(section, array, tripleBetTabIndex, randPrevbetTotal, prevBetSeatList, totalRandBetVal, randPrevbetTotal);
             }
             catch (Exception ex)
@@ -1187,7 +1190,7 @@ namespace STW2
             // Returns FULL when the whole running total fits, PARTIAL when only some slots were
             // added to the array, and NONE when none were. RandBet shows the top-up alert for
             // PARTIAL and NONE.
-            if (totalRandBetVal <= (balance + randPrevbetTotal))
+            if (totalRandBetVal <= funds)
             {
                 return RandomBet.FULL;
             }
