@@ -546,9 +546,9 @@ namespace STW1
                         
                     }
                 }
-                foreach (string button in blackButtons) {
+                foreach (string button in whiteButtons) {
                     if (button == data) {
-                        gamePlayHis [index].GetComponent<Image> ().sprite = blackHisSprite;
+                        gamePlayHis [index].GetComponent<Image> ().sprite = whiteHisSprite;
                         
                     }
                 }
@@ -1181,6 +1181,7 @@ namespace STW1
             int random_bet_total = 0;
             Sfs2X.Entities.Data.ISFSArray betArray = new Sfs2X.Entities.Data.SFSArray ();
             int prevRandChip = 0;
+            int funds = 0;
             try {
                 // ValidateRandBet makes its own random draw. It only counts how many chips fit, so
                 // its seats do not have to match the ones drawn below.
@@ -1246,6 +1247,8 @@ namespace STW1
                     }
                 }
                 // betArray has seat bets 
+                // The verdict below is taken against the funds before SendRandomBetRequest takes the stakes.
+                funds = balance + prevRandChip;
                 SendRandomBetRequest (section, betArray, tripleBetTabIndex, prevRandChip, prevBetSeatList, random_bet_total, prevRandChip);
             } catch (Exception e) {
                 onError (e);
@@ -1253,7 +1256,7 @@ namespace STW1
             // This is evaluated even after onError has run. A validation failure leaves
             // random_bet_total at 0, so the result is FULL and RandBet does not raise a second
             // alert on top of the one OnError showed.
-            if (random_bet_total <= (balance + prevRandChip)) {
+            if (random_bet_total <= funds) {
                 return GameUtils.RandomBet.FULL;
             } else if (betArray.Count > 0) {
                 return GameUtils.RandomBet.PARTIAL;
