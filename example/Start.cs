@@ -18,6 +18,10 @@ public static class Start
                 type = GameType.GameS2W2;
                 build = SceneSTW2.Build;
                 break;
+            case "FC1":
+                type = GameType.Game52C;
+                build = SceneFC1.Build;
+                break;
             default:
                 throw new ArgumentException("unknown game " + room);
         }

@@ -239,7 +239,7 @@ namespace FC1
             InitBettingPanel();
 
             winDialog = Instantiate(winDialogPrefab);
-            winDialog.GetComponent<WinDialogFC>().EnableDialog(false);
+            winDialog.GetComponent<DC1.WinDialogDC>().EnableDialog(false);
             winDialog.transform.SetParent(betSlotInfoLayer.transform);
             // SetParent keeps the world transform by default, which can change the local scale, so
             // it is reset to 1 here.
@@ -447,9 +447,7 @@ namespace FC1
         {
             singleBetWinChips = 0;
             totalBetWinChips = 0;
-            string outer = number.Substring(0, 1);
-            string mid = number.Substring(1, 1);
-            GameObject o = GameObject.Find(outer + mid);
+            GameObject o = GameObject.Find(number);
             o.GetComponent<Animator>().Play("winButton");
             totalBetWinChips = totalWin;
             if (totalBetWinChips > 0)
@@ -522,7 +520,7 @@ namespace FC1
             }
             else
             {
-                WinDialogFC regWinDialog = winDialog.GetComponent<WinDialogFC>();
+                DC1.WinDialogDC regWinDialog = winDialog.GetComponent<DC1.WinDialogDC>();
                 regWinDialog.SetWinData(totalBetWinChips.ToString(), singleBetWinChips.ToString(),
                     doubleBetWinChips.ToString(), string.Empty);
                 regWinDialog.EnableDialog(true);
@@ -541,7 +539,7 @@ namespace FC1
             }
             else
             {
-                winDialog.GetComponent<WinDialogFC>().EnableDialog(false);
+                winDialog.GetComponent<DC1.WinDialogDC>().EnableDialog(false);
             }
         }
 
@@ -1283,8 +1281,8 @@ namespace FC1
             }
 
             // FULL only when the cost of every pick fits. PARTIAL when some picks were sent, NONE
-            // when none fit.
-            if (reqChips <= balance + prevBet)
+            // when none fit. The picks sent are counted, as balance has already paid for them.
+            if (reqChips == betArray.Count * curChip)
             {
                 return GameUtils.RandomBet.FULL;
             }
@@ -1698,11 +1696,11 @@ namespace FC1
                         else
                             bet = groupBetDict[seat];
                         int doubleBet = bet * 2;
-                        // The per-seat cap of 10000 matches ValidateSingleBet. Reaching it throws
-                        // and ends the loop.
+                        // The per-seat cap of 10000 matches ValidateSingleBet. A seat over it is
+                        // left as it is and reported; the others are still doubled and charged.
                         if (doubleBet > 10000)
                         {
-                            throw new MaxLimitReachedException();
+                            otherMaxLimitD = true;
                         }
 
                         if (otherMaxLimitD == false)
