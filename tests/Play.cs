@@ -5,6 +5,9 @@ using UnityEngine.EventSystems;
 using GameServer;
 using Sfs2X.Entities.Data;
 
+// The games share one Host and one server: test classes must not run side by side.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Plays a game as a person would through the start: clicks, keys and waits on the game clock.
 /// </summary>
