@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using static Aptitude.Utils;
-using static GameUtils;
+using GameUtils;
 using Aptitude;
 using UnityEngine.UI;
 using System.Linq;
@@ -67,7 +67,7 @@ namespace RT1
 
         public GameObject spinWheelCtrl;
         [HideInInspector]
-        public  SpinWheelRoulette spinScriptCS;
+        public  SpinWheelnew spinScriptCS;
 
 
         public WindialogR winDialog;
@@ -159,7 +159,7 @@ namespace RT1
             // Alpha 0 hides the power-spin image while keeping its sprite.
             powerspinImage.color = new Color(255, 255, 255, 0);
             MuteB = true;
-            spinScriptCS = spinWheelCtrl.GetComponent<SpinWheelRoulette>();
+            spinScriptCS = spinWheelCtrl.GetComponent<SpinWheelnew>();
             EnableWinLabel(false);
             infoPanel.EnablePanel(false);
             wheel.GetComponent<WheelR1>().ball.gameObject.SetActive(false);
