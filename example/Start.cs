@@ -18,6 +18,10 @@ public static class Start
                 type = GameType.GameS2W2;
                 build = SceneSTW2.Build;
                 break;
+            case "RT1":
+                type = GameType.RT1;
+                build = SceneRT1.Build;
+                break;
             default:
                 throw new ArgumentException("unknown game " + room);
         }
