@@ -75,7 +75,7 @@ namespace Aptitude
                     playerBonus = data.GetBool("playerBonus");
                     spinID = data.GetText("spinID");
                     betPriceMap.Clear();
-                    foreach (SFSObject price in data.GetSFSArray("betPrice") ?? new SFSArray())
+                    foreach (SFSObject price in data.GetSFSArray("betPrice") ?? new SFSArray()) // only the digit games send prices
                     {
                         betPriceMap[price.GetInt("section")] = price.GetInt("price");
                     }
