@@ -14,13 +14,13 @@ public static class Start
         Func<GameObject, MonoBehaviour> build;
         switch (room)
         {
-            case "STW2":
-                type = GameType.GameS2W2;
-                build = SceneSTW2.Build;
-                break;
             case "RT1":
                 type = GameType.RT1;
                 build = SceneRT1.Build;
+                break;
+            case "STW2":
+                type = GameType.GameS2W2;
+                build = SceneSTW2.Build;
                 break;
             default:
                 throw new ArgumentException("unknown game " + room);
