@@ -14,6 +14,10 @@ public static class Start
         Func<GameObject, MonoBehaviour> build;
         switch (room)
         {
+            case "RT1":
+                type = GameType.RT1;
+                build = SceneRT1.Build;
+                break;
             case "STW2":
                 type = GameType.GameS2W2;
                 build = SceneSTW2.Build;
