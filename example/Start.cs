@@ -18,6 +18,10 @@ public static class Start
                 type = GameType.GameS2W2;
                 build = SceneSTW2.Build;
                 break;
+            case "DC1":
+                type = GameType.DOUBLE_CHANCE;
+                build = SceneDC1.Build;
+                break;
             default:
                 throw new ArgumentException("unknown game " + room);
         }

@@ -71,6 +71,22 @@ public class UIManager : MonoBehaviour
         }
     }
 
+    public GameObject totalPlayInfoUI
+    {
+        get
+        {
+            return ((DC1.GameDC)game).totalPlayInfoUI;
+        }
+    }
+
+    public GameObject totalPlayInfoRUI
+    {
+        get
+        {
+            return ((DC1.GameDC)game).totalPlayInfoRUI;
+        }
+    }
+
     void Awake()
     {
         Instance = this;

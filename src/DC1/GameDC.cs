@@ -1495,6 +1495,7 @@ namespace DC1
             var totalChips = 0;
             var newBetsArray = new SFSArray();
             var prevRandBets = 0;
+            var budget = 0;
 
             try
             {
@@ -1589,6 +1590,7 @@ namespace DC1
                     }
                 }
 
+                budget = balance + prevRandBets;
                 SendRandomBetRequest(section, newBetsArray, tripleBetTabIndex, prevRandBets, prevBets, totalChips, prevRandBets);
 
             }
@@ -1600,7 +1602,7 @@ namespace DC1
 
             // FULL means every drawn seat fit the budget. PARTIAL means some fit. NONE means none
             // did. The check runs even after onError has been invoked.
-            if (totalChips <= balance + prevRandBets)
+            if (totalChips <= budget)
             {
                 return RandomBet.FULL;
             }
