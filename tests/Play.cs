@@ -5,6 +5,9 @@ using UnityEngine.EventSystems;
 using GameServer;
 using Sfs2X.Entities.Data;
 
+// The engine stand-in and the server are static: one game runs at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Plays a game as a person would through the start: clicks, keys and waits on the game clock.
 /// </summary>
