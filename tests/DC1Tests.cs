@@ -22,6 +22,7 @@ public class DC1Tests
         Assert.Equal(last.Substring(1), Play.Text("His6"));
         Assert.Equal((last[0] - '0') * 36f, Host.Find("Wheel/midWheel").transform.eulerAngles.z, 1);
         Assert.Equal((last[1] - '0') * 36f, Host.Find("Wheel/innerWheel").transform.eulerAngles.z, 1);
+        Assert.True(Play.Active("Wheel/CenterWheel"));
         Host.Run(10);
         Assert.Equal("50", Play.Text("Timer"));
     }

@@ -50,7 +50,7 @@ namespace DC1 {
 
         public void PlayHighlightAnim()
         {
-            animator = gameS.wheel.centerWheel.GetComponent<Animator>();
+            var animator = gameS.wheel.centerWheel.GetComponent<Animator>();
             animator.speed = 1f;
             animator.CrossFade("WinAnim", 0f);
             GetComponent<Animator>().CrossFade("HighLightAnim", 0f);
@@ -62,7 +62,7 @@ namespace DC1 {
         /// </summary>
         public void StopHighlightAnim()
         {
-            animator = gameS.wheel.centerWheel.GetComponent<Animator>();
+            var animator = gameS.wheel.centerWheel.GetComponent<Animator>();
             animator.speed = 1f;
             if (!gameS.wheel.firstRun)
                 animator.CrossFade("centreWheelAnim", 0f);
