@@ -30,6 +30,10 @@ public static class Start
                 type = GameType.Game52C;
                 build = SceneFC1.Build;
                 break;
+            case "DC1":
+                type = GameType.DOUBLE_CHANCE;
+                build = SceneDC1.Build;
+                break;
             default:
                 throw new ArgumentException("unknown game " + room);
         }
