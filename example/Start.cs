@@ -18,6 +18,11 @@ public static class Start
                 type = GameType.GameS2W2;
                 build = SceneSTW2.Build;
                 break;
+            case "TC1":
+            case "TC2":
+                type = room == "TC1" ? GameType.TC1 : GameType.TC2;
+                build = SceneTC1.Build;
+                break;
             default:
                 throw new ArgumentException("unknown game " + room);
         }

@@ -29,6 +29,14 @@ namespace GameUtils
         NORMAL, PRINT
     }
 
+    /// <summary>
+    /// Triple Chance's two screens: GameModelTC runs View1 in room TC1, View2 otherwise.
+    /// </summary>
+    public enum GameViewType
+    {
+        View1, View2
+    }
+
     public enum RandomBet
     {
         FULL, PARTIAL, NONE

@@ -55,6 +55,22 @@ public class UIManager : MonoBehaviour
         }
     }
 
+    public GameObject totalPlayInfoUI
+    {
+        get
+        {
+            return game is TC1.GameModelTC tc ? tc.totalPlayInfoUI : null;
+        }
+    }
+
+    public GameObject totalPlayInfoRUI
+    {
+        get
+        {
+            return game is TC1.GameModelTC tc ? tc.totalPlayInfoRUI : null;
+        }
+    }
+
     public bool powerSpinMode
     {
         get

@@ -242,7 +242,7 @@ namespace TC1
 			spinScriptCS3 = (SpinWheelnew)spinWheelCtrl3.GetComponent(typeof(SpinWheelnew));
 
 			winDialog = Instantiate(winDialogPrefab);
-			winDialog.GetComponent<WinDialog>().EnableDialog(false);
+			winDialog.GetComponent<DC1.WinDialogDC>().EnableDialog(false);
 			winDialog.transform.SetParent(betSlotInfoLayer.transform);
 			windialog2X.GetComponent<Windialog2X>().EnableDialog(false);
 		}
@@ -564,7 +564,7 @@ namespace TC1
 					}
 					prefab.transform.GetChild(0).GetComponent<Text>().text = i.ToString();
 					prefab.transform.GetChild(0).GetComponent<Outline>().enabled = false;
-					prefab.name = i.ToString("D3");
+					prefab.name = (j * 100 + i).ToString("D3");
 				}
 			}
 		}
@@ -703,7 +703,7 @@ namespace TC1
 				}
 				else
 				{
-					WinDialog dialog = winDialog.GetComponent<WinDialog>();
+					DC1.WinDialogDC dialog = winDialog.GetComponent<DC1.WinDialogDC>();
 					dialog.SetWinData(totalBetWinChips.ToString(), singleBetWinChips.ToString(), doubleBetWinChips.ToString(), tripleBetWinChips.ToString());
 				}
 			}
@@ -768,7 +768,7 @@ namespace TC1
 			}
 			else
 			{
-				winDialog.GetComponent<WinDialog>().EnableDialog(false);
+				winDialog.GetComponent<DC1.WinDialogDC>().EnableDialog(false);
 			}
 
 		}
@@ -1522,6 +1522,7 @@ namespace TC1
 			int totalChip = 0;
 			var betArray = new SFSArray();
 			int allLastBetTotal = 0;
+			int budget = 0;
 			try
 			{
 				ValidateRandBet(section, chip);
@@ -1582,11 +1583,12 @@ namespace TC1
 
 				// totalChip keeps growing past the budget, so every seat after the first one that
 				// overflows is dropped too. Example: with a budget of 30, curChip 10 and five
-				// seats, three are sent.
+				// seats, three are sent. The budget is taken before SendRandomBetRequest charges it.
+				budget = balance + allLastBetTotal;
 				foreach (string key in selectedSection)
 				{
 					totalChip += curChip;
-					if (totalChip <= balance + allLastBetTotal)
+					if (totalChip <= budget)
 					{
 						var seatRandObj = new SFSObject();
 
@@ -1604,7 +1606,7 @@ namespace TC1
 
 			// totalChip still holds the running sum including dropped seats, so a partial fill
 			// fails this test and falls through to PARTIAL.
-			if (totalChip <= balance + allLastBetTotal)
+			if (totalChip <= budget)
 			{
 				return RandomBet.FULL;
 			}
@@ -1685,12 +1687,13 @@ namespace TC1
 		/// <summary>
 		/// Each history entry k fills three columns of gamePlayHis: the full number at k, its last
 		/// two digits at k + 6, and its last digit at k + 12. "452" becomes "452", "52" and "2".
-		/// More than six entries would spill into the next column.
+		/// Only the six newest entries fit.
 		/// </summary>
 		public void ShowSpinHistory()
 		{
 			foreach (KeyValuePair<int, SpinHistory> sp in spinHistoryDict)
 			{
+				if (sp.Key > 5) break;
 				string _luckyNo = sp.Value.luckyNo;
 				int bonusVal = sp.Value.bonusSpin;
 				string mid = _luckyNo.Substring(1, 2);

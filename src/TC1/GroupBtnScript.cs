@@ -1,4 +1,5 @@
 using Aptitude;
+using GameUtils;
 using Sfs2X.Entities.Data;
 using System;
 using System.Linq;

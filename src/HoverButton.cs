@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// A chip button of Triple Chance and JJ3: a click makes its value the game's stake. The selected
+/// chip is shown at 1.2 scale.
+/// </summary>
+public class HoverButton : MonoBehaviour, IPointerClickHandler
+{
+    public int chips;
+    public bool selected { get; set; }
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        if (eventData.button == PointerEventData.InputButton.Left)
+        {
+            SelectChip(chips);
+        }
+    }
+
+    /// <summary>
+    /// Only one chip is selected at a time: every sibling chip is reset before this one is marked.
+    /// </summary>
+    public void SelectChip(int chip)
+    {
+        AudioManager.Instance.PlayMusic(Music.CHIPS);
+        foreach (Transform sibling in transform.parent)
+        {
+            sibling.localScale = new Vector3(1f, 1f, 1f);
+            if (sibling.GetComponent<HoverButton>())
+            {
+                sibling.GetComponent<HoverButton>().selected = false;
+            }
+        }
+        TC1.Game tc = GetComponentInParent<TC1.Game>();
+        if (tc != null)
+        {
+            tc.curChip = chip;
+        }
+        transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
+        selected = true;
+    }
+}
