@@ -5,6 +5,9 @@ using UnityEngine.EventSystems;
 using GameServer;
 using Sfs2X.Entities.Data;
 
+// Every game runs on the one Host: test classes must not run in parallel.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Plays a game as a person would through the start: clicks, keys and waits on the game clock.
 /// </summary>
