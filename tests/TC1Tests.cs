@@ -122,6 +122,12 @@ public class TC1Tests
         Play.Click("RightRandom5");
         Assert.Equal("50", Play.Text("InPlay"));
         Assert.Equal(5, UIManager.Instance.seatBetDict.Keys.Count(k => k.Length == 3 && k[0] == '6'));
+
+        Play.Open("TC1", balance: 5);
+        Play.Click("Chip10");
+        Play.Click("LeftRandom5");
+        Assert.True(Play.Active("AlertDialog"));
+        Assert.NotEqual("randOn0", Sprite("LeftRandom5"));
     }
 
     [Fact]
@@ -150,7 +156,10 @@ public class TC1Tests
         Play.Click("DoubleBtn");
         Assert.Equal("20", Play.Text("SingleContainer/6/Label"));
         Assert.Equal("9980", Play.Text("TC1/Balance"));
+        Play.Click("Tab3");
+        Play.Click("301");
         Play.Click("ClearBtn");
+        Assert.Equal("tabOff", Sprite("Tab3"));
         Assert.Equal("0", Play.Text("InPlay"));
         Assert.Equal("6", Play.Text("SingleContainer/6/Label"));
         Assert.Equal("10000", Play.Text("TC1/Balance"));

@@ -1460,9 +1460,9 @@ namespace TC1
 		/// </summary>
 		public void Clear()
 		{
+			seatBetDict.Clear();
 			rightPanel.GetComponent<tripleNumberPanelSwitch>().ResetTabs();
 			rightPanel.GetComponent<tripleNumberPanelSwitch>().Switch(0);
-			seatBetDict.Clear();
 			clrAction();
 		}
 
@@ -1602,6 +1602,7 @@ namespace TC1
 			catch (Exception e)
 			{
 				onError(e);
+				return RandomBet.NONE;
 			}
 
 			// totalChip still holds the running sum including dropped seats, so a partial fill
