@@ -55,6 +55,22 @@ public class UIManager : MonoBehaviour
         }
     }
 
+    public GameObject totalPlayInfoUI
+    {
+        get
+        {
+            return game is TC1.GameModelTC tc ? tc.totalPlayInfoUI : ((DC1.GameDC)game).totalPlayInfoUI;
+        }
+    }
+
+    public GameObject totalPlayInfoRUI
+    {
+        get
+        {
+            return game is TC1.GameModelTC tc ? tc.totalPlayInfoRUI : ((DC1.GameDC)game).totalPlayInfoRUI;
+        }
+    }
+
     public bool powerSpinMode
     {
         get
@@ -68,22 +84,6 @@ public class UIManager : MonoBehaviour
         get
         {
             return currentGame.powerSpinValue;
-        }
-    }
-
-    public GameObject totalPlayInfoUI
-    {
-        get
-        {
-            return ((DC1.GameDC)game).totalPlayInfoUI;
-        }
-    }
-
-    public GameObject totalPlayInfoRUI
-    {
-        get
-        {
-            return ((DC1.GameDC)game).totalPlayInfoRUI;
         }
     }
 
