@@ -30,6 +30,14 @@ public static class Start
                 type = GameType.Game52C;
                 build = SceneFC1.Build;
                 break;
+            case "JJ1":
+                type = GameType.GameJJ1;
+                build = SceneJJ1.Build;
+                break;
+            case "JJ2":
+                type = GameType.GameJJ2;
+                build = SceneJJ1.Build;
+                break;
             default:
                 throw new ArgumentException("unknown game " + room);
         }

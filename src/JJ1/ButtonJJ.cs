@@ -60,8 +60,7 @@ namespace JJ1
                 int tempBet = 0;
                 if (betHistory.Count > 0)
                 {
-                    // groupBetCount walks parentName backwards like a stack; entries are not
-                    // removed here, only cleared in clear().
+                    // groupBetCount walks parentName backwards like a stack, popping its top.
                     if (parentName.Count > 0 && groupBetCount > 0)
                     {
                         groupBetCount--;
@@ -95,7 +94,7 @@ namespace JJ1
                             }
                             this.gameS.UpdateTotalBalanceGroup();
                         }
-
+                        parentName.RemoveAt(groupBetCount);
                     }
 
                     // The seat's own history is not changed here; only the last increment is sent

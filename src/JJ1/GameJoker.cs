@@ -266,7 +266,7 @@ namespace JJ1
             }
 
             winDialog = Instantiate(winDialogPrefab);
-            winDialog.GetComponent<WinDialogJJ>().EnableDialog(false);
+            winDialog.GetComponent<DC1.WinDialogDC>().EnableDialog(false);
             // SetParent keeps the world transform by default, so the scale is reset to 1 after
             // parenting.
             winDialog.transform.SetParent(betSlotInfoLayer.transform);
