@@ -98,7 +98,9 @@ public static class SceneJJ1
         game.ButtonBlocker2 = Scene.Image("ButtonBlocker2", go);
         game.playWinWI = Scene.Image("PlayWin", go);
         game.betSlotInfoLayer = Scene.Obj("BetSlotInfoLayer", go);
-        game.scoreCadAnim = Scene.Obj("ScoreCardAnim", go);
+        // The win animation's end event calls AnimationEndE.DisableObject.
+        game.scoreCadAnim = Scene.Add<Animator>("ScoreCardAnim", go).gameObject;
+        game.scoreCadAnim.AddComponent<AnimationEndE>();
         game.balAnimPanel = Scene.Obj("BalanceAnimPanel", go);
         Scene.Add<Animator>("BalanceAnim", game.balAnimPanel);
         game.instructionPanel = Scene.Add<InstructionPanelJJ>("InstructionPanel", go);
