@@ -100,6 +100,19 @@ public class JJ1Tests
     }
 
     [Fact]
+    public void ARandomBetThatFitsRaisesNoAlert()
+    {
+        Play.Open("JJ1", balance: 50);
+        Play.Click("Chip10");
+        Play.Click("Random4");
+        Assert.Equal("40", Play.Text("InPlay"));
+        Assert.False(Play.Active("AlertDialog"));
+        Play.Click("Random6");
+        Assert.Equal("50", Play.Text("InPlay"));
+        Assert.True(Play.Active("AlertDialog"));
+    }
+
+    [Fact]
     public void ClearDoubleRepeatAndInfo()
     {
         Play.Open("JJ1", roundSeconds: 20);

@@ -1348,6 +1348,7 @@ namespace JJ1
             int requiredChip = 0;
             ISFSArray randBetArray = new SFSArray();
             int prevBet = 0;
+            int funds = 0;
 
             try
             {
@@ -1444,6 +1445,8 @@ namespace JJ1
                         randBetArray.AddSFSObject(obj1);
                     }
                 }
+                // The verdict below is taken against the funds before SendRandomBetRequest takes the stakes.
+                funds = balance + prevBet;
                 // ValidateRandBet passed with the same curChip and prevBet, so at least the first
                 // pick fits and betArray is not empty here.
                 SendRandomBetRequest(section, randBetArray, tripleBetTabIndex, prevBet,
@@ -1456,7 +1459,7 @@ namespace JJ1
 
             // FULL means every drawn seat fit, PARTIAL that some were left out, and NONE that none
             // fit.
-            if (requiredChip <= balance + prevBet)
+            if (requiredChip <= funds)
             {
                 return RandomBet.FULL;
             }
