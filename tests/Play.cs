@@ -5,9 +5,6 @@ using UnityEngine.EventSystems;
 using GameServer;
 using Sfs2X.Entities.Data;
 
-// The host, the scene and the server are static: test classes must not run side by side.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 /// <summary>
 /// Plays a game as a person would through the start: clicks, keys and waits on the game clock.
 /// </summary>
