@@ -39,6 +39,14 @@ public static class Start
                 type = room == "TC1" ? GameType.TC1 : GameType.TC2;
                 build = SceneTC1.Build;
                 break;
+            case "JJ1":
+                type = GameType.GameJJ1;
+                build = SceneJJ1.Build;
+                break;
+            case "JJ2":
+                type = GameType.GameJJ2;
+                build = SceneJJ1.Build;
+                break;
             default:
                 throw new ArgumentException("unknown game " + room);
         }
