@@ -313,7 +313,7 @@ namespace SC1
                 bChip.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text = "Play";
             }
             winDialog = Instantiate(winDialogPrefab);
-            winDialog.GetComponent<WinDialogSC>().EnableDialog(false);
+            winDialog.GetComponent<DC1.WinDialogDC>().EnableDialog(false);
             // SetParent keeps world scale by default, so the scale is reset to 1 after
             // reparenting.
             winDialog.transform.SetParent(betSlotInfoLayer.transform);
@@ -536,7 +536,7 @@ namespace SC1
             }
             else
             {
-                winDialog.GetComponent<WinDialogSC>().EnableDialog(false);
+                winDialog.GetComponent<DC1.WinDialogDC>().EnableDialog(false);
             }
         }
 
