@@ -18,6 +18,10 @@ public static class Start
                 type = GameType.GameS2W2;
                 build = SceneSTW2.Build;
                 break;
+            case "SC1":
+                type = GameType.Game16C;
+                build = SceneSC1.Build;
+                break;
             default:
                 throw new ArgumentException("unknown game " + room);
         }

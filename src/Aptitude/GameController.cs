@@ -75,7 +75,7 @@ namespace Aptitude
                     playerBonus = data.GetBool("playerBonus");
                     spinID = data.GetText("spinID");
                     betPriceMap.Clear();
-                    foreach (SFSObject price in data.GetSFSArray("betPrice"))
+                    foreach (SFSObject price in data.GetSFSArray("betPrice") ?? new SFSArray())
                     {
                         betPriceMap[price.GetInt("section")] = price.GetInt("price");
                     }

@@ -1169,6 +1169,7 @@ namespace SC1
         public RandomBet GenRandomBet(int section, int chip, Action<Exception> onError)
         {
             int valueUsed = 0;
+            int startBalance = balance;
 
             ISFSArray betArray = new SFSArray();
             int prevRandBet = 0;
@@ -1273,10 +1274,10 @@ namespace SC1
                 onError(e);
             }
 
-            // This outcome is evaluated after SendRandomBetRequest has already changed the
-            // balance. If ValidateRandBet throws, valueUsed stays 0 and the method returns FULL
-            // after onError has run.
-            if (valueUsed <= balance + prevRandBet)
+            // The outcome is judged on the balance before the stakes were taken. If
+            // ValidateRandBet throws, valueUsed stays 0 and the method returns FULL after onError
+            // has run.
+            if (valueUsed <= startBalance + prevRandBet)
             {
                 return RandomBet.FULL;
             }
@@ -1451,6 +1452,7 @@ namespace SC1
             }
             yield return new WaitForSeconds(2f);
             this.Result.gameObject.SetActive(true);
+            highlight.EnablePanel(true);
             highlight.frame.SetActive(true);
             highlight.PlayHighlightAnim();
             if (totalWon > 0)
@@ -1771,11 +1773,11 @@ namespace SC1
                         }
 
                         int doubleValue = chips * 2;
-                        // The doubled amount on any one seat is capped at 10000. Going over aborts
-                        // the loop through onError.
+                        // The doubled amount on any one seat is capped at 10000. A seat going over
+                        // keeps its stake and is reported once the others are doubled and charged.
                         if (doubleValue > 10000)
                         {
-                            throw new MaxLimitReachedException();
+                            showMaxLimitReached = true;
                         }
                         if (!showMaxLimitReached)
                         {
@@ -2247,9 +2249,9 @@ namespace SC1
         }
 
         /// <summary>
-        /// A row checks 3 seats named digit+tab and a column checks 4 seats named tab+digit.
-        /// Example: a row with tab 2 checks "02","12","22", and a column with tab 1 checks
-        /// "10".."13". The whole cost (3 or 4 chips) must fit the balance.
+        /// A row checks 4 seats named digit+tab and a column checks 4 seats named tab+digit.
+        /// Example: a row with tab 2 checks "02".."32", and a column with tab 1 checks
+        /// "10".."13". The whole cost (4 chips) must fit the balance.
         /// </summary>
         public void ValidateMultiBet(int section, bool row, int tab, string name)
         {
@@ -2257,9 +2259,9 @@ namespace SC1
             string seatNo = null;
             if (row)
             {
-                for (int valCount = 0; valCount < 3; valCount++)
+                for (int valCount = 0; valCount < 4; valCount++)
                 {
-                    valueUsed = curChip * 3;
+                    valueUsed = curChip * 4;
                     if (valueUsed > balance)
                     {
 
