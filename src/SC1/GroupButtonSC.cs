@@ -47,9 +47,8 @@ namespace SC1
             if (eventData.button != PointerEventData.InputButton.Right || GroupbetCount <= 0)
                 return;
             AudioManager.Instance.PlayMusic(Music.UNDO);
-            int chip = chipValueHistory.LastOrDefault();
             ISFSArray undo = new SFSArray();
-            // Only seats still holding one of this group's chips give it back.
+            // Only seats still holding one of this group's chips give back their last chip.
             foreach (string s in ConnectButtons)
             {
                 ButtonSC b = GameObject.Find(s).GetComponent<ButtonSC>();
@@ -62,7 +61,7 @@ namespace SC1
                 b.groupBetCount--;
                 ISFSObject o = new SFSObject();
                 o.PutText("seat", s);
-                o.PutInt("bet", chip);
+                o.PutInt("bet", b.betHistory.Last.Value);
                 undo.AddSFSObject(o);
             }
             GroupbetCount--;
