@@ -134,7 +134,7 @@ public static class SceneSC1
     }
 
     /// <summary>
-    /// The highlight; its frame and background lie outside it, as Reset hides the highlight.
+    /// The highlight with its rings, frame and background.
     /// </summary>
     static HighLightSC Highlight(GameObject parent)
     {
@@ -142,8 +142,8 @@ public static class SceneSC1
         highlight.outerHighlight = Scene.Text("OuterTxt", Scene.Obj("Outer", highlight.gameObject)).transform.parent.gameObject;
         highlight.midHighlight = Scene.Text("MidTxt", Scene.Obj("Mid", highlight.gameObject)).transform.parent.gameObject;
         highlight.innerHighlight = Scene.Text("InnerTxt", Scene.Obj("Inner", highlight.gameObject)).transform.parent.gameObject;
-        highlight.frame = Scene.Add<Animator>("Frame", parent).gameObject;
-        highlight.HighLightBG = Scene.Image("HighLightBG", parent).gameObject;
+        highlight.frame = Scene.Add<Animator>("Frame", highlight.gameObject).gameObject;
+        highlight.HighLightBG = Scene.Image("HighLightBG", highlight.gameObject).gameObject;
         return highlight;
     }
 }
