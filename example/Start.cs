@@ -47,6 +47,10 @@ public static class Start
                 type = GameType.GameJJ2;
                 build = SceneJJ1.Build;
                 break;
+            case "SC1":
+                type = GameType.Game16C;
+                build = SceneSC1.Build;
+                break;
             default:
                 throw new ArgumentException("unknown game " + room);
         }
