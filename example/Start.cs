@@ -18,6 +18,10 @@ public static class Start
                 type = GameType.GameS2W2;
                 build = SceneSTW2.Build;
                 break;
+            case "JJ3":
+                type = GameType.GameJJ3;
+                build = SceneJJ3.Build;
+                break;
             default:
                 throw new ArgumentException("unknown game " + room);
         }

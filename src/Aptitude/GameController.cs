@@ -21,6 +21,19 @@ namespace Aptitude
         public const string BET = "bet";
         public const string BET_NOT_SAVED = "betNotSaved";
         public const string CURRENT_TIME = "current_time";
+        public const string BETTING = "betting";
+        public const string CLEAR = "clear";
+        public const string DOUBLE = "double";
+        public const string TRANSFER_POINT = "transferPoint";
+        public const string AUTO_CLAIM = "autoClaim";
+        // JJ3's own answers: its GameJoker takes them, outside GameCentre.
+        public const string HISTORY = "history";
+        public const string REBET = "rebet";
+        public const string CLRSB = "clrsb";
+        public const string BET_ARR = "betArr";
+        public const string CLRMB = "clrmb";
+        public const string RANDOM_BET = "randomBet";
+        public const string PAY_SLIP = "paySlip";
 
         public static GameController Instance;
 
@@ -68,6 +81,7 @@ namespace Aptitude
             string cmd = (string)evt.Params["cmd"];
             ISFSObject data = (ISFSObject)evt.Params["params"];
             GameCentre game = UIManager.Instance.currentGame;
+            JJ3.GameJoker jj3 = game as JJ3.GameJoker;
             switch (cmd)
             {
                 case INIT:
@@ -102,6 +116,42 @@ namespace Aptitude
                     break;
                 case CURRENT_TIME:
                     game.UpdateCurrentTimeResponse(data.GetInt("sec"));
+                    break;
+                case BETTING:
+                    game.UpdateBettingResponse(data, data.GetInt("balance"), data.GetInt("inplay"));
+                    break;
+                case CLEAR:
+                    game.UpdateClearResponse(data.GetInt("balance"), data.GetInt("inplay"));
+                    break;
+                case DOUBLE:
+                    game.UpdateDoubleResponse(data.GetInt("balance"), data.GetInt("inplay"), data.GetSFSArray("bets"));
+                    break;
+                case TRANSFER_POINT:
+                    game.UpdateTransferPointResponse(data.GetInt("point"));
+                    break;
+                case AUTO_CLAIM:
+                    game.UpdateAutoClaimResponse(data.GetBool("autoClaim"));
+                    break;
+                case HISTORY:
+                    jj3.UpdateHistoryResponse(cmd, (SFSObject)data);
+                    break;
+                case REBET:
+                    jj3.UpdateRebetResponse(data.GetSFSArray("bets"), data.GetInt("balance"), data.GetInt("inplay"));
+                    break;
+                case CLRSB:
+                    jj3.UpdateClrSbResponse(data.GetInt("balance"), data.GetText("seatno"), data.GetInt("lastbet"), data.GetInt("inplay"));
+                    break;
+                case BET_ARR:
+                    jj3.UpdateBetArrResponse(data.GetSFSArray("bets"), data.GetInt("inplay"), data.GetInt("balance"));
+                    break;
+                case CLRMB:
+                    jj3.UpdateClrMbResponse(data.GetSFSArray("undobets"), data.GetInt("balance"), data.GetInt("inplay"));
+                    break;
+                case RANDOM_BET:
+                    jj3.UpdateRandomBetResponse(data.GetSFSArray("bets"), data.GetInt("balance"), data.GetInt("inplay"));
+                    break;
+                case PAY_SLIP:
+                    jj3.UpdatePaySlipResponse(cmd, (SFSObject)data);
                     break;
                 default:
                     Debug.Log("OnExtensionResponse : unknown " + cmd);

@@ -662,6 +662,7 @@ namespace JJ3
             {
                 UnityEngine.Debug.Log("show warning");
                 UpdateStatusMsg(Constants.NOT_ENOUGH_POINTS);
+                UIManager.Instance.alertDialog.SetActive(true);
                 UIManager.Instance.alertDialog.GetComponent<AlertDialog>().SetText("NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT OR CONTACT ADMINISTATOR");
             }
         }
@@ -675,11 +676,13 @@ namespace JJ3
             if (e is MaxLimitReachedException)
             {
                 UpdateStatusMsg(Constants.MAX_LIMIT_REACHED);
+                UIManager.Instance.alertDialog.SetActive(true);
                 UIManager.Instance.alertDialog.GetComponent<AlertDialog>().SetText(Constants.MAX_LIMIT_REACHED);
             }
             else
             {
                 UpdateStatusMsg(Constants.NOT_ENOUGH_POINTS);
+                UIManager.Instance.alertDialog.SetActive(true);
                 UIManager.Instance.alertDialog.GetComponent<AlertDialog>().SetText("NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT OR CONTACT ADMINISTATOR");
 
             }
@@ -837,6 +840,7 @@ namespace JJ3
         }
         public void CloseWinDialog()
         {
+            winDialog.GetComponent<Windialog2X>().EnableDialog(false);
         }
 
         public void EnablePlayButton(GameUtils.ButtonType bttonType, bool enable)
@@ -2956,6 +2960,12 @@ namespace JJ3
                     break;
 
                 case GameUtils.GameDeviceType.NORMAL:
+                    // The 5-second tick empties the board, so Repeat's snapshot is taken here.
+                    if (seatBetDict.Count > 0 || groupBetDict.Count > 0)
+                    {
+                        previousBet = new Dictionary<string, int>(seatBetDict);
+                        previousGroupBet = new Dictionary<string, int>(groupBetDict);
+                    }
                     SFSConnect.Instance.SendExtensionRequest("bet", obj1);
                     break;
 

@@ -1,5 +1,5 @@
 // Part of the plain stand-in for the games' server (not the real server): one game's room and its rounds on the game clock.
-// Betting until 6 s are left (then "stopBetting"), the draw at 2 s ("lucky"), ResultSeconds later a new round ("reset").
+// Betting until 6 s are left (then "stopBetting"), the draw at 2 s ("betting", then "lucky"), ResultSeconds later a new round ("reset").
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -121,6 +121,8 @@ namespace GameServer
             p.Room = null;
         }
 
+        static readonly string[] Echoed = { "paySlip", "history", "clear", "double", "rebet", "clrsb", "betArr", "clrmb", "randomBet" };
+
         public void Handle(Player p, string cmd, ISFSObject data)
         {
             var o = new SFSObject();
@@ -144,6 +146,13 @@ namespace GameServer
                 o.PutInt("balance", p.Balance);
                 p.Send(saved ? "bet" : "betNotSaved", o);
             }
+            else if (Echoed.Contains(cmd))
+            {
+                // The answer carries the request's own keys with the server's balance and inplay.
+                data.PutInt("balance", p.Balance);
+                data.PutInt("inplay", Inplay(p));
+                p.Send(cmd, data);
+            }
         }
 
         void Draw()
@@ -153,6 +162,13 @@ namespace GameServer
             Server.NextLucky = null;
             history.Insert(0, (lucky, drawTime));
             if (history.Count > 10) history.RemoveAt(10);
+            foreach (var u in users.ToArray())
+            {
+                var b = new SFSObject();  // the round's stakes as taken, before the wins
+                b.PutInt("balance", u.Balance);
+                b.PutInt("inplay", Inplay(u));
+                u.Send("betting", b);
+            }
             var results = new Dictionary<Player, int[]>();  // bet, win, single, double, triple
             foreach (var pair in bets)
             {

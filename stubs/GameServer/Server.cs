@@ -2,6 +2,7 @@
 // connect to it, log in, join a room by game code and send extension requests; it answers through each client's event queue.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Sfs2X;
 using Sfs2X.Core;
 using Sfs2X.Entities;
@@ -51,6 +52,25 @@ namespace GameServer
         {
             if (players.Remove(client, out var p)) p.Room?.Leave(p);
         }
+
+        // For hosts and tests, as no request triggers them: points transferred to a user, and the auto claim switch.
+        public void TransferPoint(string user, int points)
+        {
+            var p = Find(user);
+            p.Balance += points;
+            var o = new SFSObject();
+            o.PutInt("point", points);
+            p.Send("transferPoint", o);
+        }
+
+        public void AutoClaim(string user, bool on)
+        {
+            var o = new SFSObject();
+            o.PutBool("autoClaim", on);
+            Find(user).Send("autoClaim", o);
+        }
+
+        Player Find(string user) => players.Values.First(p => p.User.Name == user);
 
         internal void Receive(SmartFox client, IRequest request)
         {
