@@ -14,6 +14,7 @@ public static class SceneJJ3
     {
         var game = Scene.Add<GameJoker>("JJ3", parent);
         var go = game.gameObject;
+        go.SetActive(false);  // until UIManager.ShowGame, so Start reads the logged-in user
         game.totalGameTime = 60;
         game.gameIDMark = "JJ";
 

@@ -5,6 +5,9 @@ using UnityEngine.EventSystems;
 using GameServer;
 using Sfs2X.Entities.Data;
 
+// One Host, one clock and one server for every test: the test classes run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Plays a game as a person would through the start: clicks, keys and waits on the game clock.
 /// </summary>

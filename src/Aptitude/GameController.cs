@@ -89,10 +89,12 @@ namespace Aptitude
                     playerBonus = data.GetBool("playerBonus");
                     spinID = data.GetText("spinID");
                     betPriceMap.Clear();
-                    foreach (SFSObject price in data.GetSFSArray("betPrice"))
-                    {
-                        betPriceMap[price.GetInt("section")] = price.GetInt("price");
-                    }
+                    // Only the digit games have seat prices.
+                    if (data.ContainsKey("betPrice"))
+                        foreach (SFSObject price in data.GetSFSArray("betPrice"))
+                        {
+                            betPriceMap[price.GetInt("section")] = price.GetInt("price");
+                        }
                     game.UpdateInitResponse(balance, data.GetInt("inplay"), data.GetText("roomID"), data.GetInt("gameTime"), data.GetText("rules"),
                         data.GetInt("singleBetLimit"), data.GetInt("doubleBetLimit"), data.GetInt("tripleBetLimit"), data.GetBool("powerSpinMode"), data.GetInt("powerSpinValue"),
                         ToHistory(data.GetSFSArray("history")), data.GetBool("gameStarted"), spinID, data.GetText("nextSpin"), data.GetBool("autoClaim"));
