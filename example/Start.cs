@@ -51,6 +51,10 @@ public static class Start
                 type = GameType.Game16C;
                 build = SceneSC1.Build;
                 break;
+            case "JJ3":
+                type = GameType.GameJJ3;
+                build = SceneJJ3.Build;
+                break;
             default:
                 throw new ArgumentException("unknown game " + room);
         }

@@ -2,16 +2,17 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// A chip button of Triple Chance and JJ3: a click makes its value the game's stake. The selected
-/// chip is shown at 1.2 scale.
+/// A chip button of Triple Chance and JJ3 (BetChipJJ's shape): a left click makes its value the
+/// running game's curChip. The selected chip is shown at 1.2 scale.
 /// </summary>
-public class HoverButton : MonoBehaviour, IPointerClickHandler
+public class HoverButton : HandCursorButton, IPointerEnterHandler, IPointerExitHandler, IPointerClickHandler
 {
     public int chips;
     public bool selected { get; set; }
 
     public void OnPointerClick(PointerEventData eventData)
     {
+        base.OnPointerClick(eventData);
         if (eventData.button == PointerEventData.InputButton.Left)
         {
             SelectChip(chips);
@@ -32,10 +33,15 @@ public class HoverButton : MonoBehaviour, IPointerClickHandler
                 sibling.GetComponent<HoverButton>().selected = false;
             }
         }
-        TC1.Game tc = GetComponentInParent<TC1.Game>();
-        if (tc != null)
+        switch (UIManager.Instance.game)
         {
-            tc.curChip = chip;
+            case JJ3.GameJoker jj3:
+                jj3.curChip = chip;
+                jj3.chipHighlight.localPosition = transform.localPosition;
+                break;
+            default:
+                GetComponentInParent<TC1.Game>().curChip = chip;
+                break;
         }
         transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
         selected = true;
