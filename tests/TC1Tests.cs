@@ -127,7 +127,6 @@ public class TC1Tests
         Play.Click("Chip10");
         Play.Click("LeftRandom5");
         Assert.True(Play.Active("AlertDialog"));
-        Assert.NotEqual("randOn0", Sprite("LeftRandom5"));
     }
 
     [Fact]

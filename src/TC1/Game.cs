@@ -1602,7 +1602,6 @@ namespace TC1
 			catch (Exception e)
 			{
 				onError(e);
-				return RandomBet.NONE;
 			}
 
 			// totalChip still holds the running sum including dropped seats, so a partial fill
@@ -1688,13 +1687,12 @@ namespace TC1
 		/// <summary>
 		/// Each history entry k fills three columns of gamePlayHis: the full number at k, its last
 		/// two digits at k + 6, and its last digit at k + 12. "452" becomes "452", "52" and "2".
-		/// Only the six newest entries fit.
+		/// More than six entries would spill into the next column.
 		/// </summary>
 		public void ShowSpinHistory()
 		{
 			foreach (KeyValuePair<int, SpinHistory> sp in spinHistoryDict)
 			{
-				if (sp.Key > 5) break;
 				string _luckyNo = sp.Value.luckyNo;
 				int bonusVal = sp.Value.bonusSpin;
 				string mid = _luckyNo.Substring(1, 2);

@@ -32,7 +32,7 @@ namespace GameServer
             rules = Rules.Table[name];
             Entity = new Room(id, name);
             StartRound();
-            for (int i = 1; i <= 10; i++)
+            for (int i = 1; i <= rules.Kept; i++)
                 history.Add((RandomOutcome(), Format(last + remaining - i * (Server.RoundSeconds + Server.ResultSeconds))));
         }
 
@@ -161,7 +161,7 @@ namespace GameServer
             string lucky = Server.NextLucky ?? RandomOutcome();
             Server.NextLucky = null;
             history.Insert(0, (lucky, drawTime));
-            if (history.Count > 10) history.RemoveAt(10);
+            if (history.Count > rules.Kept) history.RemoveAt(rules.Kept);
             foreach (var u in users.ToArray())
             {
                 var b = new SFSObject();  // the round's stakes as taken, before the wins
