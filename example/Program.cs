@@ -21,11 +21,6 @@ public static class Program
             return 2;
         }
         Start.Game(args[0]);
-        // The loader hides once the room is joined and the game has its init data.
-        while (Scene.UI.loader.gameObject.activeSelf)
-        {
-            Host.Frame(Frame);
-        }
         string line;
         while (!Application.QuitCalled && (line = Console.ReadLine()) != null)
         {

@@ -107,8 +107,8 @@ public static class SceneFC1
     }
 
     /// <summary>
-    /// The highlight with its three rings; the frame and background lie outside it, since Reset
-    /// hides the highlight itself.
+    /// The highlight with its three rings; the frame lies outside it, since Reset hides the
+    /// highlight itself.
     /// </summary>
     static HighLightFC Highlight(GameObject parent)
     {
@@ -121,7 +121,6 @@ public static class SceneFC1
         highlight.midHighlight = highlight.transform.GetChild(1).gameObject;
         highlight.innerHighlight = highlight.transform.GetChild(2).gameObject;
         highlight.frame = Scene.Add<Animator>("Frame", parent).gameObject;
-        highlight.HighLightBG = Scene.Image("HighLightBG", parent).gameObject;
         return highlight;
     }
 }

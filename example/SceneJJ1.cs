@@ -83,6 +83,7 @@ public static class SceneJJ1
         game.highlight.innerHighlight = Ring("Inner", game.highlight.gameObject);
         game.highlight.frame = Scene.Add<Animator>("Frame", go).gameObject;
         game.highlight.HighLightBG = Scene.Image("HighLightBG", go).gameObject;
+        game.highlight.HighLightBG.SetActive(false);
 
         game.txtInPlay = Scene.Text("InPlay", go);
         game.winTxt = Scene.Text("WinTxt", go);

@@ -144,6 +144,7 @@ public static class SceneSC1
         highlight.innerHighlight = Scene.Text("InnerTxt", Scene.Obj("Inner", highlight.gameObject)).transform.parent.gameObject;
         highlight.frame = Scene.Add<Animator>("Frame", highlight.gameObject).gameObject;
         highlight.HighLightBG = Scene.Image("HighLightBG", highlight.gameObject).gameObject;
+        highlight.HighLightBG.SetActive(false);
         return highlight;
     }
 }

@@ -122,6 +122,7 @@ public static class SceneSTW2
         highlight.innerHighlight = Ring("Inner", highlight.gameObject);
         highlight.frame = Scene.Add<Animator>("Frame", parent).gameObject;
         highlight.HighLightBG = Scene.Image("HighLightBG", parent).gameObject;
+        highlight.HighLightBG.SetActive(false);
         return highlight.gameObject;
     }
 

@@ -62,5 +62,12 @@ public static class Start
         Scene.UI.game = build(Scene.Canvas);
         Scene.Root.SetActive(true);
         Aptitude.SFSConnect.Instance.Connect();
+        // The loader hides once the room is joined and the game has its init data; then one
+        // more frame, so that what Init created has started before the first command.
+        while (Scene.UI.loader.gameObject.activeSelf)
+        {
+            Host.Frame(1f / 30);
+        }
+        Host.Frame(1f / 30);
     }
 }

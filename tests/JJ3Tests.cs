@@ -25,7 +25,7 @@ public class JJ3Tests
         Assert.Equal("16", Play.Text("TimerTxt"));
         Assert.Equal(0, Asked("current_time"));
 
-        Host.Run(41);
+        Host.Run(16);
         Assert.Equal(1, Asked("current_time"));
         Assert.Equal("10JJ02", Play.Text("RoomID"));
         Assert.Equal("20", Play.Text("TimerTxt"));
@@ -103,7 +103,7 @@ public class JJ3Tests
         // Repeat offers the last round's stakes, though the 5-second tick cleared the board.
         Play.Click("Cards/03");
         Server.NextLucky = "21";
-        Host.Run(45);
+        Host.Run(31);
         Assert.Equal("value2", Host.Find("His0/Value").GetComponent<Image>().sprite.name);
         Assert.Equal("suit1", Host.Find("His0/Suit").GetComponent<Image>().sprite.name);
         Assert.True(Play.Active("RebetBtn"));
@@ -152,14 +152,19 @@ public class JJ3Tests
         Host.Run(2);
         Assert.Equal("10100", Play.Text("JJ3/Balance"));
 
-        // A lost round keeps the stake off the balance.
-        Host.Run(18);
+        // The next round began as the countdown ended: it takes a bet, and a lost round keeps
+        // the stake off the balance, then reopens with PLACE YOUR CHIPS.
         Server.NextLucky = "12";
         Play.Click("Cards/00");
         Assert.Equal("10", Play.Text("InPlay"));
-        Host.Run(40);
+        Host.Run(17);
         Assert.Equal(Constants.TRY_AGAIN, Play.Text("Msg"));
+        Assert.False(Play.Active("HighLightBG"));
         Assert.Equal("10090", Play.Text("JJ3/Balance"));
+        Host.Run(1);
+        Assert.Equal(Constants.PLACE_YOUR_CHIPS, Play.Text("Msg"));
+        Play.Click("Cards/00");
+        Assert.Equal("10", Play.Text("InPlay"));
     }
 
     [Fact]

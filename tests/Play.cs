@@ -23,7 +23,6 @@ public static class Play
         Server.NextLucky = null;
         Server.Reset();
         Start.Game(room);
-        Host.Run(1);
     }
 
     public static void Click(string name)

@@ -141,7 +141,7 @@ public class RT1Tests
         Play.Click("0-37");
         Play.Click("1st12");
         Play.Click("BLACK");
-        Host.Run(56);
+        Host.Run(57);
         var bets = Play.LastBets().Cast<ISFSObject>().ToList();
         Assert.Equal(new[] { "R_GRP1", "R_GRP2", "R_GRPC12", "R_GRPB" }, bets.Select(b => b.GetText("group_id")));
         Assert.Equal(new[] { "0", "37" }, bets[1].GetSFSArray("seats").Cast<ISFSObject>().Select(s => s.GetText("seat")));

@@ -170,6 +170,12 @@ public class SC1Tests
         Assert.Equal(Constants.PLACE_YOUR_CHIPS, Play.Text("Msg"));
         Play.Click("Board/12");
         Assert.Equal("10", Play.Text("InPlay"));
+
+        // A round with no stake shows the card without the win background.
+        Play.RClick("Board/12");
+        Host.Run(69);
+        Assert.True(Play.Active("Frame"));
+        Assert.False(Play.Active("HighLightBG"));
     }
 
     [Fact]

@@ -50,7 +50,12 @@ public class STW1Tests
     [Fact]
     public void RightClickUndoesTheLastChipOfASeat()
     {
+        // The first command reaches a seat that has started: its chip is recorded and undone.
         Play.Open("STW1");
+        Play.Click("BetContainer/5");
+        Play.RClick("BetContainer/5");
+        Assert.Equal("10000", Play.Text("STW1/Balance"));
+        Assert.Equal("", Play.Text("BetContainer/5/AmountBox/Amount"));
         Play.Click("Chip10");
         Play.Click("BetContainer/5");
         Play.Click("Chip50");

@@ -1,5 +1,5 @@
 // Part of the plain stand-in for the games' server (not the real server): one game's room and its rounds on the game clock.
-// Betting until 6 s are left (then "stopBetting"), the draw at 2 s ("betting", then "lucky"), ResultSeconds later a new round ("reset").
+// Betting until 6 s are left (then "stopBetting"), the draw at 2 s ("betting", then "lucky"), the room's gap later a new round ("reset").
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -22,7 +22,7 @@ namespace GameServer
         readonly Dictionary<Player, List<ISFSObject>> bets = new Dictionary<Player, List<ISFSObject>>();
         readonly List<(string lucky, string time)> history = new List<(string, string)>();
         int gameID = 1000;
-        float remaining = -Server.ResultSeconds, last = Time.time;
+        float remaining, last = Time.time;
         bool stopped, drawn;
         string drawTime;
 
@@ -30,12 +30,14 @@ namespace GameServer
         {
             this.server = server;
             rules = Rules.Table[name];
+            remaining = -Gap;
             Entity = new Room(id, name);
             StartRound();
             for (int i = 1; i <= rules.Kept; i++)
-                history.Add((RandomOutcome(), Format(last + remaining - i * (Server.RoundSeconds + Server.ResultSeconds))));
+                history.Add((RandomOutcome(), Format(last + remaining - i * (Server.RoundSeconds + Gap))));
         }
 
+        int Gap => rules.Gap ?? Server.ResultSeconds;
         int GameTime => Math.Max(0, (int)Math.Ceiling(remaining));
         int Inplay(Player p) => bets.TryGetValue(p, out var list) ? list.Sum(b => b.GetInt("bet")) : 0;
         string RandomOutcome() => rules.Outcomes[random.Next(rules.Outcomes.Length)];
@@ -45,7 +47,7 @@ namespace GameServer
         void StartRound()
         {
             gameID++;
-            remaining += Server.RoundSeconds + Server.ResultSeconds;
+            remaining += Server.RoundSeconds + Gap;
             stopped = drawn = false;
             bets.Clear();
             drawTime = Format(last + remaining);
@@ -61,7 +63,7 @@ namespace GameServer
                 foreach (var u in users.ToArray()) u.Send("stopBetting", new SFSObject());
             }
             if (!drawn && remaining <= 2) Draw();
-            if (remaining <= -Server.ResultSeconds)
+            if (remaining <= -Gap)
             {
                 StartRound();
                 foreach (var u in users.ToArray())
