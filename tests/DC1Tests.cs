@@ -89,6 +89,8 @@ public class DC1Tests
         Assert.Equal("10", Play.Text("TotalPlayInfoR(Clone)/WinTxt"));
         Assert.Equal("10", Play.Text("DoubleBets/47/AmountBox/Amount"));
         Assert.Equal("150", Play.Text("DC1/Balance"));
+        Play.Click("Rows/+4");
+        Assert.Equal("110", Play.Text("TotalPlayInfoR(Clone)/WinTxt"));
         Host.Exit(Host.Find("Rows/+4"));
         Assert.False(Play.Active("TotalPlayInfoR(Clone)"));
 

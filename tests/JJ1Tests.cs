@@ -97,6 +97,17 @@ public class JJ1Tests
         Play.RClick("Ranks/AQ");
         Assert.Equal("Play", Chip("Cards/12"));
         Assert.Equal("10000", Play.Text("Joker/Balance"));
+
+        // A refused card bet leaves the group's undo whole.
+        Play.Open("JJ1", balance: 500);
+        Play.Click("Chip100");
+        Play.Click("Ranks/AK");
+        Play.Click("Chip500");
+        Play.Click("Cards/01");
+        Assert.Equal(Constants.NOT_ENOUGH_POINTS, Play.Text("Msg"));
+        Play.RClick("Ranks/AK");
+        Assert.Equal("Play", Chip("Cards/01"));
+        Assert.Equal("500", Play.Text("Joker/Balance"));
     }
 
     [Fact]
@@ -127,9 +138,11 @@ public class JJ1Tests
         Assert.Equal("10000", Play.Text("Joker/Balance"));
 
         Play.Click("Cards/21");
+        Play.Click("Ranks/AK");
         Host.Run(20 + Server.ResultSeconds);
         Play.Click("RebetBtn");
         Assert.Equal("10", Chip("Cards/21"));
+        Assert.Equal("40", Chip("Ranks/AK"));
 
         Play.Click("InfoBtn");
         Assert.True(Play.Active("InfoPanel/InfoPage"));

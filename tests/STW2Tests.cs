@@ -84,6 +84,13 @@ public class STW2Tests
         Assert.Equal("80", Play.Text("InPlay"));
         Assert.Equal("20", Play.Text("STW2/Balance"));
         Assert.False(Play.Active("AlertDialog"));
+
+        // So does one that takes most of the balance with no stakes before it.
+        Play.Open("STW2", balance: 100);
+        Play.Click("Chip10");
+        Play.Click("Random8");
+        Assert.Equal("80", Play.Text("InPlay"));
+        Assert.False(Play.Active("AlertDialog"));
     }
 
     [Fact]
@@ -146,12 +153,18 @@ public class STW2Tests
     public void CloseThroughTheHeaderThenExitFromLogin()
     {
         Play.Open("STW2");
+        var game = (STW2.GameSpin)UIManager.Instance.game;
         Play.Click("CloseBtn");
         Assert.False(Play.Active("STW2"));
         Assert.True(Play.Active("Login"));
+        // Exit clears the game, also a result that came in after the close, and leaves the
+        // server holding no player.
+        game.UpdateGamePlayHistory(0, "7", 1);
         Play.Click("ExitBtn");
         Assert.True(Application.QuitCalled);
         Assert.False(Aptitude.SFSConnect.Instance.sfs.IsConnected);
+        Assert.Equal("", game.gamePlayHis[0].transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Throws<System.InvalidOperationException>(() => Server.Instance.TransferPoint("player", 1));
 
         Play.Open("STW2", balance: 5);
         Play.Click("Chip10");

@@ -77,6 +77,8 @@ public class TC1Tests
         Assert.Equal("5", Play.Text("SingleContainer/5/Label"));
         Assert.Equal("10000", Play.Text("TC1/Balance"));
         Assert.Empty(UIManager.Instance.seatBetDict);
+        Assert.False(Host.Find("ClearBtn").GetComponent<Button>().interactable);
+        Assert.False(Host.Find("DoubleBtn").GetComponent<Button>().interactable);
     }
 
     [Fact]

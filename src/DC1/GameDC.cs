@@ -2360,6 +2360,7 @@ namespace DC1
                     inPlay += totalChip;
                     UpdateBalance(balance);
                     UpdatePlayForChips(inPlay);
+                    GroupBtnDC.RefreshInfoUI();
                 }
                 catch (Exception e)
                 {

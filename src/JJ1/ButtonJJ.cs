@@ -111,11 +111,15 @@ namespace JJ1
         {
             AudioManager.Instance.PlayMusic(Music.BUTTON);
             gameS.EnablePlayButton(GameUtils.ButtonType.REPEAT, false);
+            int placed = betHistory.Count;
             gameS.SendBetRequest(gameObject.name, OnError);
-            // The count and "S" marker are added unconditionally, even if the request later
-            // reports an error through OnError.
-            groupBetCount++;
-            parentName.Add("S");
+            // The count and "S" marker are added only when the bet was placed, not when the
+            // request reports an error through OnError.
+            if (betHistory.Count > placed)
+            {
+                groupBetCount++;
+                parentName.Add("S");
+            }
 
         }
 

@@ -2385,8 +2385,8 @@ namespace JJ1
                     {
                         int bet = entry.Value;
                         string seat = entry.Key;
-                        UpdateChipsOnSeat(seat, bet);
                         seatBetDict[seat] = bet;
+                        UpdateChipsOnSeat(seat, bet);
                         newPrevChips += bet;
                     }
 

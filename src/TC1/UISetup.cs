@@ -76,7 +76,7 @@ namespace TC1
 
         /// <summary>
         /// Restores the number and the seat's own sprite, also undoing a won sprite, and drops the
-        /// seat from seatBetDict.
+        /// seat from seatBetDict. Clear and Double turn off only when no seat holds a bet.
         /// </summary>
         public void clear()
         {
@@ -89,6 +89,11 @@ namespace TC1
             gameS.seatBetDict.Remove(seat);
             betHistory.Clear();
             lastBet = 0;
+            if (gameS.seatBetDict.Count <= 0)
+            {
+                gameS.EnablePlayButton(GameUtils.ButtonType.CLEAR, false);
+                gameS.EnablePlayButton(GameUtils.ButtonType.DOUBLE, false);
+            }
         }
 
         public void OnUndo(int chip)
