@@ -215,6 +215,26 @@ public class TC1Tests
     }
 
     [Fact]
+    public void GroupStakesKeepTheLimitAreSentAndEndWithTheRound()
+    {
+        Play.Open("TC1", balance: 100000);
+        var game = ((TC1.GameModelTC)UIManager.Instance.game).currentView;
+        Play.Click("Chip500");
+        for (int i = 0; i < 11; i++)
+        {
+            game.SendGroupBetRequest("AK", "DoubleRows/+2", e => { });
+        }
+        Assert.Equal(5000, game.groupBetDict["AK"]);
+        Assert.Equal("95000", Play.Text("TC1/Balance"));
+
+        Host.Run(56);
+        Assert.Equal(5000, Play.LastBets().Cast<SFSObject>().Single(b => b.GetText("seat") == "AK").GetInt("bet"));
+        Host.Run(4 + Server.ResultSeconds);
+        Assert.Equal(Constants.PLACE_YOUR_CHIPS, Play.Text("Msg"));
+        Assert.Empty(game.groupBetDict);
+    }
+
+    [Fact]
     public void CloseGoesThroughTheHeaderToLogin()
     {
         Play.Open("TC1");

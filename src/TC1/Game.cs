@@ -759,6 +759,11 @@ namespace TC1
 				windialog2X.GetComponent<Windialog2X>().EnableDialog(true);
 				Invoke("CloseWinDialog", 4.0f);
 			}
+			else
+			{
+				winDialog.GetComponent<DC1.WinDialogDC>().EnableDialog(true);
+				Invoke("CloseWinDialog", 4.0f);
+			}
 		}
 		public void CloseWinDialog()
 		{
@@ -918,12 +923,12 @@ namespace TC1
 		}
 
 		/// <summary>
-		/// Each call schedules its own hideMsg after 3 s, so an earlier message's timer can clear a
-		/// later message early.
+		/// Each call cancels the pending hideMsg and schedules its own after 3 s.
 		/// </summary>
 		public void UpdateStatusMsg(string msg)
 		{
 			txtMsg.text = msg;
+			CancelInvoke("hideMsg");
 			Invoke("hideMsg", 3f);
 			Blink();
 		}
@@ -1073,12 +1078,12 @@ namespace TC1
 			GameController.Instance.responceTime = DateTime.Now;
 			TimeSpan timediff = GameController.Instance.responceTime.Subtract(GameController.Instance.requesTime);
 
-			// Only the parameter is reduced by the request round trip. this.gameTime keeps the
-			// value assigned above and is what the countdown decrements. The reduced value drives
-			// the shown timer and the betting-closed test.
+			// The time is reduced by the request round trip, both the parameter and this.gameTime,
+			// which the countdown decrements. The reduced value drives the shown timer and the
+			// betting-closed test.
 			if (gameTime > 0)
 			{
-				gameTime = gameTime - timediff.Seconds;
+				this.gameTime = gameTime = gameTime - timediff.Seconds;
 			}
 			UnityEngine.Debug.Log(gameTime + " game Timer init");
 			string _luckyNo = string.Empty;
@@ -1252,6 +1257,7 @@ namespace TC1
 			EnableInfoAnimation(true);
 			highlight.StopHighlightAnim();
 			seatBetDict.Clear();
+			groupBetDict.Clear();
 			CloseWinDialog();
 			UpdatePlayForChips(inPlay);
 			StopCoroutine(countdownTimerCo);
@@ -1461,6 +1467,7 @@ namespace TC1
 		public void Clear()
 		{
 			seatBetDict.Clear();
+			groupBetDict.Clear();
 			rightPanel.GetComponent<tripleNumberPanelSwitch>().ResetTabs();
 			rightPanel.GetComponent<tripleNumberPanelSwitch>().Switch(0);
 			clrAction();
@@ -1602,6 +1609,7 @@ namespace TC1
 			catch (Exception e)
 			{
 				onError(e);
+				return RandomBet.NONE;
 			}
 
 			// totalChip still holds the running sum including dropped seats, so a partial fill
@@ -1820,7 +1828,7 @@ namespace TC1
 
 		public void ClearHistory()
 		{
-			for (int i = 0; i < 15; i++)
+			for (int i = 0; i < gamePlayHis.Length; i++)
 			{
 				UpdateGamePlayHistory(i, string.Empty, 1);
 			}
@@ -2355,13 +2363,14 @@ namespace TC1
 		}
 
 		/// <summary>
-		/// Sends every seat in seatBetDict with its full stake as one "bet" request.
+		/// Sends every seat in seatBetDict and every group in groupBetDict with its full stake as
+		/// one "bet" request.
 		/// </summary>
 		public void SendAllBetRequest()
 		{
 			var betArray = new SFSArray();
 			Debug.Log(groupBetDict.Count + " g s " + seatBetDict.Count);
-			foreach (KeyValuePair<string, int> entry in seatBetDict)
+			foreach (KeyValuePair<string, int> entry in seatBetDict.Concat(groupBetDict))
 			{
 				var betObj = new SFSObject();
 				betObj.PutText("seat", entry.Key);
@@ -2529,9 +2538,10 @@ namespace TC1
 				throw new NotEnoughCoinsException();
 			}
 
-			if (seatBetDict.ContainsKey(seat))
+			Dictionary<string, int> stakes = groupB ? groupBetDict : seatBetDict;
+			if (stakes.ContainsKey(seat))
 			{
-				_curChip += seatBetDict[seat];
+				_curChip += stakes[seat];
 			}
 
 			switch (seat.Length)

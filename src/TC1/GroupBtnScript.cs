@@ -262,15 +262,17 @@ namespace TC1
         {
             Vector3 offSet = new Vector3(0.5f, 0.5f, 0f);
             GameObject totalinfoUI = gameS.totalPlayInfoRUI;
+            GameObject alertBox = gameS.insuffBalanceBox;
             if (section == 3)
             {
                 offSet= new Vector3(-0.5f, 0.5f, 0f);
                 totalinfoUI = gameS.totalPlayInfoUI;
+                alertBox = gameS.insuffBalanceBoxR;
             }
 
-            // While the insufficient-balance box is open, hovering hides the info box instead of
-            // showing the sum.
-            if (gameS.insuffBalanceBox && gameS.insuffBalanceBox.activeSelf)
+            // While the section's insufficient-balance box is open, hovering hides the info box
+            // instead of showing the sum.
+            if (alertBox && alertBox.activeSelf)
             {
                 totalinfoUI.SetActive(false);
                 return;

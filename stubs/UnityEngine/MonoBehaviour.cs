@@ -37,6 +37,8 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => Host.invokes.Add((this, methodName, Host.clock + time));
 
+        public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(c => c.target == this && c.method == methodName);
+
         public static void print(object message) => Debug.Log(message);
 
         internal void Enable()
