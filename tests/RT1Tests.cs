@@ -113,6 +113,18 @@ public class RT1Tests
     }
 
     [Fact]
+    public void RandomBetReportsFullOnlyWhenEverySeatFits()
+    {
+        Play.Open("RT1", balance: 30);
+        Play.Click("Chip10");
+        Assert.Equal(GameUtils.RandomBet.FULL, Game.GenRandomBet(1, 3, _ => { }));
+        Assert.Equal("0", Play.Text("RT1/Balance"));
+        Play.Click("Chip50");
+        Assert.Equal(GameUtils.RandomBet.NONE, Game.GenRandomBet(1, 1, _ => { }));
+        Assert.Equal("30", Play.Text("InPlay"));
+    }
+
+    [Fact]
     public void InfoMuteWebsiteAndRefresh()
     {
         Play.Open("RT1");

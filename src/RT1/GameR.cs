@@ -355,11 +355,10 @@ namespace RT1
         }
 
         /// <summary>
-        /// GetKey is true on every frame the key is held, so Quit runs repeatedly until Escape is
-        /// released.
+        /// GetKeyDown is true only on the frame Escape is pressed, so Quit runs once per press.
         /// </summary>
         private void Update() {
-            if (Input.GetKey(KeyCode.Escape)) {
+            if (Input.GetKeyDown(KeyCode.Escape)) {
                 Quit();
             }
         }
@@ -417,16 +416,19 @@ namespace RT1
         }
 
         /// <summary>
-        /// Each call queues its own hide. A message shown 2 seconds after another one disappears
-        /// after 1 second.
+        /// Each call queues its own hide, and only the last one pending hides the panel, so every
+        /// message stays 3 seconds.
         /// </summary>
         private void ShowInstructionPanel() {
             instructionPanel.SetActive(true);
+            insPending++;
             Invoke("hideIns", 3f);
         }
 
+        private int insPending;
         private void hideIns() {
-            instructionPanel.SetActive(false);
+            if (--insPending <= 0)
+                instructionPanel.SetActive(false);
         }
         private void Quit() {
 
@@ -553,9 +555,9 @@ namespace RT1
         #region InitRelatedResponses
 
         /// <summary>
-        /// Applies the server's init state. Only the local gameTime parameter is reduced by the
-        /// request latency. TimeSpan.Seconds is the seconds component (0–59), so a 65-second gap
-        /// subtracts 5.
+        /// Applies the server's init state. gameTime is reduced by the request latency before the
+        /// countdown starts from it. TimeSpan.Seconds is the seconds component (0–59), so a
+        /// 65-second gap subtracts 5.
         /// </summary>
         public void UpdateInitResponse(int balance, int inplay, string roomID, int gameTime, string rules,
             int singleBetLimit, int doubleBetLimit, int tripleBetLimit, bool powerSpinMode, int powerSpinValue,
@@ -570,6 +572,7 @@ namespace RT1
             TimeSpan timeDiff = GameController.Instance.responceTime.Subtract(GameController.Instance.requesTime);
             if (gameTime > 0) {
                 gameTime -= timeDiff.Seconds;
+                this.gameTime = gameTime;
             }
             Debug.Log(gameTime + " game Timer init");
             string newestHist = string.Empty;
@@ -621,7 +624,7 @@ namespace RT1
             }
             else
             {
-                powerSpinValue = 1;
+                this.powerSpinValue = powerSpinValue = 1;
             }
             Debug.Log("powerSpinMode: " + powerSpinMode);
             Debug.Log("powerSpinValue: " + powerSpinValue);
@@ -965,6 +968,8 @@ namespace RT1
             int chipsRequired = 0;
             var betArray = new Sfs2X.Entities.Data.SFSArray();
             int prevRandBets = 0;
+            // balance + prevRandBets before the request charges it; stays -1 when the bet fails.
+            int funds = -1;
 
             try
             {
@@ -1052,6 +1057,7 @@ namespace RT1
                     }
                 }
 
+                funds = balance + prevRandBets;
                 SendRandomBetRequest(section, betArray, tripleBetTabIndex, prevRandBets, deleteSeats, chipsRequired, prevRandBets);
 
             }
@@ -1060,7 +1066,7 @@ namespace RT1
                 onError(ex);
             }
 
-            if (chipsRequired <= balance + prevRandBets)
+            if (chipsRequired <= funds)
             {
                 return RandomBet.FULL;
             }
@@ -1474,9 +1480,8 @@ namespace RT1
                     {
                         bool maxLimbet = false;
                         int prevBet = 0;
-                        // Reads the stake from seatBetDict when the key is there. Where it is
-                        // written back is decided by isGroupKey, not by which dictionary it was
-                        // read from.
+                        // Reads the stake from seatBetDict when the key is there, else from
+                        // groupBetDict, and writes the doubled stake back to the same one.
                         if (seatBetDict.ContainsKey(seat))
                         {
                             prevBet = seatBetDict[seat];
@@ -1495,7 +1500,7 @@ namespace RT1
                         if (!maxLimbet)
                         {
                             UpdateChipsOnSeat(seat, netBet);
-                            if (isGroupKey(seat))
+                            if (!seatBetDict.ContainsKey(seat))
                             {
                                 groupBetDict[seat] = netBet;
                             }
@@ -1879,16 +1884,18 @@ namespace RT1
         /// <summary>
         /// Two rules. The chip alone must not exceed balance, and the seat's total after adding it
         /// must not pass 5000. Example: 4800 already on a seat plus a 500 chip makes 5300 and
-        /// throws MaxLimitReachedException. The stake is looked up in seatBetDict only.
+        /// throws MaxLimitReachedException. The stake is looked up in groupBetDict when groupB is
+        /// set, else in seatBetDict.
         /// </summary>
         public void ValidateSingleBet(int bet, string seat, bool groupB = false) {
             int chips = bet;
+            var stakes = groupB ? groupBetDict : seatBetDict;
 
             if (chips > balance) {
                 throw new NotEnoughCoinsException();
             }
-            if (seatBetDict.ContainsKey(seat)) {
-                chips += seatBetDict[seat];
+            if (stakes.ContainsKey(seat)) {
+                chips += stakes[seat];
             }
             if (chips > 5000) {
                 throw new MaxLimitReachedException();
@@ -2072,8 +2079,8 @@ namespace RT1
         }
 
         /// <summary>
-        /// Compares only the total of last round's bets with the current balance. Stakes now on the
-        /// table are summed into chipsRequired but do not affect the result.
+        /// Compares the total of last round's bets with the current balance plus the stakes now on
+        /// the table (chipsRequired), which the rebet refunds first.
         /// </summary>
         public void ValidateRebet()
         {
@@ -2096,7 +2103,7 @@ namespace RT1
             {
                 prevbet += bets.Value;
             }
-            if (prevbet > balance)
+            if (prevbet > balance + chipsRequired)
             {
                 throw new NotEnoughCoinsException();
             }
