@@ -111,6 +111,33 @@ public class JJ1Tests
     }
 
     [Fact]
+    public void DoubleAndGroupStakesKeepTheTableLimit()
+    {
+        Play.Open("JJ1", balance: 100000);
+        Play.Click("Chip100");
+        Play.Click("Cards/01");
+        Play.Click("Chip1000");
+        for (int i = 0; i < 6; i++)
+        {
+            Play.Click("Cards/00");
+        }
+        Play.Click("DoubleBtn");
+        Assert.Equal("200", Chip("Cards/01"));
+        Assert.Equal("6000", Chip("Cards/00"));
+        Assert.Equal("6200", Play.Text("InPlay"));
+        Assert.Equal("93800", Play.Text("Joker/Balance"));
+        Assert.Equal(Constants.MAX_LIMIT_REACHED, Play.Text("Msg"));
+
+        var game = (JJ1.GameJoker)UIManager.Instance.game;
+        for (int i = 0; i < 11; i++)
+        {
+            game.SendGroupBetRequest("AK", "Ranks/AK", game.OnError);
+        }
+        Assert.Equal(10000, game.groupBetDict["AK"]);
+        Assert.Equal("16200", Play.Text("InPlay"));
+    }
+
+    [Fact]
     public void ARandomBetThatFitsRaisesNoAlert()
     {
         Play.Open("JJ1", balance: 50);

@@ -1982,11 +1982,11 @@ namespace JJ1
                         }
                         int multiplyBet = currentBet * 2;
 
-                        // Doubling any seat beyond 10000 throws MaxLimitReachedException, which is
-                        // reported through onError.
+                        // A seat whose double goes beyond 10000 keeps its stake; MAX_LIMIT_REACHED
+                        // is shown once the others are doubled and charged.
                         if (multiplyBet > 10000)
                         {
-                            throw new MaxLimitReachedException();
+                            max = true;
                         }
                         else
                         {
@@ -2425,8 +2425,8 @@ namespace JJ1
         public void ValidateSingleBet(int bet, string seat, bool groupB = false)
         {
             // The balance test covers only the new chip, while the table limit applies to the
-            // seat's running total. Example: 9,500 on the seat plus a 1,000 chip gives 10,500 and
-            // throws MaxLimitReachedException.
+            // seat's (with groupB, the group's) running total. Example: 9,500 on the seat plus a
+            // 1,000 chip gives 10,500 and throws MaxLimitReachedException.
             int curSeatBet = bet;
 
 
@@ -2436,9 +2436,10 @@ namespace JJ1
                 throw new NotEnoughCoinsException();
             }
 
-            if (seatBetDict.ContainsKey(seat))
+            Dictionary<string, int> betDict = groupB ? groupBetDict : seatBetDict;
+            if (betDict.ContainsKey(seat))
             {
-                curSeatBet += seatBetDict[seat];
+                curSeatBet += betDict[seat];
             }
 
             switch (UIManager.Instance.gameType)
