@@ -128,6 +128,25 @@ public class JJ3Tests
     }
 
     [Fact]
+    public void DoubleChargesTheSeatsItDoublesAndKeepsOneOverTheLimit()
+    {
+        Play.Open("JJ3", balance: 100000);
+        Play.Click("Chip10");
+        Play.Click("Cards/00");
+        Play.Click("Chip500");
+        for (int i = 0; i < 11; i++)
+        {
+            Play.Click("Cards/01");
+        }
+        Play.Click("DoubleBtn");
+        Assert.Equal("20", Chip("00"));
+        Assert.Equal("5500", Chip("01"));
+        Assert.Equal("5520", Play.Text("InPlay"));
+        Assert.Equal("94480", Play.Text("JJ3/Balance"));
+        Assert.Equal(Constants.MAX_LIMIT_REACHED, Play.Text("Msg"));
+    }
+
+    [Fact]
     public void ARoundSendsTheBetsSpinsAndPaysThenReopens()
     {
         Play.Open("JJ3", roundSeconds: 20);

@@ -2510,11 +2510,11 @@ namespace JJ3
                         }
                         int betValue = seatBalance * 2;
 
-                        // Any doubled seat above 10000 aborts through MaxLimitReachedException,
-                        // which OnError reports.
+                        // A doubled seat above 10000 keeps its stake and is reported once the
+                        // others are doubled and charged.
                         if(betValue > 10000)
                         {
-                            throw new MaxLimitReachedException();
+                            maxError = true;
                         }
                         if(!maxError)
                         {
@@ -2743,9 +2743,9 @@ namespace JJ3
             {
                 try
                 {
-                    // Validation adds the seat's existing stake to currentBet, so the 10000 check
-                    // is made on old plus new.
-                    ValidateSingleBet(currentBet, seat, false);
+                    // Only the difference to the seat's existing stake is validated, since the old
+                    // stake is refunded: the 10000 check is made on the new stake alone.
+                    ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat, false);
                     if (seatBetDict.ContainsKey(seat))
                     {
                         inPlay = inPlay - seatBetDict[seat];
@@ -3098,9 +3098,9 @@ namespace JJ3
         }
 
         /// <summary>
-        /// Rules: the new chips may not exceed the balance, and the seat's existing stake plus the
-        /// new chips may not exceed 10000. Example: 9990 already on the seat plus 20 throws
-        /// MaxLimitReachedException.
+        /// Rules: the new chips may not exceed the balance, and the seat's (with groupB, the
+        /// group's) existing stake plus the new chips may not exceed 10000. Example: 9990 already
+        /// on the seat plus 20 throws MaxLimitReachedException.
         /// </summary>
         public void ValidateSingleBet(int bet, string seat , bool groupB=false)
         {
@@ -3110,9 +3110,10 @@ namespace JJ3
                 throw new NotEnoughCoinsException();
             }
             
-            if (seatBetDict.ContainsKey(seat))
+            Dictionary<string, int> betDict = groupB ? groupBetDict : seatBetDict;
+            if (betDict.ContainsKey(seat))
             {
-                totalBet = totalBet + seatBetDict[seat];
+                totalBet = totalBet + betDict[seat];
             }
 
             if(totalBet > 10000)
