@@ -41,6 +41,17 @@ public class SC1Tests
         }
         Assert.Equal(Constants.MAX_LIMIT_REACHED, Play.Text("Msg"));
         Assert.Equal("10000", Play.Text("InPlay"));
+
+        // A named group bet keeps the same cap on its own total.
+        Play.Open("SC1", balance: 100000);
+        Play.Click("Chip1000");
+        var row = Host.Find("Row2").GetComponent<SC1.GroupButtonSC>();
+        for (int i = 0; i < 11; i++)
+        {
+            Host.Find("SC1").GetComponent<SC1.GameJoker16C>().SendGroupBetRequest("Row2", "Row2", row.OnError);
+        }
+        Assert.Equal(Constants.MAX_LIMIT_REACHED, Play.Text("Msg"));
+        Assert.Equal("10000", Play.Text("InPlay"));
     }
 
     [Fact]
@@ -58,6 +69,20 @@ public class SC1Tests
         Play.RClick("Board/12");
         Assert.Equal("Play", Play.Text("Board/12/ChipV(Clone)/Value"));
         Assert.Equal("150", Play.Text("InPlay"));
+
+        // An undone group chip leaves no trace: the next undo takes the single chip after it.
+        Play.Open("SC1");
+        Play.Click("Chip10");
+        Play.Click("Board/22");
+        Play.Click("Row2");
+        Play.RClick("Board/22");
+        Play.Click("Row2");
+        Play.Click("Board/22");
+        Play.RClick("Board/22");
+        Assert.Equal("10", Play.Text("Row2/ChipV(Clone)/Value"));
+        Play.RClick("Row2");
+        Assert.Equal("10", Play.Text("Board/22/ChipV(Clone)/Value"));
+        Assert.Equal("9960", Play.Text("SC1/Balance"));
     }
 
     [Fact]

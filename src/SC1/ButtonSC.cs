@@ -93,6 +93,7 @@ namespace SC1
                             gameS.UpdateTotalBalanceGroup();
                           
                         }
+                        parentName.RemoveAt(groupBetCount);
                     }
 
 

@@ -766,11 +766,12 @@ namespace SC1
             Aptitude.GameController.Instance.responceTime = System.DateTime.Now;
             // The lag between request and response is taken off the remaining time.
             // TimeSpan.Seconds is only the seconds component, so a 1.8 s lag subtracts 1. The
-            // adjustment applies to the parameter, which is what the timer label shows.
+            // adjusted time drives the timer label, the countdown and the wait for the result.
             TimeSpan timeDiff = Aptitude.GameController.Instance.responceTime.Subtract(Aptitude.GameController.Instance.requesTime);
             if (gameTime > 0)
             {
                 gameTime -= timeDiff.Seconds;
+                this.gameTime = gameTime;
             }
             Debug.Log(gameTime + " game Timer init");
 
@@ -827,7 +828,7 @@ namespace SC1
             }
             else
             {
-                powerSpinValue = 1;
+                this.powerSpinValue = powerSpinValue = 1;
             }
             Debug.Log("powerSpinMode: " + powerSpinMode);
             Debug.Log("powerSpinValue: " + powerSpinValue);
@@ -2147,6 +2148,7 @@ namespace SC1
                     balance += valueUsed;
                     inPlay -= valueUsed;
                     seatBetDict.Clear();
+                    groupBetDict.Clear();
                     foreach (KeyValuePair<string, int> re in previousBet)
                     {
                         int p = re.Value;
@@ -2191,9 +2193,10 @@ namespace SC1
             {
                 throw new NotEnoughCoinsException();
             }
-            if (seatBetDict.ContainsKey(seat))
+            Dictionary<string, int> betDict = groupB ? groupBetDict : seatBetDict;
+            if (betDict.ContainsKey(seat))
             {
-                Chips += seatBetDict[seat];
+                Chips += betDict[seat];
             }
             if (Chips > 10000)
             {
