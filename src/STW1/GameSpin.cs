@@ -773,6 +773,7 @@ namespace STW1
             TimeSpan span = GameController.Instance.responceTime.Subtract (GameController.Instance.requesTime);
             if (gameTime > 0) {
                 gameTime -= span.Seconds;
+                this.gameTime = gameTime;
             }
             Debug.Log (gameTime + " game Timer init");
 
@@ -2075,14 +2076,16 @@ namespace STW1
             } else {
                 List<string> tempList = new List<string> ();
                 tempList.Clear ();
-                // Both branches add all ten digits, so the per-seat limit check covers seats 0 to
-                // 9 whatever the parity.
+                // "E" adds the even digits and any other name the odd ones, so the per-seat limit
+                // check covers only the five seats that are bet.
                 for (int i = 0; i < 10; i++) {
                     string newSeat = null;
                     if (name == "E") {
-                        newSeat = i.ToString ();
-                        tempList.Add (newSeat);
-                    } else {
+                        if (i % 2 == 0) {
+                            newSeat = i.ToString ();
+                            tempList.Add (newSeat);
+                        }
+                    } else if (i % 2 != 0) {
                         newSeat = i.ToString ();
                         tempList.Add (newSeat);
                     }
