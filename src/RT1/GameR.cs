@@ -416,19 +416,16 @@ namespace RT1
         }
 
         /// <summary>
-        /// Each call queues its own hide, and only the last one pending hides the panel, so every
-        /// message stays 3 seconds.
+        /// Each call cancels the pending hide and queues its own, so every message stays 3 seconds.
         /// </summary>
         private void ShowInstructionPanel() {
             instructionPanel.SetActive(true);
-            insPending++;
+            CancelInvoke("hideIns");
             Invoke("hideIns", 3f);
         }
 
-        private int insPending;
         private void hideIns() {
-            if (--insPending <= 0)
-                instructionPanel.SetActive(false);
+            instructionPanel.SetActive(false);
         }
         private void Quit() {
 
