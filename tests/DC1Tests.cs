@@ -101,6 +101,26 @@ public class DC1Tests
     }
 
     [Fact]
+    public void ASection3GroupRightClickUndoesItsSeats()
+    {
+        Play.Open("DC1");
+        var seat = Object.Instantiate(Host.Find("DoubleBets/40"), Host.Find("DoubleBets").transform);
+        seat.name = "140";
+        seat.GetComponent<Button>().onClick.RemoveAllListeners();
+        var group = Object.Instantiate(Host.Find("Rows/+4"), Host.Find("Rows").transform).GetComponent<GroupBtnDC>();
+        group.name = "+4";
+        group.section = 3;
+        group.tab = 1;
+        Host.Frame(1f / 30);
+        Play.Click("Chip10");
+        Play.Click("DoubleBets/140");
+        Assert.Equal("9990", Play.Text("DC1/Balance"));
+        Host.Click(group.gameObject, UnityEngine.EventSystems.PointerEventData.InputButton.Right);
+        Assert.Equal("", Play.Text("DoubleBets/140/AmountBox/Amount"));
+        Assert.Equal("10000", Play.Text("DC1/Balance"));
+    }
+
+    [Fact]
     public void RandomBetsReplaceTheSectionAndAFullBetGivesNoWarning()
     {
         Play.Open("DC1", balance: 100);
@@ -117,6 +137,19 @@ public class DC1Tests
         Play.Click("Random75");
         Assert.Equal(Constants.NOT_ENOUGH_POINTS, Play.Text("Msg"));
         Assert.Equal("100", Play.Text("InPlay"));
+    }
+
+    [Fact]
+    public void TheWinDialogShowsTheTripleWin()
+    {
+        Play.Open("TC2");
+        Server.NextLucky = "445";
+        Play.Click("Chip10");
+        Play.Click("Tab4");
+        Play.Click("445");
+        Host.Run(74);
+        var dialog = Host.Find("TC2").GetComponent<TC1.Game>().winDialog.GetComponent<WinDialogDC>();
+        Assert.Equal("9000", dialog.winTripleTxt.text);
     }
 
     [Fact]

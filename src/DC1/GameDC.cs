@@ -102,6 +102,7 @@ namespace DC1
         #region properties
         private bool playstatus = false;
         private bool gameStarted = false;
+        private int msgShown = 0;
         private string rules;
         /// <summary>
         /// Per-seat stake caps by digit count. They are 0 until UpdateInitResponse sets them.
@@ -869,11 +870,12 @@ namespace DC1
         }
 
         /// <summary>
-        /// The text clears 3 s later through HideMsg, which is invoked by name.
+        /// The text clears 3 s after the latest message through HideMsg, which is invoked by name.
         /// </summary>
         public void UpdateStatusMsg(string msg)
         {
             txtMsg.text = msg;
+            msgShown++;
             Invoke("HideMsg", 3.0f);
         }
 
@@ -884,7 +886,11 @@ namespace DC1
 
         void HideMsg()
         {
-            txtMsg.text = string.Empty;
+            // An earlier message's HideMsg leaves a newer message up.
+            if (--msgShown == 0)
+            {
+                txtMsg.text = string.Empty;
+            }
         }
 
         public void CancelTweens()
@@ -1043,6 +1049,7 @@ namespace DC1
             if (gameTime > 0)
             {
                 gameTime -= ts.Seconds;
+                this.gameTime = gameTime;
             }
 
             Debug.Log(gameTime + " game Timer init");
@@ -1601,8 +1608,8 @@ namespace DC1
 
 
             // FULL means every drawn seat fit the budget. PARTIAL means some fit. NONE means none
-            // did. The check runs even after onError has been invoked.
-            if (totalChips <= budget)
+            // did. After onError nothing was drawn, so the result is NONE.
+            if (totalChips > 0 && totalChips <= budget)
             {
                 return RandomBet.FULL;
             }

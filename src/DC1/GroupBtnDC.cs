@@ -131,7 +131,8 @@ namespace DC1 {
                 ISFSArray data = new SFSArray();
                 string seatNo = null;
                 // Each group is ten seats. In section 2, row button "3" covers "30".."39", and
-                // column button "3" covers "03", "13" .. "93".
+                // column button "3" covers "03", "13" .. "93". Section 3 adds tab*100, as in
+                // GetTotalWinAmt.
                 for (int i = 0; i < 10; i++)
                 {
                     if (row)
@@ -141,12 +142,22 @@ namespace DC1 {
                             // D2 pads to two digits so the result matches seat keys such as "05".
                             seatNo = (i + (Convert.ToInt32(this.name) * 10)).ToString("D2");
                         }
+                        else if (section == 3)
+                        {
+                            int val = (tab == 0) ? 0 : (tab * 100);
+                            seatNo = (val + (i + (Convert.ToInt32(this.name) * 10))).ToString("D3");
+                        }
                     }
                     else
                     {
                         if (section == 2)
                         {
                             seatNo = ((i * 10) + Convert.ToInt32(this.name)).ToString("D2");
+                        }
+                        else if (section == 3)
+                        {
+                            int val = (tab == 0) ? 0 : (tab * 100);
+                            seatNo = (val + (i * 10 + Convert.ToInt32(this.name))).ToString("D3");
                         }
                     }
 
@@ -175,13 +186,15 @@ namespace DC1 {
 		{
 			Vector3 pos = new Vector3(0.5f, 0.5f, 0f);
 			GameObject totalPlayInfoUI = gameS.totalPlayInfoRUI;
+			GameObject insuffBalanceBox = gameS.insuffBalanceBox;
 			if (section == 3)
 			{
 				pos = new Vector3(-0.5f, 0.5f, 0f);
 				totalPlayInfoUI = gameS.totalPlayInfoUI;
+				insuffBalanceBox = gameS.insuffBalanceBoxR;
 			}
 			// check if insufficient balance dialog is open
-			if (gameS.insuffBalanceBox && gameS.insuffBalanceBox.activeSelf)
+			if (insuffBalanceBox && insuffBalanceBox.activeSelf)
 			{
 				totalPlayInfoUI.SetActive(false);
 				return;

@@ -14,6 +14,7 @@ namespace DC1 {
 			winTxt.text = winChips;
 			winSingleTxt.text = singleWinChips;
 			winDoubleTxt.text = doubleWinChips;
+			winTripleTxt.text = tripleWinChips;
 		}
 
 		/// <summary>
