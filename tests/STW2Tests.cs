@@ -113,6 +113,33 @@ public class STW2Tests
     }
 
     [Fact]
+    public void GroupBetsAreDoubledInPlaceSentAtStopBettingAndCleared()
+    {
+        Play.Open("STW2");
+        var game = (STW2.GameSpin)UIManager.Instance.game;
+        Play.Click("Chip10");
+        game.SendGroupBetRequest("7", "7", e => { });
+        Play.Click("DoubleBtn");
+        Assert.Equal(20, game.groupBetDict["7"]);
+        Assert.False(game.seatBetDict.ContainsKey("7"));
+        Assert.Equal("9980", Play.Text("STW2/Balance"));
+        Host.Run(56);
+        var bet = (SFSObject)Play.LastBets().GetSFSObject(0);
+        Assert.Equal("7", bet.GetText("seat"));
+        Assert.Equal(20, bet.GetInt("bet"));
+
+        // A cleared group bet is refunded and not sent.
+        Play.Open("STW2");
+        game = (STW2.GameSpin)UIManager.Instance.game;
+        Play.Click("Chip10");
+        game.SendGroupBetRequest("7", "7", e => { });
+        Play.Click("ClearBtn");
+        Host.Run(56);
+        Assert.Equal(0, Play.LastBets().Count);
+        Assert.Equal("10000", Play.Text("STW2/Balance"));
+    }
+
+    [Fact]
     public void InfoOpensAndCloses()
     {
         Play.Open("STW2");

@@ -93,11 +93,11 @@ namespace STW2 {
     int temp;
     private void BetButtonChipUpdate() {
       temp = chipValue;
-      // Greedy split walking selectedChip from last to first, using each value at most once: with
-      // chips 1, 5, 10 and 50, a stake of 66 shows 50, 10, 5 and 1.
+      // Greedy split walking selectedChip from last to first, using each value as often as it fits:
+      // with chips 1, 5, 10 and 50, a stake of 66 shows 50, 10, 5 and 1, and 12 shows 10, 1 and 1.
       int[] count = new int[gameS.selectedChip.Length];
       for (int i = gameS.selectedChip.Length - 1; i > -1; i--) {
-        if (temp >= gameS.selectedChip[i].chips) {
+        while (temp >= gameS.selectedChip[i].chips) {
           count[i]++;
           temp -= gameS.selectedChip[i].chips;
         }

@@ -14,7 +14,7 @@ namespace STW2
     /// Screen controller for one wheel round. GameCentre is an interface here because MonoBehaviour
     /// already takes the single base-class slot. Handlers that this screen does not use are left
     /// empty. Bets are tallied locally: placing a bet moves chips from balance to inPlay, and
-    /// SendAllBetRequest submits seatBetDict when betting stops.
+    /// SendAllBetRequest submits seatBetDict and groupBetDict when betting stops.
     /// </summary>
     public class GameSpin : MonoBehaviour, GameCentre
     {
@@ -764,6 +764,7 @@ namespace STW2
             if (gameTime > 0)
             {
                 gameTime -= timeSpan.Seconds;
+                this.gameTime = gameTime;
             }
             Debug.Log(gameTime + " game Timer init");
             string lucky = string.Empty;
@@ -1040,6 +1041,7 @@ namespace STW2
         public void Clear()
         {
             seatBetDict.Clear();
+            groupBetDict.Clear();
             clrAction();
         }
 
@@ -1553,7 +1555,7 @@ namespace STW2
 
                 balance += inPlay;
                 // The whole inPlay amount returns to balance. Clear then empties seatBetDict and
-                // resets the slots. Nothing happens once betting has closed.
+                // groupBetDict and resets the slots. Nothing happens once betting has closed.
                 inPlay = 0;
 
                 UpdatePlayForChips(inPlay);
@@ -1668,7 +1670,7 @@ namespace STW2
                             UpdateChipsOnSeat(seat, nextBetChip);
                             // Group keys live in groupBetDict, so the doubled amount must be
                             // written back to the same dictionary it was read from.
-                            if (isGroupKey(seat))
+                            if (!seatBetDict.ContainsKey(seat))
                             {
                                 groupBetDict[seat] = nextBetChip;
                             }
@@ -1706,8 +1708,8 @@ namespace STW2
         }
 
         /// <summary>
-        /// Decides whether SendDoubleRequest reads and writes groupBetDict or seatBetDict. It
-        /// returns false for every game type not listed.
+        /// Tells whether a key is a group key under the game types listed. It returns false for
+        /// every game type not listed.
         /// </summary>
         bool isGroupKey(string key)
         {
@@ -1891,9 +1893,16 @@ namespace STW2
         {
             ISFSArray array = new SFSArray();
             Debug.Log(groupBetDict.Count + " g s " + seatBetDict.Count);
-            // Sends one entry per seat carrying that seat's accumulated total. Only seatBetDict
-            // entries go into the array.
+            // Sends one entry per seat carrying that seat's accumulated total, then one per group
+            // key from groupBetDict, whose chips were taken from the balance as well.
             foreach (KeyValuePair<string, int> kvp in seatBetDict)
+            {
+                ISFSObject o = new SFSObject();
+                o.PutText("seat", kvp.Key);
+                o.PutInt("bet", kvp.Value);
+                array.AddSFSObject(o);
+            }
+            foreach (KeyValuePair<string, int> kvp in groupBetDict)
             {
                 ISFSObject o = new SFSObject();
                 o.PutText("seat", kvp.Key);
@@ -2141,12 +2150,14 @@ namespace STW2
                 if (name == "E")
                 {
                     no = i.ToString();
+                    if (i % 2 == 0)
                     {
                         seatlist.Add(no);
                     }
                 }
                 else
                 {
+                    if (i % 2 != 0)
                     {
                         no = i.ToString();
 
@@ -2476,10 +2487,10 @@ namespace STW2
                 totalRebetValue += kvp.Value;
             }
 
-            // Compares the previous total with the balance as it stands, before the current bets
-            // are refunded. Example: balance 100 with 30 on the table still rejects a previous
-            // total of 120.
-            if (totalRebetValue > balance)
+            // Compares the previous total with the balance plus the current bets, which
+            // SendRebetRequest refunds. Example: balance 100 with 30 on the table accepts a
+            // previous total of 120.
+            if (totalRebetValue > balance + totalBetValue)
             {
                 throw new NotEnoughCoinsException();
             }
