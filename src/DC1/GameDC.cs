@@ -102,7 +102,6 @@ namespace DC1
         #region properties
         private bool playstatus = false;
         private bool gameStarted = false;
-        private int msgShown = 0;
         private string rules;
         /// <summary>
         /// Per-seat stake caps by digit count. They are 0 until UpdateInitResponse sets them.
@@ -875,7 +874,7 @@ namespace DC1
         public void UpdateStatusMsg(string msg)
         {
             txtMsg.text = msg;
-            msgShown++;
+            CancelInvoke("HideMsg");
             Invoke("HideMsg", 3.0f);
         }
 
@@ -886,11 +885,7 @@ namespace DC1
 
         void HideMsg()
         {
-            // An earlier message's HideMsg leaves a newer message up.
-            if (--msgShown == 0)
-            {
-                txtMsg.text = string.Empty;
-            }
+            txtMsg.text = string.Empty;
         }
 
         public void CancelTweens()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Aptitude;
 using GameUtils;
 using Sfs2X.Entities.Data;
@@ -1895,14 +1896,7 @@ namespace STW2
             Debug.Log(groupBetDict.Count + " g s " + seatBetDict.Count);
             // Sends one entry per seat carrying that seat's accumulated total, then one per group
             // key from groupBetDict, whose chips were taken from the balance as well.
-            foreach (KeyValuePair<string, int> kvp in seatBetDict)
-            {
-                ISFSObject o = new SFSObject();
-                o.PutText("seat", kvp.Key);
-                o.PutInt("bet", kvp.Value);
-                array.AddSFSObject(o);
-            }
-            foreach (KeyValuePair<string, int> kvp in groupBetDict)
+            foreach (KeyValuePair<string, int> kvp in seatBetDict.Concat(groupBetDict))
             {
                 ISFSObject o = new SFSObject();
                 o.PutText("seat", kvp.Key);
@@ -2472,6 +2466,7 @@ namespace STW2
             {
                 totalBetValue += kvp.Value;
             }
+            int refunded = totalBetValue;
             int totalRebetValue = 0;
             foreach (KeyValuePair<string, int> kvp in previousBet)
             {
@@ -2487,10 +2482,10 @@ namespace STW2
                 totalRebetValue += kvp.Value;
             }
 
-            // Compares the previous total with the balance plus the current bets, which
+            // Compares the previous total with the balance plus the current seat bets, which
             // SendRebetRequest refunds. Example: balance 100 with 30 on the table accepts a
             // previous total of 120.
-            if (totalRebetValue > balance + totalBetValue)
+            if (totalRebetValue > balance + refunded)
             {
                 throw new NotEnoughCoinsException();
             }
