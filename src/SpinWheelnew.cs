@@ -22,8 +22,7 @@ public class SpinWheelnew : MonoBehaviour
     public bool plus = true;
     void Start()
     {
-        float itemCount = (float)prize.Count;
-        anglePerItem = 360f / itemCount;
+        anglePerItem = 360f / prize.Count;
     }
     void WheelSpin()
     {
