@@ -20,29 +20,29 @@ public class GameHistoryItem : MonoBehaviour
 	{
 		// The object's name is the key passed to the callback. Names of length 2 to 5 parse all
 		// but their last character, so "123" gives 12. Other lengths leave 0.
-		string portName = transform.name;
-		Debug.Log (portName);
-		if (portName != string.Empty || portName != null) 
+		string itemName = transform.name;
+		Debug.Log (itemName);
+		if (itemName != string.Empty || itemName != null) 
 		{
 			int  number = 0;
-			if (portName.Length == 2) 
+			if (itemName.Length == 2) 
 			{
-				int.TryParse (portName.Substring (0, 1), out number);
+				int.TryParse (itemName.Substring (0, 1), out number);
 			} 
-			else if (portName.Length == 3) 
+			else if (itemName.Length == 3) 
 			{
-				int.TryParse (portName.Substring (0, 2), out number);
+				int.TryParse (itemName.Substring (0, 2), out number);
 			}
-			else if (portName.Length == 4) 
+			else if (itemName.Length == 4) 
 			{
-				int.TryParse (portName.Substring (0, 3), out number);
+				int.TryParse (itemName.Substring (0, 3), out number);
 			}
 
-			else if (portName.Length == 5) 
+			else if (itemName.Length == 5) 
 			{
-				int.TryParse (portName.Substring (0, 4), out number);
+				int.TryParse (itemName.Substring (0, 4), out number);
 			}
 		}
-		onClick.Invoke (portName);
+		onClick.Invoke (itemName);
 	}
 }
