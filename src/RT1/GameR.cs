@@ -896,9 +896,7 @@ namespace RT1
 
         public GameObject GetWinImageTray {
             get {
-                GameObject trayObj = null;
-                trayObj = winNumberI.transform.parent.gameObject;
-                return trayObj;
+                return winNumberI.transform.parent.gameObject;
             }
         }
 
@@ -996,7 +994,7 @@ namespace RT1
                     modList = new List<string>();
                     for (int i = startIndex; i < endIndex; i++)
                     {
-                        modList.Add(section3Slots[i].ToString());
+                        modList.Add(section3Slots[i]);
                     }
                 }
                 else if (section == 4)
@@ -1253,7 +1251,7 @@ namespace RT1
                 winMarker.transform.parent = buttonContainer.parent;
             } );
             GameController.Instance.wheelSpinSound.Stop();
-            yield return new WaitForSeconds(1f);;
+            yield return new WaitForSeconds(1f);
             #region sound
             for (int i = 0; i < blackButtonID.Length; i++)
             {
@@ -2002,7 +2000,7 @@ namespace RT1
                 endIndex = (tripleBetTabIndex + 1) * 100;
                 modList = new List<string>();
                 for (int i = startIndex; i < endIndex; i++) {
-                    modList.Add(section3Slots[i].ToString());
+                    modList.Add(section3Slots[i]);
                 }
             } else if (section == 4) {
                 startIndex = 0;
