@@ -1663,14 +1663,14 @@ namespace RT1
                 foreach (KeyValuePair<string, int> seats in seatBetDict)
                 {
                     Sfs2X.Entities.Data.ISFSObject sbetGroup = new Sfs2X.Entities.Data.SFSObject();
-                    Sfs2X.Entities.Data.ISFSObject betarr = new Sfs2X.Entities.Data.SFSObject();
+                    Sfs2X.Entities.Data.ISFSObject singleBet = new Sfs2X.Entities.Data.SFSObject();
                     Sfs2X.Entities.Data.ISFSArray singleGroupBet = new Sfs2X.Entities.Data.SFSArray();
-                    betarr.PutText("group_id", "R_GRP1");
+                    singleBet.PutText("group_id", "R_GRP1");
                     sbetGroup.PutText("seat", seats.Key);
                     singleGroupBet.AddSFSObject(sbetGroup);
-                    betarr.PutSFSArray("seats", singleGroupBet);
-                    betarr.PutInt("bet", seats.Value);
-                    betsArr.AddSFSObject(betarr);
+                    singleBet.PutSFSArray("seats", singleGroupBet);
+                    singleBet.PutInt("bet", seats.Value);
+                    betsArr.AddSFSObject(singleBet);
                 }
 
                 if (groupBetDict.Count > 0)
