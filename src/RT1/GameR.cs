@@ -896,9 +896,7 @@ namespace RT1
 
         public GameObject GetWinImageTray {
             get {
-                GameObject trayObj = null;
-                trayObj = winNumberI.transform.parent.gameObject;
-                return trayObj;
+                return winNumberI.transform.parent.gameObject;
             }
         }
 
@@ -996,7 +994,7 @@ namespace RT1
                     modList = new List<string>();
                     for (int i = startIndex; i < endIndex; i++)
                     {
-                        modList.Add(section3Slots[i].ToString());
+                        modList.Add(section3Slots[i]);
                     }
                 }
                 else if (section == 4)
@@ -1253,7 +1251,7 @@ namespace RT1
                 winMarker.transform.parent = buttonContainer.parent;
             } );
             GameController.Instance.wheelSpinSound.Stop();
-            yield return new WaitForSeconds(1f);;
+            yield return new WaitForSeconds(1f);
             #region sound
             for (int i = 0; i < blackButtonID.Length; i++)
             {
@@ -1665,14 +1663,14 @@ namespace RT1
                 foreach (KeyValuePair<string, int> seats in seatBetDict)
                 {
                     Sfs2X.Entities.Data.ISFSObject sbetGroup = new Sfs2X.Entities.Data.SFSObject();
-                    Sfs2X.Entities.Data.ISFSObject betarr = new Sfs2X.Entities.Data.SFSObject();
+                    Sfs2X.Entities.Data.ISFSObject singleBet = new Sfs2X.Entities.Data.SFSObject();
                     Sfs2X.Entities.Data.ISFSArray singleGroupBet = new Sfs2X.Entities.Data.SFSArray();
-                    betarr.PutText("group_id", "R_GRP1");
+                    singleBet.PutText("group_id", "R_GRP1");
                     sbetGroup.PutText("seat", seats.Key);
                     singleGroupBet.AddSFSObject(sbetGroup);
-                    betarr.PutSFSArray("seats", singleGroupBet);
-                    betarr.PutInt("bet", seats.Value);
-                    betsArr.AddSFSObject(betarr);
+                    singleBet.PutSFSArray("seats", singleGroupBet);
+                    singleBet.PutInt("bet", seats.Value);
+                    betsArr.AddSFSObject(singleBet);
                 }
 
                 if (groupBetDict.Count > 0)
@@ -2002,7 +2000,7 @@ namespace RT1
                 endIndex = (tripleBetTabIndex + 1) * 100;
                 modList = new List<string>();
                 for (int i = startIndex; i < endIndex; i++) {
-                    modList.Add(section3Slots[i].ToString());
+                    modList.Add(section3Slots[i]);
                 }
             } else if (section == 4) {
                 startIndex = 0;
