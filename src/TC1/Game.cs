@@ -681,7 +681,7 @@ namespace TC1
 			GameObject panelTab = tabSwitch.GetTabById(panelId);
 
 			// The three-digit seat is marked 0.5 s later, after its panel has been switched in.
-			StartCoroutine(test(panelTab, numThree, tripleBetWinChips > 0));
+			StartCoroutine(HighlightWonTripleSeat(panelTab, numThree, tripleBetWinChips > 0));
 
 			if (totalBetWinChips > 0)
 			{
@@ -724,7 +724,7 @@ namespace TC1
 			balAnimPanel.SetActive(false);
 		}
 
-		private IEnumerator test(GameObject panelTab, string number, bool tripleBetWon)
+		private IEnumerator HighlightWonTripleSeat(GameObject panelTab, string number, bool tripleBetWon)
 		{
 			yield return new WaitForSeconds(.5f);
 			GameObject seatObj = panelTab.transform.Find("InnerFrame").Find(number).gameObject;
