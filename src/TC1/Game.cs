@@ -1719,17 +1719,17 @@ namespace TC1
 		{
 			wheel.CancelTweens();
 			string luck = luckyNo.Substring(0, 1);
-			int outer = int.Parse(luck.ToString());
+			int outer = int.Parse(luck);
 			luck = luckyNo.Substring(1, 1);
-			int mid = int.Parse(luck.ToString());
+			int mid = int.Parse(luck);
 			luck = luckyNo.Substring(2, 1);
-			int inner = int.Parse(luck.ToString());
+			int inner = int.Parse(luck);
 			GameController.Instance.wheelSpinSound.Play();
 			this.Result.text = string.Empty;
 			spinScriptCS.temp = outer;
 			spinScriptCS2.temp = mid;
 			spinScriptCS3.temp = inner;
-			ShowResultTxt(luckyNo.ToString(), totalWon);
+			ShowResultTxt(luckyNo, totalWon);
 			spinScriptCS.startRotation(outer.ToString(), 1);
 			spinScriptCS2.startRotation(mid.ToString(), 2);
 			spinScriptCS3.startRotation(inner.ToString(), 3);
@@ -1801,7 +1801,7 @@ namespace TC1
 		private void ShowResultTxt(string number, int totalWin)
 		{
 			Result.gameObject.SetActive(false);
-			Result.text = number.ToString();
+			Result.text = number;
 			EnableWinLabel(false);
 			StartCoroutine(Res(number, totalWin));
 		}

@@ -200,7 +200,7 @@ namespace TC1
                                     }
                                     // Only the seat's most recent bet is undone, not its whole
                                     // stake.
-                                    int toBeRemovedBet = (int)script.betHistory.LastOrDefault();
+                                    int toBeRemovedBet = script.betHistory.LastOrDefault();
                                     ISFSObject undoData = new SFSObject();
                                     undoData.PutText("seat", key);
                                     undoData.PutInt("bet", toBeRemovedBet);
@@ -238,7 +238,7 @@ namespace TC1
                                         script = GameObject.Find(key).GetComponent<UISetup>();
                                     }
 
-                                    int toBeRemovedBet = (int)script.betHistory.LastOrDefault();
+                                    int toBeRemovedBet = script.betHistory.LastOrDefault();
                                     ISFSObject undoData = new SFSObject();
                                     undoData.PutText("seat", key);
                                     undoData.PutInt("bet", toBeRemovedBet);
