@@ -443,7 +443,6 @@ namespace TC1
 			for (int i = 0; i < 10; i++)
 			{
 				GameObject prefab = Instantiate(singleBetSlotPrefab);
-				GridLayoutGroup layout = singleBetContainer.GetComponent<GridLayoutGroup>();
 				prefab.transform.SetParent(singleBetContainer.transform);
 				// SetParent keeps world scale by default, so local scale is reset to 1 after
 				// parenting.
@@ -980,9 +979,6 @@ namespace TC1
 		{
 			if (!hide)
 			{
-				string minutes = Mathf.Floor(sec / 60).ToString("00");
-				string seconds = Mathf.Floor(sec % 60).ToString("00");
-
 				txtTimer.text = sec.ToString("D2");
 				if (sec <= 15 && sec > 5)
 				{

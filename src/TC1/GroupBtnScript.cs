@@ -366,7 +366,6 @@ namespace TC1
 
 
             GameObject alertBoxParent = gameS.insuffBalanceBox;
-            Vector3 offSet = new Vector3(0.5f, 0.5f, 0f);
             if (section == 3)
             {
                 alertBoxParent = gameS.insuffBalanceBoxR;

@@ -11,7 +11,6 @@ namespace TC1
         /// </summary>
         private void OnXAnimComplete()
         {
-            GameController gameControllerObj = GameController.Instance;
             transform.parent.GetComponent<Wheel>().ShowPowerModeOnSpin(UIManager.Instance.powerSpinValue,UIManager.Instance.powerSpinMode);
 
         }

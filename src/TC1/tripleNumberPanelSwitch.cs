@@ -29,8 +29,6 @@ namespace TC1
         /// </summary>
         public void Switch(int panNo)
         {
-
-            bool b = false;
             for (int i = 0; i < 10; i++)
             {
                 tripleNumberPan[i].SetActive(false);
@@ -49,7 +47,6 @@ namespace TC1
                     ChangeTabSprite(i, TabState.UNSELECTED);
                 }
             }
-            GameController gameControllerObj=GameController.Instance;
             // Reset reads this index to decide which tab stays selected.
             UIManager.Instance.tripleBetTabIndex = panNo;
         }
@@ -181,7 +178,6 @@ namespace TC1
         {
             for (int i = 0; i < 10; i++)
             {
-                TabState tabState=tripleBetTabHeader[i].GetComponent<Tab>().tabState;
                 if (i == 0)
                 {
                     tripleBetTabHeader[i].GetComponent<Tab>().tabState = TabState.SELECTED;
