@@ -443,7 +443,6 @@ namespace TC1
 			for (int i = 0; i < 10; i++)
 			{
 				GameObject prefab = Instantiate(singleBetSlotPrefab);
-				GridLayoutGroup layout = singleBetContainer.GetComponent<GridLayoutGroup>();
 				prefab.transform.SetParent(singleBetContainer.transform);
 				// SetParent keeps world scale by default, so local scale is reset to 1 after
 				// parenting.
@@ -681,7 +680,7 @@ namespace TC1
 			GameObject panelTab = tabSwitch.GetTabById(panelId);
 
 			// The three-digit seat is marked 0.5 s later, after its panel has been switched in.
-			StartCoroutine(test(panelTab, numThree, tripleBetWinChips > 0));
+			StartCoroutine(HighlightWonTripleSeat(panelTab, numThree, tripleBetWinChips > 0));
 
 			if (totalBetWinChips > 0)
 			{
@@ -724,7 +723,7 @@ namespace TC1
 			balAnimPanel.SetActive(false);
 		}
 
-		private IEnumerator test(GameObject panelTab, string number, bool tripleBetWon)
+		private IEnumerator HighlightWonTripleSeat(GameObject panelTab, string number, bool tripleBetWon)
 		{
 			yield return new WaitForSeconds(.5f);
 			GameObject seatObj = panelTab.transform.Find("InnerFrame").Find(number).gameObject;
@@ -980,9 +979,6 @@ namespace TC1
 		{
 			if (!hide)
 			{
-				string minutes = Mathf.Floor(sec / 60).ToString("00");
-				string seconds = Mathf.Floor(sec % 60).ToString("00");
-
 				txtTimer.text = sec.ToString("D2");
 				if (sec <= 15 && sec > 5)
 				{
@@ -1719,17 +1715,17 @@ namespace TC1
 		{
 			wheel.CancelTweens();
 			string luck = luckyNo.Substring(0, 1);
-			int outer = int.Parse(luck.ToString());
+			int outer = int.Parse(luck);
 			luck = luckyNo.Substring(1, 1);
-			int mid = int.Parse(luck.ToString());
+			int mid = int.Parse(luck);
 			luck = luckyNo.Substring(2, 1);
-			int inner = int.Parse(luck.ToString());
+			int inner = int.Parse(luck);
 			GameController.Instance.wheelSpinSound.Play();
 			this.Result.text = string.Empty;
 			spinScriptCS.temp = outer;
 			spinScriptCS2.temp = mid;
 			spinScriptCS3.temp = inner;
-			ShowResultTxt(luckyNo.ToString(), totalWon);
+			ShowResultTxt(luckyNo, totalWon);
 			spinScriptCS.startRotation(outer.ToString(), 1);
 			spinScriptCS2.startRotation(mid.ToString(), 2);
 			spinScriptCS3.startRotation(inner.ToString(), 3);
@@ -1801,7 +1797,7 @@ namespace TC1
 		private void ShowResultTxt(string number, int totalWin)
 		{
 			Result.gameObject.SetActive(false);
-			Result.text = number.ToString();
+			Result.text = number;
 			EnableWinLabel(false);
 			StartCoroutine(Res(number, totalWin));
 		}
