@@ -1532,7 +1532,7 @@ namespace DC1
                     slots = new List<string>();
                     for (var i = startIndex; i < endIndex; i++)
                     {
-                        slots.Add(section3Slots[i].ToString());
+                        slots.Add(section3Slots[i]);
                     }
                 }
                 else if (section == 4)
@@ -1688,13 +1688,13 @@ namespace DC1
             // Outer and mid both come from the first digit and inner from the second. luckyNo
             // needs at least two digits.
             var thirdPart = luckyNo.Substring(0, 1);
-            var outer = int.Parse(thirdPart.ToString());
+            var outer = int.Parse(thirdPart);
 
             thirdPart = luckyNo.Substring(0, 1);
-            var mid = int.Parse(thirdPart.ToString());
+            var mid = int.Parse(thirdPart);
 
             thirdPart = luckyNo.Substring(1, 1);
-            var inner = int.Parse(thirdPart.ToString());
+            var inner = int.Parse(thirdPart);
 
             GameController.Instance.wheelSpinSound.Play();
                 
@@ -1703,7 +1703,7 @@ namespace DC1
             spinScriptCS2.temp = mid;
             spinScriptCS3.temp = inner;
 
-            ShowResultTxt(luckyNo.ToString(), totalWon);
+            ShowResultTxt(luckyNo, totalWon);
             spinScriptCS2.startRotation(mid.ToString(), 2);
             spinScriptCS3.startRotation(inner.ToString(), 3);
 
@@ -1755,7 +1755,7 @@ namespace DC1
         private void ShowResultTxt(string number, int totalWin)
         {
             Result.gameObject.SetActive(false);
-            Result.text = number.ToString();
+            Result.text = number;
             EnableWinLabel(false);
             StartCoroutine(Res(number, totalWin));
         }
@@ -2706,7 +2706,7 @@ namespace DC1
                 slots = new List<string>();
                 for (var i = startIndex; i < endIndex; i++)
                 {
-                    slots.Add(section3Slots[i].ToString());
+                    slots.Add(section3Slots[i]);
                 }
             }
             else if (section == 4)
