@@ -943,9 +943,9 @@ namespace DC1
             if (roomid.Length >= 2)
             {
                 int halfroom = roomid.Length / 2;
-                string unityidtopt1 = roomid.Substring(0, halfroom);
-                string unityidtopt2 = roomid.Substring(halfroom, roomid.Length - halfroom);
-                roomid = unityidtopt1 + "DC" + unityidtopt2;
+                string firstHalf = roomid.Substring(0, halfroom);
+                string secondHalf = roomid.Substring(halfroom, roomid.Length - halfroom);
+                roomid = firstHalf + "DC" + secondHalf;
             }
             else
             {
@@ -1055,18 +1055,18 @@ namespace DC1
             spinHistoryDict.Clear();
             // Only the newest entry (index 0) sets the wheels, immediately and without animation,
             // from its first two digits.
-            foreach (var now in spinHistory)
+            foreach (var spin in spinHistory)
             {
-                spinHistoryDict.Add(index, now);
+                spinHistoryDict.Add(index, spin);
                 if (index == 0)
                 {
-                    spinValue = now.luckyNo;
+                    spinValue = spin.luckyNo;
 
-                    var val2 = Convert.ToInt32(spinValue.Substring(0, 1));
-                    var val3 = Convert.ToInt32(spinValue.Substring(1, 1));
+                    var midDigit = Convert.ToInt32(spinValue.Substring(0, 1));
+                    var innerDigit = Convert.ToInt32(spinValue.Substring(1, 1));
 
-                    spinScriptCS2.temp = val2;
-                    spinScriptCS3.temp = val3;
+                    spinScriptCS2.temp = midDigit;
+                    spinScriptCS3.temp = innerDigit;
                     spinScriptCS2.startRotationImmediate(spinValue.Substring(0, 1), 2);
                     spinScriptCS3.startRotationImmediate(spinValue.Substring(1, 1), 3);
                 }
@@ -1649,9 +1649,9 @@ namespace DC1
         {
             spinHistoryDict.Clear();
             int index = 0;
-            foreach (var now in dt)
+            foreach (var spin in dt)
             {
-                spinHistoryDict.Add(index, now);
+                spinHistoryDict.Add(index, spin);
                 index++;
             }
         }
@@ -1687,14 +1687,14 @@ namespace DC1
 
             // Outer and mid both come from the first digit and inner from the second. luckyNo
             // needs at least two digits.
-            var thirdPart = luckyNo.Substring(0, 1);
-            var outer = int.Parse(thirdPart);
+            var digit = luckyNo.Substring(0, 1);
+            var outer = int.Parse(digit);
 
-            thirdPart = luckyNo.Substring(0, 1);
-            var mid = int.Parse(thirdPart);
+            digit = luckyNo.Substring(0, 1);
+            var mid = int.Parse(digit);
 
-            thirdPart = luckyNo.Substring(1, 1);
-            var inner = int.Parse(thirdPart);
+            digit = luckyNo.Substring(1, 1);
+            var inner = int.Parse(digit);
 
             GameController.Instance.wheelSpinSound.Play();
                 
