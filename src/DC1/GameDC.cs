@@ -1935,11 +1935,11 @@ namespace DC1
         /// </summary>
         public void SendClearSingleBetRequest(int lastBet, string seat, bool Group = false)
         {
-            ISFSObject unity = new SFSObject();
+            ISFSObject request = new SFSObject();
 
-            unity.PutText("seatno", seat); //Last undo seat key
-            unity.PutInt("lastbet", lastBet);//Last undo chip value
-            unity.PutUtfString("cmd", "clrsb");
+            request.PutText("seatno", seat); //Last undo seat key
+            request.PutInt("lastbet", lastBet);//Last undo chip value
+            request.PutUtfString("cmd", "clrsb");
             
             balance += lastBet;
             
@@ -1975,10 +1975,10 @@ namespace DC1
         /// </summary>
         public void SendUndoGroupBetRequest(ISFSArray betArray)
         {
-            ISFSObject unity = new SFSObject();
+            ISFSObject request = new SFSObject();
             var bet = 0;
-            unity.PutSFSArray("undobets", betArray);
-            unity.PutUtfString("cmd", "clrmb");
+            request.PutSFSArray("undobets", betArray);
+            request.PutUtfString("cmd", "clrmb");
             var tempTotalChip = 0;
             bet = 0;    
             if (betArray != null && betArray.Count > 0)
@@ -2015,9 +2015,9 @@ namespace DC1
         {
             if (playstatus)
             {
-                ISFSObject unity = new SFSObject();
+                ISFSObject request = new SFSObject();
 
-                unity.PutUtfString("cmd", "clear");
+                request.PutUtfString("cmd", "clear");
                 balance += inPlay;
                 inPlay = 0;
                 UpdatePlayForChips(inPlay);
@@ -2040,9 +2040,9 @@ namespace DC1
                 {           
                     ValidateDoubleBet();
 
-                    ISFSObject unity = new SFSObject();
+                    ISFSObject request = new SFSObject();
 
-                    unity.PutUtfString("cmd", "double");
+                    request.PutUtfString("cmd", "double");
 
                     var chipsRequired = 0;
                     var curPlay = new List<string>();
@@ -2387,10 +2387,10 @@ namespace DC1
                 data.PutInt("bet", item.Value);
                 betArray.AddSFSObject(data);
             }
-            ISFSObject unity = new SFSObject();
-            unity.PutSFSArray("bets", betArray);
-            unity.PutUtfString("cmd", "bet");
-            SFSConnect.Instance.SendExtensionRequest("bet",unity);
+            ISFSObject request = new SFSObject();
+            request.PutSFSArray("bets", betArray);
+            request.PutUtfString("cmd", "bet");
+            SFSConnect.Instance.SendExtensionRequest("bet",request);
         }
 
         /// <summary>
@@ -2411,11 +2411,11 @@ namespace DC1
                     }
                 }
 
-                ISFSObject unity = new SFSObject();
-                unity.PutSFSArray("bets", betArray);
-                unity.PutInt("section", section);
-                unity.PutInt("tab_index", tripleBetTabIndex);
-                unity.PutUtfString("cmd", "randomBet");
+                ISFSObject request = new SFSObject();
+                request.PutSFSArray("bets", betArray);
+                request.PutInt("section", section);
+                request.PutInt("tab_index", tripleBetTabIndex);
+                request.PutUtfString("cmd", "randomBet");
 
                 balance += prevRandBets;
                 inPlay -= prevRandBets;
