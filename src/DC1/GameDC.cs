@@ -1313,7 +1313,7 @@ namespace DC1
         {
         }
 
-        #endregion Socket Response
+        #endregion
 
         /// <summary>
         /// The one-second wait comes before each decrement, so the first drop shows after one
