@@ -13,7 +13,6 @@ namespace DC1
         /// </summary>
         void OnXAnimComplete()
         {
-            GameController gameController = Aptitude.GameController.Instance;
             transform.parent.GetComponent<WheelDC>().ShowPowerModeOnSpin(UIManager.Instance.powerSpinValue, UIManager.Instance.powerSpinMode);
         }
     }
