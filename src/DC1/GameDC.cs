@@ -943,9 +943,9 @@ namespace DC1
             if (roomid.Length >= 2)
             {
                 int halfroom = roomid.Length / 2;
-                string unityidtopt1 = roomid.Substring(0, halfroom);
-                string unityidtopt2 = roomid.Substring(halfroom, roomid.Length - halfroom);
-                roomid = unityidtopt1 + "DC" + unityidtopt2;
+                string firstHalf = roomid.Substring(0, halfroom);
+                string secondHalf = roomid.Substring(halfroom, roomid.Length - halfroom);
+                roomid = firstHalf + "DC" + secondHalf;
             }
             else
             {
@@ -1055,18 +1055,18 @@ namespace DC1
             spinHistoryDict.Clear();
             // Only the newest entry (index 0) sets the wheels, immediately and without animation,
             // from its first two digits.
-            foreach (var now in spinHistory)
+            foreach (var spin in spinHistory)
             {
-                spinHistoryDict.Add(index, now);
+                spinHistoryDict.Add(index, spin);
                 if (index == 0)
                 {
-                    spinValue = now.luckyNo;
+                    spinValue = spin.luckyNo;
 
-                    var val2 = Convert.ToInt32(spinValue.Substring(0, 1));
-                    var val3 = Convert.ToInt32(spinValue.Substring(1, 1));
+                    var midDigit = Convert.ToInt32(spinValue.Substring(0, 1));
+                    var innerDigit = Convert.ToInt32(spinValue.Substring(1, 1));
 
-                    spinScriptCS2.temp = val2;
-                    spinScriptCS3.temp = val3;
+                    spinScriptCS2.temp = midDigit;
+                    spinScriptCS3.temp = innerDigit;
                     spinScriptCS2.startRotationImmediate(spinValue.Substring(0, 1), 2);
                     spinScriptCS3.startRotationImmediate(spinValue.Substring(1, 1), 3);
                 }
@@ -1313,7 +1313,7 @@ namespace DC1
         {
         }
 
-        #endregion Socket Response
+        #endregion
 
         /// <summary>
         /// The one-second wait comes before each decrement, so the first drop shows after one
@@ -1532,7 +1532,7 @@ namespace DC1
                     slots = new List<string>();
                     for (var i = startIndex; i < endIndex; i++)
                     {
-                        slots.Add(section3Slots[i].ToString());
+                        slots.Add(section3Slots[i]);
                     }
                 }
                 else if (section == 4)
@@ -1649,9 +1649,9 @@ namespace DC1
         {
             spinHistoryDict.Clear();
             int index = 0;
-            foreach (var now in dt)
+            foreach (var spin in dt)
             {
-                spinHistoryDict.Add(index, now);
+                spinHistoryDict.Add(index, spin);
                 index++;
             }
         }
@@ -1687,14 +1687,14 @@ namespace DC1
 
             // Outer and mid both come from the first digit and inner from the second. luckyNo
             // needs at least two digits.
-            var thirdPart = luckyNo.Substring(0, 1);
-            var outer = int.Parse(thirdPart.ToString());
+            var digit = luckyNo.Substring(0, 1);
+            var outer = int.Parse(digit);
 
-            thirdPart = luckyNo.Substring(0, 1);
-            var mid = int.Parse(thirdPart.ToString());
+            digit = luckyNo.Substring(0, 1);
+            var mid = int.Parse(digit);
 
-            thirdPart = luckyNo.Substring(1, 1);
-            var inner = int.Parse(thirdPart.ToString());
+            digit = luckyNo.Substring(1, 1);
+            var inner = int.Parse(digit);
 
             GameController.Instance.wheelSpinSound.Play();
                 
@@ -1703,7 +1703,7 @@ namespace DC1
             spinScriptCS2.temp = mid;
             spinScriptCS3.temp = inner;
 
-            ShowResultTxt(luckyNo.ToString(), totalWon);
+            ShowResultTxt(luckyNo, totalWon);
             spinScriptCS2.startRotation(mid.ToString(), 2);
             spinScriptCS3.startRotation(inner.ToString(), 3);
 
@@ -1755,7 +1755,7 @@ namespace DC1
         private void ShowResultTxt(string number, int totalWin)
         {
             Result.gameObject.SetActive(false);
-            Result.text = number.ToString();
+            Result.text = number;
             EnableWinLabel(false);
             StartCoroutine(Res(number, totalWin));
         }
@@ -1935,11 +1935,11 @@ namespace DC1
         /// </summary>
         public void SendClearSingleBetRequest(int lastBet, string seat, bool Group = false)
         {
-            ISFSObject unity = new SFSObject();
+            ISFSObject request = new SFSObject();
 
-            unity.PutText("seatno", seat); //Last undo seat key
-            unity.PutInt("lastbet", lastBet);//Last undo chip value
-            unity.PutUtfString("cmd", "clrsb");
+            request.PutText("seatno", seat); //Last undo seat key
+            request.PutInt("lastbet", lastBet);//Last undo chip value
+            request.PutUtfString("cmd", "clrsb");
             
             balance += lastBet;
             
@@ -1975,10 +1975,10 @@ namespace DC1
         /// </summary>
         public void SendUndoGroupBetRequest(ISFSArray betArray)
         {
-            ISFSObject unity = new SFSObject();
+            ISFSObject request = new SFSObject();
             var bet = 0;
-            unity.PutSFSArray("undobets", betArray);
-            unity.PutUtfString("cmd", "clrmb");
+            request.PutSFSArray("undobets", betArray);
+            request.PutUtfString("cmd", "clrmb");
             var tempTotalChip = 0;
             bet = 0;    
             if (betArray != null && betArray.Count > 0)
@@ -2015,9 +2015,9 @@ namespace DC1
         {
             if (playstatus)
             {
-                ISFSObject unity = new SFSObject();
+                ISFSObject request = new SFSObject();
 
-                unity.PutUtfString("cmd", "clear");
+                request.PutUtfString("cmd", "clear");
                 balance += inPlay;
                 inPlay = 0;
                 UpdatePlayForChips(inPlay);
@@ -2040,9 +2040,9 @@ namespace DC1
                 {           
                     ValidateDoubleBet();
 
-                    ISFSObject unity = new SFSObject();
+                    ISFSObject request = new SFSObject();
 
-                    unity.PutUtfString("cmd", "double");
+                    request.PutUtfString("cmd", "double");
 
                     var chipsRequired = 0;
                     var curPlay = new List<string>();
@@ -2387,10 +2387,10 @@ namespace DC1
                 data.PutInt("bet", item.Value);
                 betArray.AddSFSObject(data);
             }
-            ISFSObject unity = new SFSObject();
-            unity.PutSFSArray("bets", betArray);
-            unity.PutUtfString("cmd", "bet");
-            SFSConnect.Instance.SendExtensionRequest("bet",unity);
+            ISFSObject request = new SFSObject();
+            request.PutSFSArray("bets", betArray);
+            request.PutUtfString("cmd", "bet");
+            SFSConnect.Instance.SendExtensionRequest("bet",request);
         }
 
         /// <summary>
@@ -2411,11 +2411,11 @@ namespace DC1
                     }
                 }
 
-                ISFSObject unity = new SFSObject();
-                unity.PutSFSArray("bets", betArray);
-                unity.PutInt("section", section);
-                unity.PutInt("tab_index", tripleBetTabIndex);
-                unity.PutUtfString("cmd", "randomBet");
+                ISFSObject request = new SFSObject();
+                request.PutSFSArray("bets", betArray);
+                request.PutInt("section", section);
+                request.PutInt("tab_index", tripleBetTabIndex);
+                request.PutUtfString("cmd", "randomBet");
 
                 balance += prevRandBets;
                 inPlay -= prevRandBets;
@@ -2706,7 +2706,7 @@ namespace DC1
                 slots = new List<string>();
                 for (var i = startIndex; i < endIndex; i++)
                 {
-                    slots.Add(section3Slots[i].ToString());
+                    slots.Add(section3Slots[i]);
                 }
             }
             else if (section == 4)
