@@ -1319,8 +1319,6 @@ namespace FC1
         {
             spinHistoryDict.Clear();
 
-            ISFSArray _spinHistoryData = new SFSArray();
-
             int i = 0;
             foreach (GameUtils.SpinHistory sH in dt)
             {
@@ -1860,8 +1858,6 @@ namespace FC1
                 try
                 {
                     int sumNetChip = 0;
-                    ISFSArray betArray = new SFSArray();
-                    int currentChip = curChip;
                     ValidateMultiBet(section, row, tab, name);
                     balance -= sumNetChip;
                     inPlay += sumNetChip;
@@ -2263,7 +2259,6 @@ namespace FC1
 
             int reqChips = 0;
             int count = 0;
-            ISFSArray betArray = new SFSArray();
 
             foreach (string seat in randSlots)
             {

@@ -1085,7 +1085,6 @@ namespace SC1
 
         public void DisablePlay(bool enable)
         {
-            Aptitude.GameController aptGC = Aptitude.GameController.Instance;
             foreach (ButtonSC betButtonSC in betButtons)
             {
                 betButtonSC.clearPlay(enable);
@@ -1341,7 +1340,6 @@ namespace SC1
         private void UpdateSpinHistory(List<SpinHistory> dt)
         {
             spinHistoryDict.Clear();
-            ISFSArray arr = new SFSArray();
 
             int index = 0;
             foreach (SpinHistory spinHstry in dt)
@@ -1373,7 +1371,6 @@ namespace SC1
             int c1 = int.Parse(c1s.ToString());
             c1s = luckyNo.Substring(1, 1);
             int c2 = int.Parse(c1s.ToString());
-            int c2s = int.Parse(c1s.ToString());
             Aptitude.GameController.Instance.wheelSpinSound.Play();
             UpdateResult(string.Empty);
             // The outer digit is passed through unchanged for 0..3. Any other value is left as it
@@ -1923,7 +1920,6 @@ namespace SC1
                 try
                 {
                     int prevRandBets = 0;
-                    ISFSArray betArray = new SFSArray();
                     int chip = curChip;
                     ValidateMultiBet(section, row, tab, name);
                     // The group button is looked up by scene name, so name must match an active
@@ -2387,7 +2383,6 @@ namespace SC1
             }
             int valueUsed = 0;
             int removeRandB = 0;
-            ISFSArray reqJson = new SFSArray();
             foreach (string seat in selectedChipSeatList)
             {
                 valueUsed += curChip; // curChip will constant for all bets in a row
