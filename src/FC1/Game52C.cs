@@ -1104,7 +1104,7 @@ namespace FC1
         {
             if (text != null)
             {
-                LeanTween.color(text.GetComponent<RectTransform>(), (Color) color, 0.3f);
+                LeanTween.color(text.GetComponent<RectTransform>(), color, 0.3f);
             }
         }
 
@@ -1211,7 +1211,7 @@ namespace FC1
                     slotsLeft = new List<string>();
                     for (int i = r_Start; i < r_End; i++)
                     {
-                        slotsLeft.Add(section3Slots[i].ToString());
+                        slotsLeft.Add(section3Slots[i]);
                     }
                 }
                 else if (section == 4)
@@ -1348,15 +1348,15 @@ namespace FC1
             // The outer wheel lands on the value index and the mid wheel on the suit. For "212"
             // the outer wheel gets 12 and the mid wheel gets 2.
             string lucky2 = luckyNo.Substring(1, 1);
-            int singleLucky = int.Parse(lucky2.ToString());
+            int singleLucky = int.Parse(lucky2);
             if (luckyNo.Length == 3)
             {
                 lucky2 = luckyNo.Substring(1, 2);
-                singleLucky = int.Parse(lucky2.ToString());
+                singleLucky = int.Parse(lucky2);
             }
 
             lucky2 = luckyNo.Substring(0, 1);
-            int doubleLucky = int.Parse(lucky2.ToString());
+            int doubleLucky = int.Parse(lucky2);
             spinScriptCS0.temp = singleLucky;
             spinScriptCS1.temp = doubleLucky;
             spinScriptCS0.startRotation(singleLucky.ToString(), 1);
@@ -1931,7 +1931,7 @@ namespace FC1
                     foreach (SFSObject obj in betArray)
                     {
                         bool otherMaxLimit = false;
-                        int bet = obj.GetInt(("bet"));
+                        int bet = obj.GetInt("bet");
                         string seat = obj.GetText("seat");
 
                         // The stake limit is chosen by key length: one character uses
@@ -2215,7 +2215,7 @@ namespace FC1
                 slotsLeft = new List<string>();
                 for (int i = r_Start; i < r_End; i++)
                 {
-                    slotsLeft.Add(section3Slots[i].ToString());
+                    slotsLeft.Add(section3Slots[i]);
                 }
             }
             else if (section == 4)

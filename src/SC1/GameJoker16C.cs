@@ -1201,7 +1201,7 @@ namespace SC1
                     endIndex = (tripleBetTabIndex + 1) * 100;
                     list = new List<string>();
                     for (int slotS = startIndex; slotS < endIndex; slotS++)
-                        list.Add(section3Slots[slotS].ToString());
+                        list.Add(section3Slots[slotS]);
                 }
                 else if (section == 4)
                 {
@@ -1368,9 +1368,9 @@ namespace SC1
             Debug.Log(luckyNo + " : lucky number");
             string c1s = luckyNo.Substring(0, 1);
             Debug.Log("c1:" + c1s);
-            int c1 = int.Parse(c1s.ToString());
+            int c1 = int.Parse(c1s);
             c1s = luckyNo.Substring(1, 1);
-            int c2 = int.Parse(c1s.ToString());
+            int c2 = int.Parse(c1s);
             Aptitude.GameController.Instance.wheelSpinSound.Play();
             UpdateResult(string.Empty);
             // The outer digit is passed through unchanged for 0..3. Any other value is left as it
@@ -2345,7 +2345,7 @@ namespace SC1
                 endIndex = (tripleBetTabIndex + 1) * 100;
                 list = new List<string>();
                 for (int slotS = startIndex; slotS < endIndex; slotS++)
-                    list.Add(section3Slots[slotS].ToString());
+                    list.Add(section3Slots[slotS]);
             }
             else if (section == 4)
             {
