@@ -502,7 +502,7 @@ namespace FC1
             }
         }
 
-        IEnumerator winHighLight(int seat, string bet)
+        IEnumerator winHighLight(int totalWin, string number)
         {
             yield return new WaitForSeconds(4);
             ShowWinDialog();
@@ -1578,11 +1578,11 @@ namespace FC1
             {
                 if (Group)
                 {
-                    int greatAvg = groupBetDict[seat];
-                    Debug.Log(greatAvg + " netCHip" + seat + " " + groupBetDict[seat]);
-                    greatAvg -= lastBet;
-                    groupBetDict[seat] = greatAvg;
-                    OnUndo(seat, greatAvg);
+                    int netChip = groupBetDict[seat];
+                    Debug.Log(netChip + " netCHip" + seat + " " + groupBetDict[seat]);
+                    netChip -= lastBet;
+                    groupBetDict[seat] = netChip;
+                    OnUndo(seat, netChip);
                 }
                 else
                 {

@@ -44,7 +44,7 @@ namespace SC1
         {
             if (eventData.button == PointerEventData.InputButton.Right)
             {
-                int lastBetWinAmount = 0;
+                int lastIncrement = 0;
                 if (betHistory.Count > 0)
                 {
                     // numberSelection appends "S" for each single bet, and any other entry names a
@@ -98,8 +98,8 @@ namespace SC1
 
 
                     // Only the last increment is sent, not the spot's full total.
-                    lastBetWinAmount = betHistory.LastOrDefault();
-                    gameS.SendClearSingleBetRequest(lastBetWinAmount, seat, false);
+                    lastIncrement = betHistory.LastOrDefault();
+                    gameS.SendClearSingleBetRequest(lastIncrement, seat, false);
                 }
 
                 // The sound plays even when there is no bet to undo.

@@ -466,8 +466,8 @@ namespace SC1
             string secondNumber = number.Substring(1, 1);//c2
             // The won seat is the scene object named by the first two digits, e.g. "23". It must
             // exist and carry ButtonSC.
-            GameObject Section5 = GameObject.Find(firstNumber + secondNumber);
-            Section5.GetComponent<ButtonSC>().PlayAnimation();
+            GameObject wonSeat = GameObject.Find(firstNumber + secondNumber);
+            wonSeat.GetComponent<ButtonSC>().PlayAnimation();
             totalBetWinChips = totalWin;
 
 
@@ -511,7 +511,7 @@ namespace SC1
         {
         }
 
-        IEnumerator winHighLight(int seat, string bet)
+        IEnumerator winHighLight(int totalWin, string number)
         {
             yield return new WaitForSeconds(4f);
             ShowWinDialog();
@@ -1928,34 +1928,34 @@ namespace SC1
                     parentGroupButton.GroupbetCount++;
                     parentGroupButton.chipValueHistory.Add(curChip);
                     // for each individual button update its parent name
-                    foreach (string convert in parentGroupButton.ConnectButtons)
+                    foreach (string seat in parentGroupButton.ConnectButtons)
                     {
-                        ButtonSC Obj1 = GameObject.Find(convert).GetComponent<ButtonSC>();
-                        Obj1.groupBetCount++;
-                        Obj1.parentName.Add(name);
+                        ButtonSC seatButton = GameObject.Find(seat).GetComponent<ButtonSC>();
+                        seatButton.groupBetCount++;
+                        seatButton.parentName.Add(name);
                         // A row bet counts each child under the first digit of its name, and a
                         // column bet under the second. Example: child "23" adds to index 2 for a
                         // row and index 3 for a column.
-                        Obj1.lastbetGroup = row;// true horizantal
-                        if (Obj1.lastbetGroup)
+                        seatButton.lastbetGroup = row;// true horizantal
+                        if (seatButton.lastbetGroup)
                         {
-                            GameObject.Find(Obj1.parentName[Obj1.parentName.Count - 1]).GetComponent<GroupButtonSC>().childBetValue[int.Parse(Obj1.name.Substring(0, 1))]++;
+                            GameObject.Find(seatButton.parentName[seatButton.parentName.Count - 1]).GetComponent<GroupButtonSC>().childBetValue[int.Parse(seatButton.name.Substring(0, 1))]++;
                         }
                         else
                         {
-                            GameObject.Find(Obj1.parentName[Obj1.parentName.Count - 1]).GetComponent<GroupButtonSC>().childBetValue[int.Parse(Obj1.name.Substring(1, 1))]++;
+                            GameObject.Find(seatButton.parentName[seatButton.parentName.Count - 1]).GetComponent<GroupButtonSC>().childBetValue[int.Parse(seatButton.name.Substring(1, 1))]++;
                         }
 
 
                         chip = curChip;
                       
-                        if (seatBetDict.ContainsKey(convert))
+                        if (seatBetDict.ContainsKey(seat))
                         {
-                            chip += seatBetDict[convert];
+                            chip += seatBetDict[seat];
 
                         }
-                        UpdateChipsOnSeat(convert, chip);
-                        seatBetDict[convert] = chip;
+                        UpdateChipsOnSeat(seat, chip);
+                        seatBetDict[seat] = chip;
 
                         // Each connected seat costs one curChip. Example: 4 connected seats at 10
                         // charge 40 in total.
@@ -2007,10 +2007,10 @@ namespace SC1
                     // The group id carries the number of connected seats. Example: 4 seats give
                     // "SC_GRP4".
                     bc.PutText("group_id", "SC_GRP" + gButton.ConnectButtons.Length.ToString());
-                    foreach (string convert in gButton.ConnectButtons)
+                    foreach (string seat in gButton.ConnectButtons)
                     {
                         ISFSObject sc = new SFSObject();
-                        sc.PutText("seat", convert);
+                        sc.PutText("seat", seat);
                         bcArr.AddSFSObject(sc);
                     }
                     bc.PutSFSArray("seats", bcArr);
