@@ -70,7 +70,7 @@ namespace FC1
         /// <summary>
         /// Number of random picks for each button, in button order.
         /// </summary>
-        private int[] sec2RandBetChips = {5, 10, 15, 20};
+        private int[] randBetChips = {5, 10, 15, 20};
         public Sprite randSpritesDisabled;
 
         public bool FirstGame = true;
@@ -227,7 +227,7 @@ namespace FC1
             selectedChip[0].selected = true;
             chipHighlight.transform.localPosition = selectedChip[0].transform.localPosition;
             curChip = selectedChip[0].chips;
-            initRandomBetUI(secLeftRandom, sec2RandBetChips, 6);
+            initRandomBetUI(secLeftRandom, randBetChips, 6);
 
             // The wheel must have children named "outerWheel" and "midWheel", each with a
             // SpinWheelnew component.
@@ -356,7 +356,7 @@ namespace FC1
                 // randomChip is copied on each iteration. Otherwise every lambda would capture the
                 // single shared loop variable i and read it after the loop had ended, when it
                 // equals randButtons.Length. secLeftRandom must not have more buttons than
-                // sec2RandBetChips has entries.
+                // randBetChips has entries.
                 randButtons[i].onClick.AddListener(() => { RandBet(section, randomChip); });
             }
         }
@@ -803,15 +803,15 @@ namespace FC1
                 {
                     lucky = sH.luckyNo;
                     Debug.Log(lucky + " lucky");
-                    int singleLucky = Convert.ToInt32(lucky.Substring(1, 1));
-                    int doubleLucky = Convert.ToInt32(lucky.Substring(0, 1));
+                    int luckyValue = Convert.ToInt32(lucky.Substring(1, 1));
+                    int luckySuit = Convert.ToInt32(lucky.Substring(0, 1));
                     if (lucky.Length == 3)
-                        singleLucky = Convert.ToInt32(lucky.Substring(1, 2));
-                    print(singleLucky + " " + doubleLucky);
-                    spinScriptCS0.temp = singleLucky;
-                    spinScriptCS1.temp = doubleLucky;
-                    spinScriptCS0.startRotationImmediate(singleLucky.ToString(), 1);
-                    spinScriptCS1.startRotationImmediate(doubleLucky.ToString(), 2);
+                        luckyValue = Convert.ToInt32(lucky.Substring(1, 2));
+                    print(luckyValue + " " + luckySuit);
+                    spinScriptCS0.temp = luckyValue;
+                    spinScriptCS1.temp = luckySuit;
+                    spinScriptCS0.startRotationImmediate(luckyValue.ToString(), 1);
+                    spinScriptCS1.startRotationImmediate(luckySuit.ToString(), 2);
                 }
 
                 i++;
@@ -1348,19 +1348,19 @@ namespace FC1
             // The outer wheel lands on the value index and the mid wheel on the suit. For "212"
             // the outer wheel gets 12 and the mid wheel gets 2.
             string lucky2 = luckyNo.Substring(1, 1);
-            int singleLucky = int.Parse(lucky2);
+            int luckyValue = int.Parse(lucky2);
             if (luckyNo.Length == 3)
             {
                 lucky2 = luckyNo.Substring(1, 2);
-                singleLucky = int.Parse(lucky2);
+                luckyValue = int.Parse(lucky2);
             }
 
             lucky2 = luckyNo.Substring(0, 1);
-            int doubleLucky = int.Parse(lucky2);
-            spinScriptCS0.temp = singleLucky;
-            spinScriptCS1.temp = doubleLucky;
-            spinScriptCS0.startRotation(singleLucky.ToString(), 1);
-            spinScriptCS1.startRotation(doubleLucky.ToString(), 2);
+            int luckySuit = int.Parse(lucky2);
+            spinScriptCS0.temp = luckyValue;
+            spinScriptCS1.temp = luckySuit;
+            spinScriptCS0.startRotation(luckyValue.ToString(), 1);
+            spinScriptCS1.startRotation(luckySuit.ToString(), 2);
             if (Aptitude.GameController.Instance.playerBonus)
                 wheel.StartCenterWheelRotation("2xAnim");
             else

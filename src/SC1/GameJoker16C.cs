@@ -173,7 +173,7 @@ namespace SC1
         /// <summary>
         /// The number of random seats each random-bet button picks, in button order.
         /// </summary>
-        private int[] sec2RandBetChips = { 4, 6, 8, 10 };
+        private int[] randBetChips = { 4, 6, 8, 10 };
 
         public GameObject winDialogPrefab;
         public GameObject windialog2X;
@@ -268,7 +268,7 @@ namespace SC1
             chipHighlight.transform.localPosition = selectedChip[0].transform.localPosition;
             curChip = selectedChip[0].chips;
             // Random buttons pick 4, 6, 8 or 10 of the 16 section-5 seats.
-            initRandomBetUI(secLeftRandom, sec2RandBetChips, 5);
+            initRandomBetUI(secLeftRandom, randBetChips, 5);
 
             // The wheel must have children named "outerWheel" and "midWheel", each with
             // SpinWheelnew.
@@ -1919,7 +1919,7 @@ namespace SC1
             {
                 try
                 {
-                    int prevRandBets = 0;
+                    int groupBetTotal = 0;
                     int chip = curChip;
                     ValidateMultiBet(section, row, tab, name);
                     // The group button is looked up by scene name, so name must match an active
@@ -1959,12 +1959,12 @@ namespace SC1
 
                         // Each connected seat costs one curChip. Example: 4 connected seats at 10
                         // charge 40 in total.
-                        prevRandBets += curChip;
+                        groupBetTotal += curChip;
                     }
 
 
-                    balance -= prevRandBets;
-                    inPlay += prevRandBets;
+                    balance -= groupBetTotal;
+                    inPlay += groupBetTotal;
                     UpdateBalance(balance);
                     UpdatePlayForChips(inPlay);
                     UpdateTotalBalanceGroup();
