@@ -10,8 +10,7 @@ using Object = UnityEngine.Object;
 
 namespace FC1
 {
-    public class
-        Game52C : MonoBehaviour, GameUtils.GameCentre
+    public class Game52C : MonoBehaviour, GameUtils.GameCentre
     {
         /// <summary>
         /// Indexed by the value index in result keys: 0 is "A", 12 is "K".
