@@ -10,8 +10,7 @@ using Object = UnityEngine.Object;
 
 namespace FC1
 {
-    public class
-        Game52C : MonoBehaviour, GameUtils.GameCentre
+    public class Game52C : MonoBehaviour, GameUtils.GameCentre
     {
         /// <summary>
         /// Indexed by the value index in result keys: 0 is "A", 12 is "K".
@@ -70,7 +69,7 @@ namespace FC1
         /// <summary>
         /// Number of random picks for each button, in button order.
         /// </summary>
-        private int[] sec2RandBetChips = {5, 10, 15, 20};
+        private int[] randBetChips = {5, 10, 15, 20};
         public Sprite randSpritesDisabled;
 
         public bool FirstGame = true;
@@ -227,7 +226,7 @@ namespace FC1
             selectedChip[0].selected = true;
             chipHighlight.transform.localPosition = selectedChip[0].transform.localPosition;
             curChip = selectedChip[0].chips;
-            initRandomBetUI(secLeftRandom, sec2RandBetChips, 6);
+            initRandomBetUI(secLeftRandom, randBetChips, 6);
 
             // The wheel must have children named "outerWheel" and "midWheel", each with a
             // SpinWheelnew component.
@@ -356,7 +355,7 @@ namespace FC1
                 // randomChip is copied on each iteration. Otherwise every lambda would capture the
                 // single shared loop variable i and read it after the loop had ended, when it
                 // equals randButtons.Length. secLeftRandom must not have more buttons than
-                // sec2RandBetChips has entries.
+                // randBetChips has entries.
                 randButtons[i].onClick.AddListener(() => { RandBet(section, randomChip); });
             }
         }
@@ -502,7 +501,7 @@ namespace FC1
             }
         }
 
-        IEnumerator winHighLight(int seat, string bet)
+        IEnumerator winHighLight(int totalWin, string number)
         {
             yield return new WaitForSeconds(4);
             ShowWinDialog();
@@ -803,15 +802,15 @@ namespace FC1
                 {
                     lucky = sH.luckyNo;
                     Debug.Log(lucky + " lucky");
-                    int singleLucky = Convert.ToInt32(lucky.Substring(1, 1));
-                    int doubleLucky = Convert.ToInt32(lucky.Substring(0, 1));
+                    int luckyValue = Convert.ToInt32(lucky.Substring(1, 1));
+                    int luckySuit = Convert.ToInt32(lucky.Substring(0, 1));
                     if (lucky.Length == 3)
-                        singleLucky = Convert.ToInt32(lucky.Substring(1, 2));
-                    print(singleLucky + " " + doubleLucky);
-                    spinScriptCS0.temp = singleLucky;
-                    spinScriptCS1.temp = doubleLucky;
-                    spinScriptCS0.startRotationImmediate(singleLucky.ToString(), 1);
-                    spinScriptCS1.startRotationImmediate(doubleLucky.ToString(), 2);
+                        luckyValue = Convert.ToInt32(lucky.Substring(1, 2));
+                    print(luckyValue + " " + luckySuit);
+                    spinScriptCS0.temp = luckyValue;
+                    spinScriptCS1.temp = luckySuit;
+                    spinScriptCS0.startRotationImmediate(luckyValue.ToString(), 1);
+                    spinScriptCS1.startRotationImmediate(luckySuit.ToString(), 2);
                 }
 
                 i++;
@@ -1104,7 +1103,7 @@ namespace FC1
         {
             if (text != null)
             {
-                LeanTween.color(text.GetComponent<RectTransform>(), (Color) color, 0.3f);
+                LeanTween.color(text.GetComponent<RectTransform>(), color, 0.3f);
             }
         }
 
@@ -1211,7 +1210,7 @@ namespace FC1
                     slotsLeft = new List<string>();
                     for (int i = r_Start; i < r_End; i++)
                     {
-                        slotsLeft.Add(section3Slots[i].ToString());
+                        slotsLeft.Add(section3Slots[i]);
                     }
                 }
                 else if (section == 4)
@@ -1319,8 +1318,6 @@ namespace FC1
         {
             spinHistoryDict.Clear();
 
-            ISFSArray _spinHistoryData = new SFSArray();
-
             int i = 0;
             foreach (GameUtils.SpinHistory sH in dt)
             {
@@ -1350,19 +1347,19 @@ namespace FC1
             // The outer wheel lands on the value index and the mid wheel on the suit. For "212"
             // the outer wheel gets 12 and the mid wheel gets 2.
             string lucky2 = luckyNo.Substring(1, 1);
-            int singleLucky = int.Parse(lucky2.ToString());
+            int luckyValue = int.Parse(lucky2);
             if (luckyNo.Length == 3)
             {
                 lucky2 = luckyNo.Substring(1, 2);
-                singleLucky = int.Parse(lucky2.ToString());
+                luckyValue = int.Parse(lucky2);
             }
 
             lucky2 = luckyNo.Substring(0, 1);
-            int doubleLucky = int.Parse(lucky2.ToString());
-            spinScriptCS0.temp = singleLucky;
-            spinScriptCS1.temp = doubleLucky;
-            spinScriptCS0.startRotation(singleLucky.ToString(), 1);
-            spinScriptCS1.startRotation(doubleLucky.ToString(), 2);
+            int luckySuit = int.Parse(lucky2);
+            spinScriptCS0.temp = luckyValue;
+            spinScriptCS1.temp = luckySuit;
+            spinScriptCS0.startRotation(luckyValue.ToString(), 1);
+            spinScriptCS1.startRotation(luckySuit.ToString(), 2);
             if (Aptitude.GameController.Instance.playerBonus)
                 wheel.StartCenterWheelRotation("2xAnim");
             else
@@ -1580,11 +1577,11 @@ namespace FC1
             {
                 if (Group)
                 {
-                    int greatAvg = groupBetDict[seat];
-                    Debug.Log(greatAvg + " netCHip" + seat + " " + groupBetDict[seat]);
-                    greatAvg -= lastBet;
-                    groupBetDict[seat] = greatAvg;
-                    OnUndo(seat, greatAvg);
+                    int netChip = groupBetDict[seat];
+                    Debug.Log(netChip + " netCHip" + seat + " " + groupBetDict[seat]);
+                    netChip -= lastBet;
+                    groupBetDict[seat] = netChip;
+                    OnUndo(seat, netChip);
                 }
                 else
                 {
@@ -1860,8 +1857,6 @@ namespace FC1
                 try
                 {
                     int sumNetChip = 0;
-                    ISFSArray betArray = new SFSArray();
-                    int currentChip = curChip;
                     ValidateMultiBet(section, row, tab, name);
                     balance -= sumNetChip;
                     inPlay += sumNetChip;
@@ -1935,7 +1930,7 @@ namespace FC1
                     foreach (SFSObject obj in betArray)
                     {
                         bool otherMaxLimit = false;
-                        int bet = obj.GetInt(("bet"));
+                        int bet = obj.GetInt("bet");
                         string seat = obj.GetText("seat");
 
                         // The stake limit is chosen by key length: one character uses
@@ -2219,7 +2214,7 @@ namespace FC1
                 slotsLeft = new List<string>();
                 for (int i = r_Start; i < r_End; i++)
                 {
-                    slotsLeft.Add(section3Slots[i].ToString());
+                    slotsLeft.Add(section3Slots[i]);
                 }
             }
             else if (section == 4)
@@ -2263,7 +2258,6 @@ namespace FC1
 
             int reqChips = 0;
             int count = 0;
-            ISFSArray betArray = new SFSArray();
 
             foreach (string seat in randSlots)
             {

@@ -173,7 +173,7 @@ namespace SC1
         /// <summary>
         /// The number of random seats each random-bet button picks, in button order.
         /// </summary>
-        private int[] sec2RandBetChips = { 4, 6, 8, 10 };
+        private int[] randBetChips = { 4, 6, 8, 10 };
 
         public GameObject winDialogPrefab;
         public GameObject windialog2X;
@@ -268,7 +268,7 @@ namespace SC1
             chipHighlight.transform.localPosition = selectedChip[0].transform.localPosition;
             curChip = selectedChip[0].chips;
             // Random buttons pick 4, 6, 8 or 10 of the 16 section-5 seats.
-            initRandomBetUI(secLeftRandom, sec2RandBetChips, 5);
+            initRandomBetUI(secLeftRandom, randBetChips, 5);
 
             // The wheel must have children named "outerWheel" and "midWheel", each with
             // SpinWheelnew.
@@ -466,8 +466,8 @@ namespace SC1
             string secondNumber = number.Substring(1, 1);//c2
             // The won seat is the scene object named by the first two digits, e.g. "23". It must
             // exist and carry ButtonSC.
-            GameObject Section5 = GameObject.Find(firstNumber + secondNumber);
-            Section5.GetComponent<ButtonSC>().PlayAnimation();
+            GameObject wonSeat = GameObject.Find(firstNumber + secondNumber);
+            wonSeat.GetComponent<ButtonSC>().PlayAnimation();
             totalBetWinChips = totalWin;
 
 
@@ -511,7 +511,7 @@ namespace SC1
         {
         }
 
-        IEnumerator winHighLight(int seat, string bet)
+        IEnumerator winHighLight(int totalWin, string number)
         {
             yield return new WaitForSeconds(4f);
             ShowWinDialog();
@@ -1085,7 +1085,6 @@ namespace SC1
 
         public void DisablePlay(bool enable)
         {
-            Aptitude.GameController aptGC = Aptitude.GameController.Instance;
             foreach (ButtonSC betButtonSC in betButtons)
             {
                 betButtonSC.clearPlay(enable);
@@ -1202,7 +1201,7 @@ namespace SC1
                     endIndex = (tripleBetTabIndex + 1) * 100;
                     list = new List<string>();
                     for (int slotS = startIndex; slotS < endIndex; slotS++)
-                        list.Add(section3Slots[slotS].ToString());
+                        list.Add(section3Slots[slotS]);
                 }
                 else if (section == 4)
                 {
@@ -1341,7 +1340,6 @@ namespace SC1
         private void UpdateSpinHistory(List<SpinHistory> dt)
         {
             spinHistoryDict.Clear();
-            ISFSArray arr = new SFSArray();
 
             int index = 0;
             foreach (SpinHistory spinHstry in dt)
@@ -1370,10 +1368,9 @@ namespace SC1
             Debug.Log(luckyNo + " : lucky number");
             string c1s = luckyNo.Substring(0, 1);
             Debug.Log("c1:" + c1s);
-            int c1 = int.Parse(c1s.ToString());
+            int c1 = int.Parse(c1s);
             c1s = luckyNo.Substring(1, 1);
-            int c2 = int.Parse(c1s.ToString());
-            int c2s = int.Parse(c1s.ToString());
+            int c2 = int.Parse(c1s);
             Aptitude.GameController.Instance.wheelSpinSound.Play();
             UpdateResult(string.Empty);
             // The outer digit is passed through unchanged for 0..3. Any other value is left as it
@@ -1922,8 +1919,7 @@ namespace SC1
             {
                 try
                 {
-                    int prevRandBets = 0;
-                    ISFSArray betArray = new SFSArray();
+                    int groupBetTotal = 0;
                     int chip = curChip;
                     ValidateMultiBet(section, row, tab, name);
                     // The group button is looked up by scene name, so name must match an active
@@ -1932,43 +1928,43 @@ namespace SC1
                     parentGroupButton.GroupbetCount++;
                     parentGroupButton.chipValueHistory.Add(curChip);
                     // for each individual button update its parent name
-                    foreach (string convert in parentGroupButton.ConnectButtons)
+                    foreach (string seat in parentGroupButton.ConnectButtons)
                     {
-                        ButtonSC Obj1 = GameObject.Find(convert).GetComponent<ButtonSC>();
-                        Obj1.groupBetCount++;
-                        Obj1.parentName.Add(name);
+                        ButtonSC seatButton = GameObject.Find(seat).GetComponent<ButtonSC>();
+                        seatButton.groupBetCount++;
+                        seatButton.parentName.Add(name);
                         // A row bet counts each child under the first digit of its name, and a
                         // column bet under the second. Example: child "23" adds to index 2 for a
                         // row and index 3 for a column.
-                        Obj1.lastbetGroup = row;// true horizantal
-                        if (Obj1.lastbetGroup)
+                        seatButton.lastbetGroup = row;// true horizantal
+                        if (seatButton.lastbetGroup)
                         {
-                            GameObject.Find(Obj1.parentName[Obj1.parentName.Count - 1]).GetComponent<GroupButtonSC>().childBetValue[int.Parse(Obj1.name.Substring(0, 1))]++;
+                            GameObject.Find(seatButton.parentName[seatButton.parentName.Count - 1]).GetComponent<GroupButtonSC>().childBetValue[int.Parse(seatButton.name.Substring(0, 1))]++;
                         }
                         else
                         {
-                            GameObject.Find(Obj1.parentName[Obj1.parentName.Count - 1]).GetComponent<GroupButtonSC>().childBetValue[int.Parse(Obj1.name.Substring(1, 1))]++;
+                            GameObject.Find(seatButton.parentName[seatButton.parentName.Count - 1]).GetComponent<GroupButtonSC>().childBetValue[int.Parse(seatButton.name.Substring(1, 1))]++;
                         }
 
 
                         chip = curChip;
                       
-                        if (seatBetDict.ContainsKey(convert))
+                        if (seatBetDict.ContainsKey(seat))
                         {
-                            chip += seatBetDict[convert];
+                            chip += seatBetDict[seat];
 
                         }
-                        UpdateChipsOnSeat(convert, chip);
-                        seatBetDict[convert] = chip;
+                        UpdateChipsOnSeat(seat, chip);
+                        seatBetDict[seat] = chip;
 
                         // Each connected seat costs one curChip. Example: 4 connected seats at 10
                         // charge 40 in total.
-                        prevRandBets += curChip;
+                        groupBetTotal += curChip;
                     }
 
 
-                    balance -= prevRandBets;
-                    inPlay += prevRandBets;
+                    balance -= groupBetTotal;
+                    inPlay += groupBetTotal;
                     UpdateBalance(balance);
                     UpdatePlayForChips(inPlay);
                     UpdateTotalBalanceGroup();
@@ -2011,10 +2007,10 @@ namespace SC1
                     // The group id carries the number of connected seats. Example: 4 seats give
                     // "SC_GRP4".
                     bc.PutText("group_id", "SC_GRP" + gButton.ConnectButtons.Length.ToString());
-                    foreach (string convert in gButton.ConnectButtons)
+                    foreach (string seat in gButton.ConnectButtons)
                     {
                         ISFSObject sc = new SFSObject();
-                        sc.PutText("seat", convert);
+                        sc.PutText("seat", seat);
                         bcArr.AddSFSObject(sc);
                     }
                     bc.PutSFSArray("seats", bcArr);
@@ -2349,7 +2345,7 @@ namespace SC1
                 endIndex = (tripleBetTabIndex + 1) * 100;
                 list = new List<string>();
                 for (int slotS = startIndex; slotS < endIndex; slotS++)
-                    list.Add(section3Slots[slotS].ToString());
+                    list.Add(section3Slots[slotS]);
             }
             else if (section == 4)
             {
@@ -2387,7 +2383,6 @@ namespace SC1
             }
             int valueUsed = 0;
             int removeRandB = 0;
-            ISFSArray reqJson = new SFSArray();
             foreach (string seat in selectedChipSeatList)
             {
                 valueUsed += curChip; // curChip will constant for all bets in a row
