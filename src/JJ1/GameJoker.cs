@@ -424,8 +424,8 @@ namespace JJ1
                 case GameType.GameJJ1:
                     // JJ1 and JJ3 look up a seat object named by the first two digits. It has to
                     // exist, or GetComponent throws.
-                    GameObject hwn = GameObject.Find($"{c1}{c2}");
-                    hwn.GetComponent<ButtonJJ>().PlayAnimation();
+                    GameObject seat = GameObject.Find($"{c1}{c2}");
+                    seat.GetComponent<ButtonJJ>().PlayAnimation();
 
                     break;
             }
@@ -472,7 +472,7 @@ namespace JJ1
         {
         }
 
-        IEnumerator winHighLight(int seat, string bet)
+        IEnumerator winHighLight(int totalWin, string number)
         {
             // The win dialog follows 4 s after the highlight.
             yield return new WaitForSeconds(4f);
@@ -873,10 +873,10 @@ namespace JJ1
                             Debug.Log(luckyNo + " lucky");
                             // luckyNo needs at least two digit characters; Substring or
                             // Convert.ToInt32 throws on anything shorter or non-numeric.
-                            int k = System.Convert.ToInt32(luckyNo.Substring(0, 1));
-                            int g = System.Convert.ToInt32(luckyNo.Substring(1, 1));
-                            spinScript.temp = k;
-                            spinScript2.temp = g;
+                            int outer = System.Convert.ToInt32(luckyNo.Substring(0, 1));
+                            int mid = System.Convert.ToInt32(luckyNo.Substring(1, 1));
+                            spinScript.temp = outer;
+                            spinScript2.temp = mid;
                             spinScript.startRotationImmediate(luckyNo.Substring(0, 1), 1);
                             spinScript2.startRotationImmediate(luckyNo.Substring(1, 1), 2);
                         }

@@ -639,10 +639,10 @@ namespace JJ3
 
             AudioManager.Instance.PlayMusic(Music.BUTTON);
 
-            GameUtils.RandomBet hasError = GenRandomBet(section, randomChip, OnError);
+            GameUtils.RandomBet randBet = GenRandomBet(section, randomChip, OnError);
             bool hasData = false;
             bool isPartial = false;
-            switch (hasError)
+            switch (randBet)
             {
                 case GameUtils.RandomBet.FULL:
                     hasData = true;
@@ -822,7 +822,7 @@ namespace JJ3
             }
         }
 
-        IEnumerator winHighLight(int seat, string bet)
+        IEnumerator winHighLight(int totalWin, string number)
         {
             yield return new WaitForSeconds(4);
             if (powerSpinValue > 1)
@@ -891,11 +891,11 @@ namespace JJ3
             if (data.Length == 2)
             {
                 int cardNo = int.Parse(data.Substring(0, 1));
-                int cradSt = int.Parse(data.Substring(1, 1));
+                int cardSt = int.Parse(data.Substring(1, 1));
                 if (gamePlayHis.Length > 0)
                 {
                     gamePlayHis[index].GetChild(0).GetComponent<Image>().sprite = CardValueI[cardNo];
-                    gamePlayHis[index].GetChild(1).GetComponent<Image>().sprite = CardSuiteI[cradSt];                    
+                    gamePlayHis[index].GetChild(1).GetComponent<Image>().sprite = CardSuiteI[cardSt];                    
                     gamePlayHis[index].transform.GetChild(3).GetComponent<Text>().text = time;
                     
                     
@@ -1121,11 +1121,11 @@ namespace JJ3
                 {
                     UnityEngine.Debug.Log(luckyNo + " lucky");
                     int outer = System.Convert.ToInt32(luckyNo.Substring(0, 1));
-                    int total = System.Convert.ToInt32(luckyNo.Substring(1, 1));
+                    int mid = System.Convert.ToInt32(luckyNo.Substring(1, 1));
 
                             spinScriptCS0.temp = outer;
 
-                            spinScriptCS1.temp = total;
+                            spinScriptCS1.temp = mid;
 
                     spinScriptCS0.startRotationImmediate(luckyNo.Substring(0, 1), 1);
                     spinScriptCS1.startRotationImmediate(luckyNo.Substring(1, 1), 2);
@@ -3283,13 +3283,13 @@ namespace JJ3
 
             //the condition that only checks if user has really enough chips
             //to bet
-            int i1 = 0;
+            int bets = 0;
             int chipBalanceCounter = 0;
             foreach (string seat in randomBetSeats)
             {
-                i1 = i1 + curChip;
+                bets = bets + curChip;
 
-                if (i1 <= balance + prevBetTotal)
+                if (bets <= balance + prevBetTotal)
                 {
                     chipBalanceCounter++;
                 }
