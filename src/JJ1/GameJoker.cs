@@ -1439,10 +1439,10 @@ namespace JJ1
 
                     if (requiredChip <= balance + prevBet)
                     {
-                        ISFSObject obj1 = new SFSObject();
-                        obj1.PutText("seat", key);
-                        obj1.PutInt("bet", curChip);
-                        randBetArray.AddSFSObject(obj1);
+                        ISFSObject betObj = new SFSObject();
+                        betObj.PutText("seat", key);
+                        betObj.PutInt("bet", curChip);
+                        randBetArray.AddSFSObject(betObj);
                     }
                 }
                 // The verdict below is taken against the funds before SendRandomBetRequest takes the stakes.
@@ -1826,10 +1826,10 @@ namespace JJ1
 
         public void SendClearSingleBetRequest(int lastBet, string seat, bool Group = false)
         {
-            SFSObject loginConfig = new SFSObject();
-            loginConfig.PutText("seatno", seat);
-            loginConfig.PutInt("lastbet", lastBet);
-            loginConfig.PutUtfString("cmd", "clrsb");
+            SFSObject sfsObject = new SFSObject();
+            sfsObject.PutText("seatno", seat);
+            sfsObject.PutInt("lastbet", lastBet);
+            sfsObject.PutUtfString("cmd", "clrsb");
 
             // Balance and inPlay move by lastBet, which changes nothing when it is 0. The seat
             // must already be a key in the chosen dictionary.
@@ -1863,10 +1863,10 @@ namespace JJ1
 
         public void SendUndoGroupBetRequest(ISFSArray betArray)
         {
-            SFSObject loginConfig = new SFSObject();
+            SFSObject sfsObject = new SFSObject();
             int netChip = 0;
-            loginConfig.PutSFSArray("undobets", betArray);
-            loginConfig.PutUtfString("cmd", "clrmb");
+            sfsObject.PutSFSArray("undobets", betArray);
+            sfsObject.PutUtfString("cmd", "clrmb");
             int chipAll = 0;
             if (betArray != null && betArray.Count > 0)
             {
@@ -1913,8 +1913,8 @@ namespace JJ1
                     // in one step.
                     if (playstatus)
                     {
-                        ISFSObject loginConfig = new SFSObject();
-                        loginConfig.PutUtfString("cmd", "clear");
+                        ISFSObject sfsObject = new SFSObject();
+                        sfsObject.PutUtfString("cmd", "clear");
                         balance = balance + inPlay;
                         inPlay = 0;
                         UpdatePlayForChips(inPlay);
@@ -1934,8 +1934,8 @@ namespace JJ1
                 {
                     ValidateDoubleBet();
 
-                    SFSObject loginConfig = new SFSObject();
-                    loginConfig.PutUtfString("cmd", "double");
+                    SFSObject sfsObject = new SFSObject();
+                    sfsObject.PutUtfString("cmd", "double");
                     int chipsRequired = 0;
 
                     List<string> keys = new List<string>();
@@ -2188,24 +2188,24 @@ namespace JJ1
 
         public void SendAllBetRequest()
         {
-            ISFSArray loginConfigarray = new SFSArray();
+            ISFSArray bets = new SFSArray();
             Debug.Log(groupBetDict.Count + " g s " + seatBetDict.Count);
 
             //Single Bets
             foreach (var bet in seatBetDict)
             {
-                ISFSObject loginConfig = new SFSObject();
+                ISFSObject seatObj = new SFSObject();
                 ISFSObject dataConfig = new SFSObject();
                 ISFSArray seatsArray = new SFSArray();
 
                 // Each single bet goes out as its own one-seat group tagged "GRP1".
                 dataConfig.PutText("group_id", "GRP1");
 
-                loginConfig.PutText("seat", bet.Key);
-                seatsArray.AddSFSObject(loginConfig);
+                seatObj.PutText("seat", bet.Key);
+                seatsArray.AddSFSObject(seatObj);
                 dataConfig.PutSFSArray("seats", seatsArray);
                 dataConfig.PutInt("bet", bet.Value);
-                loginConfigarray.AddSFSObject(dataConfig);
+                bets.AddSFSObject(dataConfig);
             }
 
             //Group Bets
@@ -2222,20 +2222,20 @@ namespace JJ1
                     dataConfig.PutText("group_id", $"GRP{gp.ConnectButtons.Length}");
                     foreach (string childname in gp.ConnectButtons)
                     {
-                        ISFSObject loginConfig1 = new SFSObject();
-                        loginConfig1.PutText("seat", childname);
-                        seatsArray.AddSFSObject(loginConfig1);
+                        ISFSObject seatObj = new SFSObject();
+                        seatObj.PutText("seat", childname);
+                        seatsArray.AddSFSObject(seatObj);
                     }
                     dataConfig.PutSFSArray("seats", seatsArray);
                     dataConfig.PutInt("bet", bet.Value);
-                    loginConfigarray.AddSFSObject(dataConfig);
+                    bets.AddSFSObject(dataConfig);
                 }
             }
 
-            SFSObject loginConfig2 = new SFSObject();
-            loginConfig2.PutSFSArray("bets", loginConfigarray);
-            loginConfig2.PutUtfString("cmd", "bet");
-            SFSConnect.Instance.SendExtensionRequest("bet", loginConfig2);
+            SFSObject sfsObject = new SFSObject();
+            sfsObject.PutSFSArray("bets", bets);
+            sfsObject.PutUtfString("cmd", "bet");
+            SFSConnect.Instance.SendExtensionRequest("bet", sfsObject);
         }
 
         public void SendRandomBetRequest(int section, ISFSArray betArray, int tripleBetTabIndex, int prevRandBets, List<string> prevBetSeatList, int reqChips, int prevBet)
@@ -2254,11 +2254,11 @@ namespace JJ1
                     }
                 }
 
-                ISFSObject loginConfig = new SFSObject();
-                loginConfig.PutSFSArray("bets", betArray);
-                loginConfig.PutInt("section", section);
-                loginConfig.PutInt("tab_index", tripleBetTabIndex);
-                loginConfig.PutUtfString("cmd", "randomBet");
+                ISFSObject sfsObject = new SFSObject();
+                sfsObject.PutSFSArray("bets", betArray);
+                sfsObject.PutInt("section", section);
+                sfsObject.PutInt("tab_index", tripleBetTabIndex);
+                sfsObject.PutUtfString("cmd", "randomBet");
 
                 // The chips from the replaced seats go back to the balance before the new stakes
                 // are charged.

@@ -1951,10 +1951,10 @@ namespace JJ3
 
                     if (reqChips <= balance + prevBet)
                     {
-                        ISFSObject obj = new SFSObject();
-                        obj.PutText("seat", seat);
-                        obj.PutInt("bet", curChip);
-                        betArray.AddSFSObject(obj);
+                        ISFSObject betObj = new SFSObject();
+                        betObj.PutText("seat", seat);
+                        betObj.PutInt("bet", curChip);
+                        betArray.AddSFSObject(betObj);
                     }
                 }
                 
@@ -2901,17 +2901,17 @@ namespace JJ3
             ISFSArray bets = new SFSArray();
             foreach (KeyValuePair<string, int> seatBet in seatBetDict)
             {
-                ISFSObject obj = new SFSObject();
-                ISFSObject objB = new SFSObject();
+                ISFSObject seatObj = new SFSObject();
+                ISFSObject betObj = new SFSObject();
                 ISFSArray seatPosArr = new SFSArray();
-                objB.PutText("group_id", "GRP1");
+                betObj.PutText("group_id", "GRP1");
 
-                obj.PutText("seat", seatBet.Key);
-                seatPosArr.AddSFSObject(obj);
-                objB.PutSFSArray("seats",seatPosArr);
-                objB.PutInt("bet", seatBet.Value);
+                seatObj.PutText("seat", seatBet.Key);
+                seatPosArr.AddSFSObject(seatObj);
+                betObj.PutSFSArray("seats",seatPosArr);
+                betObj.PutInt("bet", seatBet.Value);
                 
-                bets.AddSFSObject(objB);
+                bets.AddSFSObject(betObj);
             }
 
             if(groupBetDict.Count > 0)
@@ -2920,26 +2920,26 @@ namespace JJ3
                 {
                     GroupButtonJJ gB = GameObject.Find(seatBet.Key).GetComponent<GroupButtonJJ>();
 
-                    ISFSObject objB = new SFSObject();
+                    ISFSObject betObj = new SFSObject();
                     ISFSArray seatPosArr = new SFSArray();
-                    objB.PutText("group_id", "GRP" + gB.ConnectButtons.Length);
+                    betObj.PutText("group_id", "GRP" + gB.ConnectButtons.Length);
                     foreach (string seatNum in gB.ConnectButtons)
                     {
-                        ISFSObject obj = new SFSObject();
-                        obj.PutText("seat", seatNum);
-                        seatPosArr.AddSFSObject(obj);
+                        ISFSObject seatObj = new SFSObject();
+                        seatObj.PutText("seat", seatNum);
+                        seatPosArr.AddSFSObject(seatObj);
                        
                     }
-                    objB.PutSFSArray("seats", seatPosArr);
-                    objB.PutInt("bet", seatBet.Value);
+                    betObj.PutSFSArray("seats", seatPosArr);
+                    betObj.PutInt("bet", seatBet.Value);
 
-                    bets.AddSFSObject(objB);
+                    bets.AddSFSObject(betObj);
                 }
             }
 
-            SFSObject obj1 = new SFSObject();
-            obj1.PutSFSArray("bets", bets);
-            obj1.PutUtfString("cmd", "bet");
+            SFSObject sfsObject = new SFSObject();
+            sfsObject.PutSFSArray("bets", bets);
+            sfsObject.PutUtfString("cmd", "bet");
             switch (deviceType)
             {
                 // In PRINT mode, sending also fixes previousBet and offers Repeat straight away,
@@ -2956,7 +2956,7 @@ namespace JJ3
                             previousBet.Add(entry.Key, entry.Value);
                         }
                     }
-                    SFSConnect.Instance.SendExtensionRequest("PRINTER_BET", obj1);
+                    SFSConnect.Instance.SendExtensionRequest("PRINTER_BET", sfsObject);
                     break;
 
                 case GameUtils.GameDeviceType.NORMAL:
@@ -2966,7 +2966,7 @@ namespace JJ3
                         previousBet = new Dictionary<string, int>(seatBetDict);
                         previousGroupBet = new Dictionary<string, int>(groupBetDict);
                     }
-                    SFSConnect.Instance.SendExtensionRequest("bet", obj1);
+                    SFSConnect.Instance.SendExtensionRequest("bet", sfsObject);
                     break;
 
             }
