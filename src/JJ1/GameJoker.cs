@@ -2503,17 +2503,17 @@ namespace JJ1
             keys.Clear();
             for (int i = 0; i < 10; i++)
             {
-                string obj = null;
+                string seat = null;
 
                 if (name == "E")
                 {
-                    obj = $"{i}";
-                    keys.Add(obj);
+                    seat = $"{i}";
+                    keys.Add(seat);
                 }
                 else
                 {
-                    obj = $"{i}";
-                    keys.Add(obj);
+                    seat = $"{i}";
+                    keys.Add(seat);
                 }
             }
             foreach (string seat in keys)
@@ -2537,7 +2537,7 @@ namespace JJ1
             // "49" and column "4" means "04" to "94"; in section 3 the tab's hundred is added, so
             // tab 3 row "4" gives "340" to "349".
             int val = curChip * 10;
-            string obj = null;
+            string seat = null;
 
             switch (UIManager.Instance.gameType)
             {
@@ -2550,37 +2550,37 @@ namespace JJ1
                     for (int i = 0; i < 10; i++)
                     {
                         int chip = curChip;
-                        obj = null;
+                        seat = null;
 
                         if (row)
                         {
                             if (section == 2)
                             {
-                                obj = (i + (Convert.ToInt32(name) * 10)).ToString("D2");
+                                seat = (i + (Convert.ToInt32(name) * 10)).ToString("D2");
                             }
                             else if (section == 3)
                             {
                                 int start = tab == 0 ? 0 : (tab * 100);
-                                obj = (start + (i + (Convert.ToInt32(name) * 10))).ToString("D3");
+                                seat = (start + (i + (Convert.ToInt32(name) * 10))).ToString("D3");
                             }
                         }
                         else
                         {
                             if (section == 2)
                             {
-                                obj = (i * 10 + Convert.ToInt32(name)).ToString("D2");
+                                seat = (i * 10 + Convert.ToInt32(name)).ToString("D2");
                             }
                             else if (section == 3)
                             {
                                 int start = tab == 0 ? 0 : (tab * 100);
-                                obj = (start + (i * 10 + Convert.ToInt32(name))).ToString("D3");
+                                seat = (start + (i * 10 + Convert.ToInt32(name))).ToString("D3");
                             }
                         }
                         try
                         {
                             // Each seat is validated with one chip against its own total. The
                             // first failing seat throws before anything has been placed.
-                            ValidateSingleBet(chip, obj);
+                            ValidateSingleBet(chip, seat);
                         }
                         catch (System.Exception e)
                         {
@@ -2603,10 +2603,10 @@ namespace JJ1
                             if (val > balance)
                                 throw new NotEnoughCoinsException();
 
-                            obj = $"{i}{string.Empty}{tab}";
+                            seat = $"{i}{string.Empty}{tab}";
                             try
                             {
-                                ValidateSingleBet(curChip, obj);
+                                ValidateSingleBet(curChip, seat);
                             }
                             catch (System.Exception e)
                             {
@@ -2624,10 +2624,10 @@ namespace JJ1
                             if (val > balance)
                                 throw new NotEnoughCoinsException();
 
-                            obj = $"{tab}{string.Empty}{i}";
+                            seat = $"{tab}{string.Empty}{i}";
                             try
                             {
-                                ValidateSingleBet(curChip, obj);
+                                ValidateSingleBet(curChip, seat);
                             }
                             catch (System.Exception e)
                             {
@@ -2648,10 +2648,10 @@ namespace JJ1
                             if (val > balance)
                                 throw new NotEnoughCoinsException();
 
-                            obj = $"{i}{string.Empty}{tab}";
+                            seat = $"{i}{string.Empty}{tab}";
                             try
                             {
-                                ValidateSingleBet(curChip, obj);
+                                ValidateSingleBet(curChip, seat);
                             }
                             catch (System.Exception e)
                             {
@@ -2669,10 +2669,10 @@ namespace JJ1
                             if (val > balance)
                                 throw new NotEnoughCoinsException();
 
-                            obj = $"{tab}{string.Empty}{i}";
+                            seat = $"{tab}{string.Empty}{i}";
                             try
                             {
-                                ValidateSingleBet(curChip, obj);
+                                ValidateSingleBet(curChip, seat);
                             }
                             catch (System.Exception e)
                             {

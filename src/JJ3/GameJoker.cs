@@ -3135,25 +3135,25 @@ namespace JJ3
             btns.Clear();
             for (int i = 0; i < 10; i++)
             {
-                string EChip = null;
+                string seat = null;
                 if (name == "E")
                 {
-                    EChip = i.ToString();
-                    btns.Add(EChip);
+                    seat = i.ToString();
+                    btns.Add(seat);
                 }
                 else
                 {
-                    EChip = i.ToString();
-                    btns.Add(EChip);
+                    seat = i.ToString();
+                    btns.Add(seat);
                 }
             }
             foreach (string seat in btns)
             {
-                int tempBet = curChip;
+                int chip = curChip;
 
                 try
                 {
-                    ValidateSingleBet(tempBet, seat);
+                    ValidateSingleBet(chip, seat);
                 }
                 catch (Exception e)
                 {
