@@ -306,7 +306,7 @@ namespace JJ1
 
             // Only blanks the label while it still reads "Play", so a shown amount is never
             // erased.
-            if (transform.gameObject.transform.GetChild(3).GetChild(0).GetComponent<UnityEngine.UI.Text>().text == "Play" && enable)
+            if (transform.GetChild(3).GetChild(0).GetComponent<UnityEngine.UI.Text>().text == "Play" && enable)
             {
                 this.transform.GetChild(3).GetChild(0).GetComponent<UnityEngine.UI.Text>().text = string.Empty;
             }

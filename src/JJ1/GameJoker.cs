@@ -486,7 +486,7 @@ namespace JJ1
             if (powerSpinValue > 1)
             {
                 Windialog2X dialog = windialog2X.GetComponent<Windialog2X>();
-                dialog.SetWinData(((int)totalBetWinChips).ToString(), powerSpinValue);
+                dialog.SetWinData(totalBetWinChips.ToString(), powerSpinValue);
                 dialog.EnableDialog(true);
                 Invoke("CloseWinDialog", 7f);
             }
@@ -676,7 +676,7 @@ namespace JJ1
                 // Inserts "JJ" in the middle, with the shorter part on the left. "12345" becomes
                 // "12JJ345" and "1234" becomes "12JJ34"; under two characters "JJ" is appended, so
                 // "7" gives "7JJ".
-                int roomIDCutIndex = (int)roomid.Length / 2;
+                int roomIDCutIndex = roomid.Length / 2;
                 string roomIDLeft = roomid.Substring(0, roomIDCutIndex);
                 string roomIDRight = roomid.Substring(roomIDCutIndex, roomid.Length - roomIDCutIndex);
                 roomid = roomIDLeft + "JJ" + roomIDRight;
@@ -1383,7 +1383,7 @@ namespace JJ1
 
                     for (int i = start; i < end; i++)
                     {
-                        sliceBetKeys.Add(section3Slots[i] + "");
+                        sliceBetKeys.Add(section3Slots[i]);
                     }
                 }
                 else if (section == 4)
@@ -1519,13 +1519,13 @@ namespace JJ1
             // The first digit is folded below into 0, 1 or 2, its remainder after dividing by 3
             // (0, 3, 6 and 9 give 0; 1, 4 and 7 give 1; 2, 5 and 8 give 2). The outer wheel is
             // told to stop on that folded value.
-            int number = int.Parse(c1.ToString());
+            int number = int.Parse(c1);
 
             c1 = luckyNo.Substring(1, 1);
             // The second digit is folded into 0 to 3, its remainder after dividing by 4, for the
             // middle wheel. A lucky number "75" therefore starts the outer wheel with "1" and the
             // middle wheel with "1".
-            int c2 = int.Parse(c1.ToString());
+            int c2 = int.Parse(c1);
 
             GameController.Instance.wheelSpinSound.Play();
             UpdateResult(string.Empty);
@@ -1873,7 +1873,7 @@ namespace JJ1
                 foreach (SFSObject data in betArray)
                 {
                     int chipC = data.GetInt("bet");
-                    string seat = (string)data.GetText("seat");
+                    string seat = data.GetText("seat");
                     chipAll = chipAll + chipC;
 
                     // Every seat in betArray must already be a key of seatBetDict, or the indexer
@@ -2603,7 +2603,7 @@ namespace JJ1
                             if (val > balance)
                                 throw new NotEnoughCoinsException();
 
-                            seat = $"{i}{string.Empty}{tab}";
+                            seat = $"{i}{tab}";
                             try
                             {
                                 ValidateSingleBet(curChip, seat);
@@ -2624,7 +2624,7 @@ namespace JJ1
                             if (val > balance)
                                 throw new NotEnoughCoinsException();
 
-                            seat = $"{tab}{string.Empty}{i}";
+                            seat = $"{tab}{i}";
                             try
                             {
                                 ValidateSingleBet(curChip, seat);
@@ -2648,7 +2648,7 @@ namespace JJ1
                             if (val > balance)
                                 throw new NotEnoughCoinsException();
 
-                            seat = $"{i}{string.Empty}{tab}";
+                            seat = $"{i}{tab}";
                             try
                             {
                                 ValidateSingleBet(curChip, seat);
@@ -2669,7 +2669,7 @@ namespace JJ1
                             if (val > balance)
                                 throw new NotEnoughCoinsException();
 
-                            seat = $"{tab}{string.Empty}{i}";
+                            seat = $"{tab}{i}";
                             try
                             {
                                 ValidateSingleBet(curChip, seat);
@@ -2719,7 +2719,7 @@ namespace JJ1
 
                 for (int i = start; i < end; i++)
                 {
-                    sliceBetKeys.Add(section3Slots[i] + "");
+                    sliceBetKeys.Add(section3Slots[i]);
                 }
             }
             else if (section == 4)

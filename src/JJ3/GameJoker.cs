@@ -217,7 +217,7 @@ namespace JJ3
             {
                 if (EventSystem.current.currentSelectedGameObject != null)
                 {
-                    if (!EventSystem.current.currentSelectedGameObject.gameObject.GetComponent<InputField>())
+                    if (!EventSystem.current.currentSelectedGameObject.GetComponent<InputField>())
                     {
                         DisableInputFields();
                     }
@@ -1908,7 +1908,7 @@ namespace JJ3
                     sectionSlots = new List<string>();
                     for (int i = scanFrom; i < scanTo; i++)
                     {
-                        sectionSlots.Add((section3Slots[i]).ToString());
+                        sectionSlots.Add(section3Slots[i]);
                     }
                 }
                 else if (section == 4)
@@ -2060,9 +2060,9 @@ namespace JJ3
 
             UnityEngine.Debug.Log(luckyNo + " : lucky number");
             string temp = luckyNo.Substring(0, 1);
-            int outer = int.Parse(temp.ToString());
+            int outer = int.Parse(temp);
             temp = luckyNo.Substring(1, 1);
-            int inner = int.Parse(temp.ToString());
+            int inner = int.Parse(temp);
             AudioManager.Instance.PlayEffects(Effects.WHEEL1);
             UpdateResult(string.Empty);
             
@@ -3254,7 +3254,7 @@ namespace JJ3
                 sectionSlots = new List<string>();
                 for (int i = scanFrom; i < scanTo; i++)
                 {
-                    sectionSlots.Add((section3Slots[i]).ToString());
+                    sectionSlots.Add(section3Slots[i]);
                 }
             }
             else if (section == 4)
