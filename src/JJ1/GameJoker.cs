@@ -867,18 +867,15 @@ namespace JJ1
                         {
                             luckyNo = data.luckyNo;
 
-                            SpinWheelnew spinScript = spinScriptCS0;
-                            SpinWheelnew spinScript2 = spinScriptCS1;
-
                             Debug.Log(luckyNo + " lucky");
                             // luckyNo needs at least two digit characters; Substring or
                             // Convert.ToInt32 throws on anything shorter or non-numeric.
                             int outer = System.Convert.ToInt32(luckyNo.Substring(0, 1));
                             int mid = System.Convert.ToInt32(luckyNo.Substring(1, 1));
-                            spinScript.temp = outer;
-                            spinScript2.temp = mid;
-                            spinScript.startRotationImmediate(luckyNo.Substring(0, 1), 1);
-                            spinScript2.startRotationImmediate(luckyNo.Substring(1, 1), 2);
+                            spinScriptCS0.temp = outer;
+                            spinScriptCS1.temp = mid;
+                            spinScriptCS0.startRotationImmediate(luckyNo.Substring(0, 1), 1);
+                            spinScriptCS1.startRotationImmediate(luckyNo.Substring(1, 1), 2);
                         }
 
                         spinCounter++;

@@ -698,9 +698,7 @@ namespace JJ3
 
         public GameObject GetSeatBySeatNo(string seatNo)
         {
-            GameObject seat = GameObject.Find(seatNo);
-
-            return seat;
+            return GameObject.Find(seatNo);
         }
 
         /// <summary>
@@ -2038,9 +2036,7 @@ namespace JJ3
 
         private string gameTypeID()
         {
-            string gType = "JJ";
-
-            return gType;
+            return "JJ";
         }
 
         public void ShowSpinHistory()
