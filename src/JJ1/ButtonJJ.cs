@@ -57,7 +57,7 @@ namespace JJ1
         {
             if (eventData.button == PointerEventData.InputButton.Right)
             {
-                int tempBet = 0;
+                int lastBetValue = 0;
                 if (betHistory.Count > 0)
                 {
                     // groupBetCount walks parentName backwards like a stack, popping its top.
@@ -68,29 +68,29 @@ namespace JJ1
                         // entry names a GroupButtonJJ object found by name.
                         if (parentName[groupBetCount] != "S")
                         {
-                            GroupButtonJJ tempObj = GameObject.Find(parentName[groupBetCount]).GetComponent<GroupButtonJJ>();
-                            if (tempObj.row)
+                            GroupButtonJJ groupButton = GameObject.Find(parentName[groupBetCount]).GetComponent<GroupButtonJJ>();
+                            if (groupButton.row)
                             {
                                 // Row groups index childBetValue by the first character of this
                                 // seat's name, column groups by the second; a non-digit there
                                 // makes Int32.Parse throw.
-                                if (tempObj.childBetValue[Int32.Parse(this.name.Substring(0, 1))] > 0)
+                                if (groupButton.childBetValue[Int32.Parse(this.name.Substring(0, 1))] > 0)
                                 {
-                                    tempObj.childBetValue[Int32.Parse(this.name.Substring(0, 1))]--;
-                                    if (tempObj.chipValueHistory.Count > 0)
-                                        tempObj.chipValueHistory.RemoveAt(tempObj.chipValueHistory.Count - 1);
+                                    groupButton.childBetValue[Int32.Parse(this.name.Substring(0, 1))]--;
+                                    if (groupButton.chipValueHistory.Count > 0)
+                                        groupButton.chipValueHistory.RemoveAt(groupButton.chipValueHistory.Count - 1);
                                 }
-                                tempObj.UpdateTotalAmount();
+                                groupButton.UpdateTotalAmount();
                             }
                             else
                             {
-                                if (tempObj.childBetValue[Int32.Parse(this.name.Substring(1, 1))] > 0)
+                                if (groupButton.childBetValue[Int32.Parse(this.name.Substring(1, 1))] > 0)
                                 {
-                                    tempObj.childBetValue[Int32.Parse(this.name.Substring(1, 1))]--;
-                                    if (tempObj.chipValueHistory.Count > 0)
-                                        tempObj.chipValueHistory.RemoveAt(tempObj.chipValueHistory.Count - 1);
+                                    groupButton.childBetValue[Int32.Parse(this.name.Substring(1, 1))]--;
+                                    if (groupButton.chipValueHistory.Count > 0)
+                                        groupButton.chipValueHistory.RemoveAt(groupButton.chipValueHistory.Count - 1);
                                 }
-                                tempObj.UpdateTotalAmount();
+                                groupButton.UpdateTotalAmount();
                             }
                             this.gameS.UpdateTotalBalanceGroup();
                         }
@@ -99,8 +99,8 @@ namespace JJ1
 
                     // The seat's own history is not changed here; only the last increment is sent
                     // to gameS for removal.
-                    tempBet = betHistory.LastOrDefault();
-                    gameS.SendClearSingleBetRequest(tempBet, this.seat, false);
+                    lastBetValue = betHistory.LastOrDefault();
+                    gameS.SendClearSingleBetRequest(lastBetValue, this.seat, false);
                 }
 
                 AudioManager.Instance.PlayMusic(Music.UNDO);

@@ -93,13 +93,13 @@ namespace JJ1
 
         public Transform GetResult()
         {
-            Transform temp = null;
+            Transform resultTransform = null;
             if (Result)
             {
-                temp = Result.transform;
+                resultTransform = Result.transform;
             }
 
-            return temp;
+            return resultTransform;
         }
 
         public GameObject winDialog

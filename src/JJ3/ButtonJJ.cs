@@ -48,13 +48,13 @@ namespace JJ3
                         // A group's count for this seat is indexed by rank (row) or suit (column).
                         if (parentName[groupBetCount] != "S")
                         {
-                            GroupButtonJJ tempObj = GameObject.Find(parentName[groupBetCount]).GetComponent<GroupButtonJJ>();
-                            int digit = Int32.Parse(this.name.Substring(tempObj.row ? 0 : 1, 1));
-                            if (tempObj.childBetValue[digit] > 0)
+                            GroupButtonJJ groupButton = GameObject.Find(parentName[groupBetCount]).GetComponent<GroupButtonJJ>();
+                            int digit = Int32.Parse(this.name.Substring(groupButton.row ? 0 : 1, 1));
+                            if (groupButton.childBetValue[digit] > 0)
                             {
-                                tempObj.childBetValue[digit]--;
-                                if (tempObj.chipValueHistory.Count > 0)
-                                    tempObj.chipValueHistory.RemoveAt(tempObj.chipValueHistory.Count - 1);
+                                groupButton.childBetValue[digit]--;
+                                if (groupButton.chipValueHistory.Count > 0)
+                                    groupButton.chipValueHistory.RemoveAt(groupButton.chipValueHistory.Count - 1);
                             }
                             gameS.UpdateTotalBalanceGroup();
                         }
