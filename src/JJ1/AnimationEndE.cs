@@ -5,9 +5,6 @@ namespace JJ1
     // for winamin animation 
     public class AnimationEndE : MonoBehaviour
     {
-        public AnimationEndE()
-        {
-        }
         /// <summary>
         /// Hides the whole object, not just its animator; something else must re-activate it.
         /// </summary>

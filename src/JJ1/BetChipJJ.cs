@@ -7,9 +7,6 @@ namespace JJ1
     {
         public int chips;   // chip value to store
         public Transform dummyChipHighliht;   //chip highlight to be used in JJ1 game only
-        public BetChipJJ()
-        {
-        }
         /// <summary>
         /// Looked up on every access rather than cached; null if no GameJoker is above this chip.
         /// </summary>
