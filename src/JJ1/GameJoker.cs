@@ -410,7 +410,7 @@ namespace JJ1
             return GameObject.Find($"{seatNo}");
         }
 
-        public void HighlightWonNumber(string number, int totalWin, int s, int d, int t)
+        public void HighlightWonNumber(string number, int totalWin, int single, int doubleW, int triple)
         {
             singleBetWinChips = 0;
             totalBetWinChips = 0;
