@@ -93,13 +93,13 @@ namespace JJ1
 
         public Transform GetResult()
         {
-            Transform temp = null;
+            Transform resultTransform = null;
             if (Result)
             {
-                temp = Result.transform;
+                resultTransform = Result.transform;
             }
 
-            return temp;
+            return resultTransform;
         }
 
         public GameObject winDialog
@@ -410,7 +410,7 @@ namespace JJ1
             return GameObject.Find($"{seatNo}");
         }
 
-        public void HighlightWonNumber(string number, int totalWin, int s, int d, int t)
+        public void HighlightWonNumber(string number, int totalWin, int single, int doubleW, int triple)
         {
             singleBetWinChips = 0;
             totalBetWinChips = 0;
@@ -424,8 +424,8 @@ namespace JJ1
                 case GameType.GameJJ1:
                     // JJ1 and JJ3 look up a seat object named by the first two digits. It has to
                     // exist, or GetComponent throws.
-                    GameObject hwn = GameObject.Find($"{c1}{c2}");
-                    hwn.GetComponent<ButtonJJ>().PlayAnimation();
+                    GameObject seat = GameObject.Find($"{c1}{c2}");
+                    seat.GetComponent<ButtonJJ>().PlayAnimation();
 
                     break;
             }
@@ -472,7 +472,7 @@ namespace JJ1
         {
         }
 
-        IEnumerator winHighLight(int seat, string bet)
+        IEnumerator winHighLight(int totalWin, string number)
         {
             // The win dialog follows 4 s after the highlight.
             yield return new WaitForSeconds(4f);
@@ -486,7 +486,7 @@ namespace JJ1
             if (powerSpinValue > 1)
             {
                 Windialog2X dialog = windialog2X.GetComponent<Windialog2X>();
-                dialog.SetWinData(((int)totalBetWinChips).ToString(), powerSpinValue);
+                dialog.SetWinData(totalBetWinChips.ToString(), powerSpinValue);
                 dialog.EnableDialog(true);
                 Invoke("CloseWinDialog", 7f);
             }
@@ -676,7 +676,7 @@ namespace JJ1
                 // Inserts "JJ" in the middle, with the shorter part on the left. "12345" becomes
                 // "12JJ345" and "1234" becomes "12JJ34"; under two characters "JJ" is appended, so
                 // "7" gives "7JJ".
-                int roomIDCutIndex = (int)roomid.Length / 2;
+                int roomIDCutIndex = roomid.Length / 2;
                 string roomIDLeft = roomid.Substring(0, roomIDCutIndex);
                 string roomIDRight = roomid.Substring(roomIDCutIndex, roomid.Length - roomIDCutIndex);
                 roomid = roomIDLeft + "JJ" + roomIDRight;
@@ -867,18 +867,15 @@ namespace JJ1
                         {
                             luckyNo = data.luckyNo;
 
-                            SpinWheelnew spinScript = spinScriptCS0;
-                            SpinWheelnew spinScript2 = spinScriptCS1;
-
                             Debug.Log(luckyNo + " lucky");
                             // luckyNo needs at least two digit characters; Substring or
                             // Convert.ToInt32 throws on anything shorter or non-numeric.
-                            int k = System.Convert.ToInt32(luckyNo.Substring(0, 1));
-                            int g = System.Convert.ToInt32(luckyNo.Substring(1, 1));
-                            spinScript.temp = k;
-                            spinScript2.temp = g;
-                            spinScript.startRotationImmediate(luckyNo.Substring(0, 1), 1);
-                            spinScript2.startRotationImmediate(luckyNo.Substring(1, 1), 2);
+                            int outer = System.Convert.ToInt32(luckyNo.Substring(0, 1));
+                            int mid = System.Convert.ToInt32(luckyNo.Substring(1, 1));
+                            spinScriptCS0.temp = outer;
+                            spinScriptCS1.temp = mid;
+                            spinScriptCS0.startRotationImmediate(luckyNo.Substring(0, 1), 1);
+                            spinScriptCS1.startRotationImmediate(luckyNo.Substring(1, 1), 2);
                         }
 
                         spinCounter++;
@@ -1383,7 +1380,7 @@ namespace JJ1
 
                     for (int i = start; i < end; i++)
                     {
-                        sliceBetKeys.Add(section3Slots[i] + "");
+                        sliceBetKeys.Add(section3Slots[i]);
                     }
                 }
                 else if (section == 4)
@@ -1439,10 +1436,10 @@ namespace JJ1
 
                     if (requiredChip <= balance + prevBet)
                     {
-                        ISFSObject obj1 = new SFSObject();
-                        obj1.PutText("seat", key);
-                        obj1.PutInt("bet", curChip);
-                        randBetArray.AddSFSObject(obj1);
+                        ISFSObject betObj = new SFSObject();
+                        betObj.PutText("seat", key);
+                        betObj.PutInt("bet", curChip);
+                        randBetArray.AddSFSObject(betObj);
                     }
                 }
                 // The verdict below is taken against the funds before SendRandomBetRequest takes the stakes.
@@ -1519,13 +1516,13 @@ namespace JJ1
             // The first digit is folded below into 0, 1 or 2, its remainder after dividing by 3
             // (0, 3, 6 and 9 give 0; 1, 4 and 7 give 1; 2, 5 and 8 give 2). The outer wheel is
             // told to stop on that folded value.
-            int number = int.Parse(c1.ToString());
+            int number = int.Parse(c1);
 
             c1 = luckyNo.Substring(1, 1);
             // The second digit is folded into 0 to 3, its remainder after dividing by 4, for the
             // middle wheel. A lucky number "75" therefore starts the outer wheel with "1" and the
             // middle wheel with "1".
-            int c2 = int.Parse(c1.ToString());
+            int c2 = int.Parse(c1);
 
             GameController.Instance.wheelSpinSound.Play();
             UpdateResult(string.Empty);
@@ -1826,10 +1823,10 @@ namespace JJ1
 
         public void SendClearSingleBetRequest(int lastBet, string seat, bool Group = false)
         {
-            SFSObject loginConfig = new SFSObject();
-            loginConfig.PutText("seatno", seat);
-            loginConfig.PutInt("lastbet", lastBet);
-            loginConfig.PutUtfString("cmd", "clrsb");
+            SFSObject sfsObject = new SFSObject();
+            sfsObject.PutText("seatno", seat);
+            sfsObject.PutInt("lastbet", lastBet);
+            sfsObject.PutUtfString("cmd", "clrsb");
 
             // Balance and inPlay move by lastBet, which changes nothing when it is 0. The seat
             // must already be a key in the chosen dictionary.
@@ -1863,17 +1860,17 @@ namespace JJ1
 
         public void SendUndoGroupBetRequest(ISFSArray betArray)
         {
-            SFSObject loginConfig = new SFSObject();
+            SFSObject sfsObject = new SFSObject();
             int netChip = 0;
-            loginConfig.PutSFSArray("undobets", betArray);
-            loginConfig.PutUtfString("cmd", "clrmb");
+            sfsObject.PutSFSArray("undobets", betArray);
+            sfsObject.PutUtfString("cmd", "clrmb");
             int chipAll = 0;
             if (betArray != null && betArray.Count > 0)
             {
                 foreach (SFSObject data in betArray)
                 {
                     int chipC = data.GetInt("bet");
-                    string seat = (string)data.GetText("seat");
+                    string seat = data.GetText("seat");
                     chipAll = chipAll + chipC;
 
                     // Every seat in betArray must already be a key of seatBetDict, or the indexer
@@ -1913,8 +1910,8 @@ namespace JJ1
                     // in one step.
                     if (playstatus)
                     {
-                        ISFSObject loginConfig = new SFSObject();
-                        loginConfig.PutUtfString("cmd", "clear");
+                        ISFSObject sfsObject = new SFSObject();
+                        sfsObject.PutUtfString("cmd", "clear");
                         balance = balance + inPlay;
                         inPlay = 0;
                         UpdatePlayForChips(inPlay);
@@ -1934,8 +1931,8 @@ namespace JJ1
                 {
                     ValidateDoubleBet();
 
-                    SFSObject loginConfig = new SFSObject();
-                    loginConfig.PutUtfString("cmd", "double");
+                    SFSObject sfsObject = new SFSObject();
+                    sfsObject.PutUtfString("cmd", "double");
                     int chipsRequired = 0;
 
                     List<string> keys = new List<string>();
@@ -2188,24 +2185,24 @@ namespace JJ1
 
         public void SendAllBetRequest()
         {
-            ISFSArray loginConfigarray = new SFSArray();
+            ISFSArray bets = new SFSArray();
             Debug.Log(groupBetDict.Count + " g s " + seatBetDict.Count);
 
             //Single Bets
             foreach (var bet in seatBetDict)
             {
-                ISFSObject loginConfig = new SFSObject();
+                ISFSObject seatObj = new SFSObject();
                 ISFSObject dataConfig = new SFSObject();
                 ISFSArray seatsArray = new SFSArray();
 
                 // Each single bet goes out as its own one-seat group tagged "GRP1".
                 dataConfig.PutText("group_id", "GRP1");
 
-                loginConfig.PutText("seat", bet.Key);
-                seatsArray.AddSFSObject(loginConfig);
+                seatObj.PutText("seat", bet.Key);
+                seatsArray.AddSFSObject(seatObj);
                 dataConfig.PutSFSArray("seats", seatsArray);
                 dataConfig.PutInt("bet", bet.Value);
-                loginConfigarray.AddSFSObject(dataConfig);
+                bets.AddSFSObject(dataConfig);
             }
 
             //Group Bets
@@ -2222,20 +2219,20 @@ namespace JJ1
                     dataConfig.PutText("group_id", $"GRP{gp.ConnectButtons.Length}");
                     foreach (string childname in gp.ConnectButtons)
                     {
-                        ISFSObject loginConfig1 = new SFSObject();
-                        loginConfig1.PutText("seat", childname);
-                        seatsArray.AddSFSObject(loginConfig1);
+                        ISFSObject seatObj = new SFSObject();
+                        seatObj.PutText("seat", childname);
+                        seatsArray.AddSFSObject(seatObj);
                     }
                     dataConfig.PutSFSArray("seats", seatsArray);
                     dataConfig.PutInt("bet", bet.Value);
-                    loginConfigarray.AddSFSObject(dataConfig);
+                    bets.AddSFSObject(dataConfig);
                 }
             }
 
-            SFSObject loginConfig2 = new SFSObject();
-            loginConfig2.PutSFSArray("bets", loginConfigarray);
-            loginConfig2.PutUtfString("cmd", "bet");
-            SFSConnect.Instance.SendExtensionRequest("bet", loginConfig2);
+            SFSObject sfsObject = new SFSObject();
+            sfsObject.PutSFSArray("bets", bets);
+            sfsObject.PutUtfString("cmd", "bet");
+            SFSConnect.Instance.SendExtensionRequest("bet", sfsObject);
         }
 
         public void SendRandomBetRequest(int section, ISFSArray betArray, int tripleBetTabIndex, int prevRandBets, List<string> prevBetSeatList, int reqChips, int prevBet)
@@ -2254,11 +2251,11 @@ namespace JJ1
                     }
                 }
 
-                ISFSObject loginConfig = new SFSObject();
-                loginConfig.PutSFSArray("bets", betArray);
-                loginConfig.PutInt("section", section);
-                loginConfig.PutInt("tab_index", tripleBetTabIndex);
-                loginConfig.PutUtfString("cmd", "randomBet");
+                ISFSObject sfsObject = new SFSObject();
+                sfsObject.PutSFSArray("bets", betArray);
+                sfsObject.PutInt("section", section);
+                sfsObject.PutInt("tab_index", tripleBetTabIndex);
+                sfsObject.PutUtfString("cmd", "randomBet");
 
                 // The chips from the replaced seats go back to the balance before the new stakes
                 // are charged.
@@ -2503,17 +2500,17 @@ namespace JJ1
             keys.Clear();
             for (int i = 0; i < 10; i++)
             {
-                string obj = null;
+                string seat = null;
 
                 if (name == "E")
                 {
-                    obj = $"{i}";
-                    keys.Add(obj);
+                    seat = $"{i}";
+                    keys.Add(seat);
                 }
                 else
                 {
-                    obj = $"{i}";
-                    keys.Add(obj);
+                    seat = $"{i}";
+                    keys.Add(seat);
                 }
             }
             foreach (string seat in keys)
@@ -2537,7 +2534,7 @@ namespace JJ1
             // "49" and column "4" means "04" to "94"; in section 3 the tab's hundred is added, so
             // tab 3 row "4" gives "340" to "349".
             int val = curChip * 10;
-            string obj = null;
+            string seat = null;
 
             switch (UIManager.Instance.gameType)
             {
@@ -2550,37 +2547,37 @@ namespace JJ1
                     for (int i = 0; i < 10; i++)
                     {
                         int chip = curChip;
-                        obj = null;
+                        seat = null;
 
                         if (row)
                         {
                             if (section == 2)
                             {
-                                obj = (i + (Convert.ToInt32(name) * 10)).ToString("D2");
+                                seat = (i + (Convert.ToInt32(name) * 10)).ToString("D2");
                             }
                             else if (section == 3)
                             {
                                 int start = tab == 0 ? 0 : (tab * 100);
-                                obj = (start + (i + (Convert.ToInt32(name) * 10))).ToString("D3");
+                                seat = (start + (i + (Convert.ToInt32(name) * 10))).ToString("D3");
                             }
                         }
                         else
                         {
                             if (section == 2)
                             {
-                                obj = (i * 10 + Convert.ToInt32(name)).ToString("D2");
+                                seat = (i * 10 + Convert.ToInt32(name)).ToString("D2");
                             }
                             else if (section == 3)
                             {
                                 int start = tab == 0 ? 0 : (tab * 100);
-                                obj = (start + (i * 10 + Convert.ToInt32(name))).ToString("D3");
+                                seat = (start + (i * 10 + Convert.ToInt32(name))).ToString("D3");
                             }
                         }
                         try
                         {
                             // Each seat is validated with one chip against its own total. The
                             // first failing seat throws before anything has been placed.
-                            ValidateSingleBet(chip, obj);
+                            ValidateSingleBet(chip, seat);
                         }
                         catch (System.Exception e)
                         {
@@ -2603,10 +2600,10 @@ namespace JJ1
                             if (val > balance)
                                 throw new NotEnoughCoinsException();
 
-                            obj = $"{i}{string.Empty}{tab}";
+                            seat = $"{i}{tab}";
                             try
                             {
-                                ValidateSingleBet(curChip, obj);
+                                ValidateSingleBet(curChip, seat);
                             }
                             catch (System.Exception e)
                             {
@@ -2624,10 +2621,10 @@ namespace JJ1
                             if (val > balance)
                                 throw new NotEnoughCoinsException();
 
-                            obj = $"{tab}{string.Empty}{i}";
+                            seat = $"{tab}{i}";
                             try
                             {
-                                ValidateSingleBet(curChip, obj);
+                                ValidateSingleBet(curChip, seat);
                             }
                             catch (System.Exception e)
                             {
@@ -2648,10 +2645,10 @@ namespace JJ1
                             if (val > balance)
                                 throw new NotEnoughCoinsException();
 
-                            obj = $"{i}{string.Empty}{tab}";
+                            seat = $"{i}{tab}";
                             try
                             {
-                                ValidateSingleBet(curChip, obj);
+                                ValidateSingleBet(curChip, seat);
                             }
                             catch (System.Exception e)
                             {
@@ -2669,10 +2666,10 @@ namespace JJ1
                             if (val > balance)
                                 throw new NotEnoughCoinsException();
 
-                            obj = $"{tab}{string.Empty}{i}";
+                            seat = $"{tab}{i}";
                             try
                             {
-                                ValidateSingleBet(curChip, obj);
+                                ValidateSingleBet(curChip, seat);
                             }
                             catch (System.Exception e)
                             {
@@ -2719,7 +2716,7 @@ namespace JJ1
 
                 for (int i = start; i < end; i++)
                 {
-                    sliceBetKeys.Add(section3Slots[i] + "");
+                    sliceBetKeys.Add(section3Slots[i]);
                 }
             }
             else if (section == 4)

@@ -217,7 +217,7 @@ namespace JJ3
             {
                 if (EventSystem.current.currentSelectedGameObject != null)
                 {
-                    if (!EventSystem.current.currentSelectedGameObject.gameObject.GetComponent<InputField>())
+                    if (!EventSystem.current.currentSelectedGameObject.GetComponent<InputField>())
                     {
                         DisableInputFields();
                     }
@@ -639,10 +639,10 @@ namespace JJ3
 
             AudioManager.Instance.PlayMusic(Music.BUTTON);
 
-            GameUtils.RandomBet hasError = GenRandomBet(section, randomChip, OnError);
+            GameUtils.RandomBet randBet = GenRandomBet(section, randomChip, OnError);
             bool hasData = false;
             bool isPartial = false;
-            switch (hasError)
+            switch (randBet)
             {
                 case GameUtils.RandomBet.FULL:
                     hasData = true;
@@ -698,9 +698,7 @@ namespace JJ3
 
         public GameObject GetSeatBySeatNo(string seatNo)
         {
-            GameObject seat = GameObject.Find(seatNo);
-
-            return seat;
+            return GameObject.Find(seatNo);
         }
 
         /// <summary>
@@ -822,7 +820,7 @@ namespace JJ3
             }
         }
 
-        IEnumerator winHighLight(int seat, string bet)
+        IEnumerator winHighLight(int totalWin, string number)
         {
             yield return new WaitForSeconds(4);
             if (powerSpinValue > 1)
@@ -891,11 +889,11 @@ namespace JJ3
             if (data.Length == 2)
             {
                 int cardNo = int.Parse(data.Substring(0, 1));
-                int cradSt = int.Parse(data.Substring(1, 1));
+                int cardSt = int.Parse(data.Substring(1, 1));
                 if (gamePlayHis.Length > 0)
                 {
                     gamePlayHis[index].GetChild(0).GetComponent<Image>().sprite = CardValueI[cardNo];
-                    gamePlayHis[index].GetChild(1).GetComponent<Image>().sprite = CardSuiteI[cradSt];                    
+                    gamePlayHis[index].GetChild(1).GetComponent<Image>().sprite = CardSuiteI[cardSt];                    
                     gamePlayHis[index].transform.GetChild(3).GetComponent<Text>().text = time;
                     
                     
@@ -1121,11 +1119,11 @@ namespace JJ3
                 {
                     UnityEngine.Debug.Log(luckyNo + " lucky");
                     int outer = System.Convert.ToInt32(luckyNo.Substring(0, 1));
-                    int total = System.Convert.ToInt32(luckyNo.Substring(1, 1));
+                    int mid = System.Convert.ToInt32(luckyNo.Substring(1, 1));
 
                             spinScriptCS0.temp = outer;
 
-                            spinScriptCS1.temp = total;
+                            spinScriptCS1.temp = mid;
 
                     spinScriptCS0.startRotationImmediate(luckyNo.Substring(0, 1), 1);
                     spinScriptCS1.startRotationImmediate(luckyNo.Substring(1, 1), 2);
@@ -1908,7 +1906,7 @@ namespace JJ3
                     sectionSlots = new List<string>();
                     for (int i = scanFrom; i < scanTo; i++)
                     {
-                        sectionSlots.Add((section3Slots[i]).ToString());
+                        sectionSlots.Add(section3Slots[i]);
                     }
                 }
                 else if (section == 4)
@@ -1951,10 +1949,10 @@ namespace JJ3
 
                     if (reqChips <= balance + prevBet)
                     {
-                        ISFSObject obj = new SFSObject();
-                        obj.PutText("seat", seat);
-                        obj.PutInt("bet", curChip);
-                        betArray.AddSFSObject(obj);
+                        ISFSObject betObj = new SFSObject();
+                        betObj.PutText("seat", seat);
+                        betObj.PutInt("bet", curChip);
+                        betArray.AddSFSObject(betObj);
                     }
                 }
                 
@@ -2038,9 +2036,7 @@ namespace JJ3
 
         private string gameTypeID()
         {
-            string gType = "JJ";
-
-            return gType;
+            return "JJ";
         }
 
         public void ShowSpinHistory()
@@ -2060,9 +2056,9 @@ namespace JJ3
 
             UnityEngine.Debug.Log(luckyNo + " : lucky number");
             string temp = luckyNo.Substring(0, 1);
-            int outer = int.Parse(temp.ToString());
+            int outer = int.Parse(temp);
             temp = luckyNo.Substring(1, 1);
-            int inner = int.Parse(temp.ToString());
+            int inner = int.Parse(temp);
             AudioManager.Instance.PlayEffects(Effects.WHEEL1);
             UpdateResult(string.Empty);
             
@@ -2901,17 +2897,17 @@ namespace JJ3
             ISFSArray bets = new SFSArray();
             foreach (KeyValuePair<string, int> seatBet in seatBetDict)
             {
-                ISFSObject obj = new SFSObject();
-                ISFSObject objB = new SFSObject();
+                ISFSObject seatObj = new SFSObject();
+                ISFSObject betObj = new SFSObject();
                 ISFSArray seatPosArr = new SFSArray();
-                objB.PutText("group_id", "GRP1");
+                betObj.PutText("group_id", "GRP1");
 
-                obj.PutText("seat", seatBet.Key);
-                seatPosArr.AddSFSObject(obj);
-                objB.PutSFSArray("seats",seatPosArr);
-                objB.PutInt("bet", seatBet.Value);
+                seatObj.PutText("seat", seatBet.Key);
+                seatPosArr.AddSFSObject(seatObj);
+                betObj.PutSFSArray("seats",seatPosArr);
+                betObj.PutInt("bet", seatBet.Value);
                 
-                bets.AddSFSObject(objB);
+                bets.AddSFSObject(betObj);
             }
 
             if(groupBetDict.Count > 0)
@@ -2920,26 +2916,26 @@ namespace JJ3
                 {
                     GroupButtonJJ gB = GameObject.Find(seatBet.Key).GetComponent<GroupButtonJJ>();
 
-                    ISFSObject objB = new SFSObject();
+                    ISFSObject betObj = new SFSObject();
                     ISFSArray seatPosArr = new SFSArray();
-                    objB.PutText("group_id", "GRP" + gB.ConnectButtons.Length);
+                    betObj.PutText("group_id", "GRP" + gB.ConnectButtons.Length);
                     foreach (string seatNum in gB.ConnectButtons)
                     {
-                        ISFSObject obj = new SFSObject();
-                        obj.PutText("seat", seatNum);
-                        seatPosArr.AddSFSObject(obj);
+                        ISFSObject seatObj = new SFSObject();
+                        seatObj.PutText("seat", seatNum);
+                        seatPosArr.AddSFSObject(seatObj);
                        
                     }
-                    objB.PutSFSArray("seats", seatPosArr);
-                    objB.PutInt("bet", seatBet.Value);
+                    betObj.PutSFSArray("seats", seatPosArr);
+                    betObj.PutInt("bet", seatBet.Value);
 
-                    bets.AddSFSObject(objB);
+                    bets.AddSFSObject(betObj);
                 }
             }
 
-            SFSObject obj1 = new SFSObject();
-            obj1.PutSFSArray("bets", bets);
-            obj1.PutUtfString("cmd", "bet");
+            SFSObject sfsObject = new SFSObject();
+            sfsObject.PutSFSArray("bets", bets);
+            sfsObject.PutUtfString("cmd", "bet");
             switch (deviceType)
             {
                 // In PRINT mode, sending also fixes previousBet and offers Repeat straight away,
@@ -2956,7 +2952,7 @@ namespace JJ3
                             previousBet.Add(entry.Key, entry.Value);
                         }
                     }
-                    SFSConnect.Instance.SendExtensionRequest("PRINTER_BET", obj1);
+                    SFSConnect.Instance.SendExtensionRequest("PRINTER_BET", sfsObject);
                     break;
 
                 case GameUtils.GameDeviceType.NORMAL:
@@ -2966,7 +2962,7 @@ namespace JJ3
                         previousBet = new Dictionary<string, int>(seatBetDict);
                         previousGroupBet = new Dictionary<string, int>(groupBetDict);
                     }
-                    SFSConnect.Instance.SendExtensionRequest("bet", obj1);
+                    SFSConnect.Instance.SendExtensionRequest("bet", sfsObject);
                     break;
 
             }
@@ -3135,25 +3131,25 @@ namespace JJ3
             btns.Clear();
             for (int i = 0; i < 10; i++)
             {
-                string EChip = null;
+                string seat = null;
                 if (name == "E")
                 {
-                    EChip = i.ToString();
-                    btns.Add(EChip);
+                    seat = i.ToString();
+                    btns.Add(seat);
                 }
                 else
                 {
-                    EChip = i.ToString();
-                    btns.Add(EChip);
+                    seat = i.ToString();
+                    btns.Add(seat);
                 }
             }
             foreach (string seat in btns)
             {
-                int tempBet = curChip;
+                int chip = curChip;
 
                 try
                 {
-                    ValidateSingleBet(tempBet, seat);
+                    ValidateSingleBet(chip, seat);
                 }
                 catch (Exception e)
                 {
@@ -3254,7 +3250,7 @@ namespace JJ3
                 sectionSlots = new List<string>();
                 for (int i = scanFrom; i < scanTo; i++)
                 {
-                    sectionSlots.Add((section3Slots[i]).ToString());
+                    sectionSlots.Add(section3Slots[i]);
                 }
             }
             else if (section == 4)
@@ -3283,13 +3279,13 @@ namespace JJ3
 
             //the condition that only checks if user has really enough chips
             //to bet
-            int i1 = 0;
+            int bets = 0;
             int chipBalanceCounter = 0;
             foreach (string seat in randomBetSeats)
             {
-                i1 = i1 + curChip;
+                bets = bets + curChip;
 
-                if (i1 <= balance + prevBetTotal)
+                if (bets <= balance + prevBetTotal)
                 {
                     chipBalanceCounter++;
                 }
