@@ -138,7 +138,7 @@ namespace STW1
         public bool powerSpinMode { get; set; }
         public int powerSpinValue { get; set; }
         #endregion game data
-        #endregion game data
+        #endregion play history
         #region Callback Functions
         /// <summary>
         /// Returns null when Result is not assigned.
@@ -2341,6 +2341,6 @@ namespace STW1
                 throw new NotEnoughCoinsException ();
             } 
         }
-        #endregion Updated Callbacks
+        #endregion new Callbacks
     }
 }
