@@ -1095,57 +1095,57 @@ namespace STW2
             {
                 ValidateRandBet(section, chip);
 
-                List<string> x = null;
-                List<string> xx = new List<string>();
-                int xMin = 0;
-                int xMax = 0;
+                List<string> sectionSlots = null;
+                List<string> randomBetSlots = new List<string>();
+                int startIndex = 0;
+                int endIndex = 0;
 
                 if (section == 1)
                 {
-                    xMin = 0;
-                    xMax = section1Slots.Count;
-                    x = new List<string>(section1Slots);
+                    startIndex = 0;
+                    endIndex = section1Slots.Count;
+                    sectionSlots = new List<string>(section1Slots);
                 }
                 else if (section == 2)
                 {
-                    xMin = 0;
-                    xMax = section2Slots.Count;
-                    x = new List<string>(section2Slots);
+                    startIndex = 0;
+                    endIndex = section2Slots.Count;
+                    sectionSlots = new List<string>(section2Slots);
                 }
                 else if (section == 3)
                 {
                     // Section 3 is limited to the current tab's 100 slots. Tab 2 covers "200" to
                     // "299". section3Slots holds 1000 entries, so tripleBetTabIndex must stay
                     // between 0 and 9.
-                    xMin = tripleBetTabIndex * 100;
-                    xMax = (tripleBetTabIndex + 1) * 100;
+                    startIndex = tripleBetTabIndex * 100;
+                    endIndex = (tripleBetTabIndex + 1) * 100;
 
-                    x = new List<string>();
-                    for (int i = xMin; i < xMax; i++)
+                    sectionSlots = new List<string>();
+                    for (int i = startIndex; i < endIndex; i++)
                     {
-                        x.Add(section3Slots[i].ToString());
+                        sectionSlots.Add(section3Slots[i]);
                     }
                 }
                 else if (section == 4)
                 {
-                    xMin = 0;
-                    xMax = section4Slots.Count;
-                    x = new List<string>(section4Slots);
+                    startIndex = 0;
+                    endIndex = section4Slots.Count;
+                    sectionSlots = new List<string>(section4Slots);
                 }
                 else if (section == 5)
                 {
-                    xMin = 0;
-                    xMax = section5Slots.Count;
-                    x = new List<string>(section5Slots);
+                    startIndex = 0;
+                    endIndex = section5Slots.Count;
+                    sectionSlots = new List<string>(section5Slots);
                 }
                 else if (section == 6)
                 {
-                    xMin = 0;
-                    xMax = section6Slots.Count;
-                    x = new List<string>(section6Slots);
+                    startIndex = 0;
+                    endIndex = section6Slots.Count;
+                    sectionSlots = new List<string>(section6Slots);
                 }
                 List<string> prevBetSeatList = new List<string>();
-                foreach (string s in x)
+                foreach (string s in sectionSlots)
                 {
                     if (seatBetDict.ContainsKey(s))
                     {
@@ -1155,18 +1155,18 @@ namespace STW2
                 }
 
                 // Draws `chip` distinct slots without replacement; each drawn slot is removed from
-                // x. Random.Range with int bounds excludes the maximum, so the index is always
-                // valid while x is non-empty. `chip` must not exceed the slot count. Otherwise the
-                // draw indexes an empty list, and the resulting exception reaches onError.
+                // sectionSlots. Random.Range with int bounds excludes the maximum, so the index is
+                // always valid while sectionSlots is non-empty. `chip` must not exceed the slot count.
+                // Otherwise the draw indexes an empty list, and the resulting exception reaches onError.
                 for (int i = 0; i < chip; i++)
                 {
-                    var r = Random.Range(0, x.Count);
-                    var w = x[r];
-                    xx.Add(w);
-                    x.Remove(w);
+                    var randomIndex = Random.Range(0, sectionSlots.Count);
+                    var randomSeat = sectionSlots[randomIndex];
+                    randomBetSlots.Add(randomSeat);
+                    sectionSlots.Remove(randomSeat);
                 }
 
-                foreach (var s in xx)
+                foreach (var s in randomBetSlots)
                 {
                     totalRandBetVal += curChip;
                     // Chips already on this section's slots count as available, because
@@ -2344,54 +2344,54 @@ namespace STW2
 
         public void ValidateRandBet(int section, int randBetChip)
         {
-            List<string> x = null;
-            List<string> xx = new List<string>();
-            int xMin = 0;
-            int xMax = 0;
+            List<string> sectionSlots = null;
+            List<string> randomBetSlots = new List<string>();
+            int startIndex = 0;
+            int endIndex = 0;
 
             if (section == 1)
             {
-                xMin = 0;
-                xMax = section1Slots.Count;
-                x = new List<string>(section1Slots);
+                startIndex = 0;
+                endIndex = section1Slots.Count;
+                sectionSlots = new List<string>(section1Slots);
             }
             else if (section == 2)
             {
-                xMin = 0;
-                xMax = section2Slots.Count;
-                x = new List<string>(section2Slots);
+                startIndex = 0;
+                endIndex = section2Slots.Count;
+                sectionSlots = new List<string>(section2Slots);
             }
             else if (section == 3)
             {
-                xMin = tripleBetTabIndex * 100;
-                xMax = (tripleBetTabIndex + 1) * 100;
+                startIndex = tripleBetTabIndex * 100;
+                endIndex = (tripleBetTabIndex + 1) * 100;
 
-                x = new List<string>();
-                for (int i = xMin; i < xMax; i++)
+                sectionSlots = new List<string>();
+                for (int i = startIndex; i < endIndex; i++)
                 {
-                    x.Add(section3Slots[i].ToString());
+                    sectionSlots.Add(section3Slots[i]);
                 }
             }
             else if (section == 4)
             {
-                xMin = 0;
-                xMax = section4Slots.Count;
-                x = new List<string>(section4Slots);
+                startIndex = 0;
+                endIndex = section4Slots.Count;
+                sectionSlots = new List<string>(section4Slots);
             }
             else if (section == 5)
             {
-                xMin = 0;
-                xMax = section5Slots.Count;
-                x = new List<string>(section5Slots);
+                startIndex = 0;
+                endIndex = section5Slots.Count;
+                sectionSlots = new List<string>(section5Slots);
             }
             else if (section == 6)
             {
-                xMin = 0;
-                xMax = section6Slots.Count;
-                x = new List<string>(section6Slots);
+                startIndex = 0;
+                endIndex = section6Slots.Count;
+                sectionSlots = new List<string>(section6Slots);
             }
             int randPrevbetTotal = 0;
-            foreach (string s in x)
+            foreach (string s in sectionSlots)
             {
                 if (seatBetDict.ContainsKey(s))
                 {
@@ -2404,16 +2404,16 @@ namespace STW2
             // curChip 50, balance 20 and prior 20 throws.
             for (int i = 0; i < randBetChip; i++)
             {
-                var r = Random.Range(0, x.Count);
-                var w = x[r];
-                xx.Add(w);
-                x.Remove(w);
+                var randomIndex = Random.Range(0, sectionSlots.Count);
+                var randomSeat = sectionSlots[randomIndex];
+                randomBetSlots.Add(randomSeat);
+                sectionSlots.Remove(randomSeat);
             }
 
             int totalRandBetVal = 0;
             int howManyValidBet = 0;
             ISFSArray array = new SFSArray();
-            foreach (var s in xx)
+            foreach (var s in randomBetSlots)
             {
                 totalRandBetVal += curChip;
                 if (totalRandBetVal <= (balance + randPrevbetTotal))
