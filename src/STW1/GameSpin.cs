@@ -2124,15 +2124,15 @@ namespace STW1
                             if (section == 2) {
                                 bet = (i + (Convert.ToInt32 (name) * 10)).ToString ("D2");
                             } else if (section == 3) {
-                                int totalChipTemp = tab == 0 ? 0 : tab * 100;
-                                bet = (totalChipTemp + (i + (Convert.ToInt32 (name) * 10))).ToString ("D3");
+                                int tabOffset = tab == 0 ? 0 : tab * 100;
+                                bet = (tabOffset + (i + (Convert.ToInt32 (name) * 10))).ToString ("D3");
                             }
                         } else {
                             if (section == 2) {
                                 bet = ((i * 10) + Convert.ToInt32 (name)).ToString ("D2");
                             } else if (section == 3) {
-                                int totalChipTemp = tab == 0 ? 0 : tab * 100;
-                                bet = (totalChipTemp + ((i * 10) + Convert.ToInt32 (name))).ToString ("D3");
+                                int tabOffset = tab == 0 ? 0 : tab * 100;
+                                bet = (tabOffset + ((i * 10) + Convert.ToInt32 (name))).ToString ("D3");
                             }
                         }
                         try {

@@ -2206,8 +2206,8 @@ namespace STW2
                                 {
                                     // Section 3 offsets by the tab. Tab 2, row "4" covers "240" to
                                     // "249".
-                                    int xx = tab == 0 ? 0 : tab * 100;
-                                    seat = (xx + (i + (Convert.ToInt32(name) * 10))).ToString("D3");
+                                    int tabOffset = tab == 0 ? 0 : tab * 100;
+                                    seat = (tabOffset + (i + (Convert.ToInt32(name) * 10))).ToString("D3");
                                 }
                             }
                             else
@@ -2218,8 +2218,8 @@ namespace STW2
                                 }
                                 else if (section == 3)
                                 {
-                                    int xx = tab == 0 ? 0 : tab * 100;
-                                    seat = (xx + (i * 10 + Convert.ToInt32(name))).ToString("D3");
+                                    int tabOffset = tab == 0 ? 0 : tab * 100;
+                                    seat = (tabOffset + (i * 10 + Convert.ToInt32(name))).ToString("D3");
                                 }
                             }
 
