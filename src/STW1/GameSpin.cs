@@ -767,8 +767,7 @@ namespace STW1
         {
             this.gameStarted = gameStarted;
             this.gameTime = gameTime;
-            var responceTime = DateTime.Now;
-            GameController.Instance.responceTime = responceTime;
+            GameController.Instance.responceTime = DateTime.Now;
 
             TimeSpan span = GameController.Instance.responceTime.Subtract (GameController.Instance.requesTime);
             if (gameTime > 0) {
@@ -792,8 +791,7 @@ namespace STW1
 
                     if (index == 0) {
                         luckyNumber = item.luckyNo;
-                        int temp = Convert.ToInt32 (luckyNumber);
-                        spinScriptCS3.temp = temp;
+                        spinScriptCS3.temp = Convert.ToInt32 (luckyNumber);
                         spinScriptCS3.startRotationImmediate (luckyNumber, 3);
                     }
                     index++;
@@ -810,8 +808,7 @@ namespace STW1
 
                     if (index == 0) {
                         luckyNumber = item.luckyNo;
-                        int temp = Convert.ToInt32 (luckyNumber);
-                        spinScriptCS3.temp = temp;
+                        spinScriptCS3.temp = Convert.ToInt32 (luckyNumber);
                         spinScriptCS3.startRotationImmediate (luckyNumber, 3);
                     }
                     index++;
@@ -1321,14 +1318,13 @@ namespace STW1
         public void StartWheelRotation (string luckyNo, int totalWon, int single, int doubleW, int triple)
         {
             wheel.GetComponent<WheelSTW> ().CancelTweens ();
-            string stdNumbers = luckyNo;
-            int outer = int.Parse (stdNumbers.ToString ());
-            int mid = int.Parse (stdNumbers.ToString ());
-            int inner = int.Parse (stdNumbers.ToString ());
+            int outer = int.Parse (luckyNo);
+            int mid = int.Parse (luckyNo);
+            int inner = int.Parse (luckyNo);
             GameController.Instance.wheelSpinSound.Play ();
             this.Result.text = " ";
             spinScriptCS3.temp = inner;
-            ShowResultTxt (stdNumbers.ToString (), totalWon);
+            ShowResultTxt (luckyNo, totalWon);
             spinScriptCS3.startRotation (inner.ToString (), 3);
 
             if (GameController.Instance.playerBonus) {

@@ -781,8 +781,7 @@ namespace STW2
                 if (counter == 0)
                 {
                     lucky = sp.luckyNo;
-                    int luckyInt = Convert.ToInt32(lucky);
-                    spinScriptCS3.temp = luckyInt;
+                    spinScriptCS3.temp = Convert.ToInt32(lucky);
                     spinScriptCS3.startRotationImmediate(lucky, 3);
                 }
                 counter++;
@@ -1253,16 +1252,15 @@ namespace STW2
         public void StartWheelRotation(string luckyNo, int totalWon, int single, int doubleW, int triple)
         {
             wheel.GetComponent<WheelSTW>().CancelTweens();
-            string num = luckyNo;
 
-            int outer = int.Parse(num.ToString());
-            int mid = int.Parse(num.ToString());
-            int inner = int.Parse(num.ToString());
+            int outer = int.Parse(luckyNo);
+            int mid = int.Parse(luckyNo);
+            int inner = int.Parse(luckyNo);
 
             GameController.Instance.wheelSpinSound.Play();
             Result.text = " ";
             spinScriptCS3.temp = inner;
-            ShowResultTxt(num.ToString(), totalWon);
+            ShowResultTxt(luckyNo, totalWon);
             spinScriptCS3.startRotation(inner.ToString(), 3);
             if (GameController.Instance.playerBonus)
             {
