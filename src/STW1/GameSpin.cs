@@ -476,9 +476,9 @@ namespace STW1
             winDialog.GetComponent<Animator> ().Play ("WindialogClose");
         }
 
-        public void EnablePlayButton (GameUtils.ButtonType bttonType, bool enable)
+        public void EnablePlayButton (GameUtils.ButtonType buttonType, bool enable)
         {
-            switch (bttonType) {
+            switch (buttonType) {
             case GameUtils.ButtonType.CLEAR:
                 if (enable) {
                     clearBtn.GetComponent<Image> ().sprite = clearBtnEnabled;
@@ -2321,19 +2321,19 @@ namespace STW1
                 chipsRequired += item.Value;
 
             }
-            int chipsRequired1 = 0;
-            foreach (KeyValuePair<string, int> item1 in previousBet) {
-                chipsRequired1 += item1.Value;
+            int prevChipsRequired = 0;
+            foreach (KeyValuePair<string, int> item in previousBet) {
+                prevChipsRequired += item.Value;
             }
 
             foreach (KeyValuePair<string, int> item in groupBetDict) {
                 chipsRequired += item.Value;
             }
-            foreach (KeyValuePair<string, int> item1 in previousGroupBet) {
-                chipsRequired1 += item1.Value;
+            foreach (KeyValuePair<string, int> item in previousGroupBet) {
+                prevChipsRequired += item.Value;
             }
 
-            if (chipsRequired1 > balance) {
+            if (prevChipsRequired > balance) {
                 throw new NotEnoughCoinsException ();
             } 
         }

@@ -339,18 +339,18 @@ namespace STW2
                 Destroy(obj.gameObject);
             }
 
-            string tofrom = string.Empty;
+            string prevClr = string.Empty;
             for (int i = 1; i < 10; i++)
             {
                 if (i % 2 == 0)
                 {
-                    if (tofrom == string.Empty)
+                    if (prevClr == string.Empty)
                     {
-                        tofrom = "red";
+                        prevClr = "red";
                     }
                     else
                     {
-                        tofrom = string.Empty;
+                        prevClr = string.Empty;
                     }
                 }
                 GameObject newInstance = Instantiate(singleBetSlotPrefab);
@@ -406,7 +406,7 @@ namespace STW2
 
             // lastDigit must name a slot built by InitSingleBetContainer ("0" to "9").
             // Transform.Find returns null for any other name, and .gameObject would then throw.
-            GameObject oBT = singleBetContainer.transform.Find(lastDigit).gameObject;
+            GameObject panelTab = singleBetContainer.transform.Find(lastDigit).gameObject;
 
             GameController gc = GameController.Instance;
 
@@ -466,9 +466,9 @@ namespace STW2
             GameController gc = GameController.Instance;
         }
 
-        public void EnablePlayButton(ButtonType bttonType, bool enable)
+        public void EnablePlayButton(ButtonType buttonType, bool enable)
         {
-            switch (bttonType)
+            switch (buttonType)
             {
                 case ButtonType.CLEAR:
                     if (enable)
@@ -989,12 +989,12 @@ namespace STW2
             int sTotal = 0;
             // Totals the chips still recorded on the registered buttons. After Clear has emptied
             // seatBetDict this is 0, so Clear and Double are disabled.
-            foreach (ButtonSTW g in clearbtnSTW)
+            foreach (ButtonSTW btn in clearbtnSTW)
             {
-                g.clear();
-                if (seatBetDict.ContainsKey(g.seat))
+                btn.clear();
+                if (seatBetDict.ContainsKey(btn.seat))
                 {
-                    sTotal += seatBetDict[g.seat];
+                    sTotal += seatBetDict[btn.seat];
                 }
             }
             OnClearLeftRandom();
@@ -1494,18 +1494,18 @@ namespace STW2
                     // The seat must already exist in the chosen dictionary, or the indexer throws.
                     // Balance and inPlay are adjusted before the lastBet check, so a zero lastBet
                     // changes nothing.
-                    int gInt = groupBetDict[seat];
-                    Debug.Log(gInt + " netCHip" + seat + " " + groupBetDict[seat]);
-                    gInt -= lastBet;
-                    groupBetDict[seat] = gInt;
-                    OnUndo(seat, gInt);
+                    int netChip = groupBetDict[seat];
+                    Debug.Log(netChip + " netCHip" + seat + " " + groupBetDict[seat]);
+                    netChip -= lastBet;
+                    groupBetDict[seat] = netChip;
+                    OnUndo(seat, netChip);
                 }
                 else
                 {
-                    int bInt = seatBetDict[seat];
-                    bInt -= lastBet;
-                    seatBetDict[seat] = bInt;
-                    OnUndo(seat, bInt);
+                    int netChip = seatBetDict[seat];
+                    netChip -= lastBet;
+                    seatBetDict[seat] = netChip;
+                    OnUndo(seat, netChip);
                 }
             }
         }
@@ -1513,27 +1513,27 @@ namespace STW2
         public void SendUndoGroupBetRequest(ISFSArray betArray)
         {
             ISFSObject o = new SFSObject();
-            int bet1 = 0;
+            int seatBet = 0;
             o.PutSFSArray("undobets", betArray);
             o.PutUtfString("cmd", "clrmb");
-            int neChip = 0;
+            int netBetChips = 0;
             if (betArray != null && betArray.Count > 0)
             {
                 foreach (ISFSObject obj in betArray)
                 {
                     int nBet = obj.GetInt("bet");
                     string seat = obj.GetText("seat");
-                    neChip += nBet;
+                    netBetChips += nBet;
                     // Every seat in betArray must already be in seatBetDict. Amounts are reduced
                     // but the keys are kept.
-                    bet1 = seatBetDict[seat];
-                    bet1 -= nBet;
-                    seatBetDict[seat] = bet1;
-                    OnUndo(seat, bet1);
+                    seatBet = seatBetDict[seat];
+                    seatBet -= nBet;
+                    seatBetDict[seat] = seatBet;
+                    OnUndo(seat, seatBet);
                 }
             }
-            balance += neChip;
-            inPlay -= neChip;
+            balance += netBetChips;
+            inPlay -= netBetChips;
             UpdateBalance(balance);
             UpdatePlayForChips(inPlay);
             if (seatBetDict.Count <= 0)
