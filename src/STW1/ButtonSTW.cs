@@ -101,8 +101,8 @@ namespace STW1
                 if (!undo){
                     // History stores the increase, not the total. If lastBet is 20 and chip is 50,
                     // this records 30.
-                    int val = (chip - lastBet);
-                    betHistory.AddLast(val);
+                    int curBet = chip - lastBet;
+                    betHistory.AddLast(curBet);
                     lastBet = chip;
                 }
             }
@@ -113,21 +113,21 @@ namespace STW1
             RefreshSuggestionBox();
         }
 
-        int temp;
+        int remaining;
         /// <summary>
         /// Each denomination is drawn at most once, scanning from the last entry of selectedChip
         /// down. With values 10, 50, 100 and chipValue 160, this gives one 100, one 50 and one 10.
         /// </summary>
         private void BetButtonChipUpdate()
         {
-            temp = chipValue;
-            int[] arr = new int[gameS.selectedChip.Length];
+            remaining = chipValue;
+            int[] count = new int[gameS.selectedChip.Length];
             for (int i = gameS.selectedChip.Length - 1; i > -1; i--)
             {
-                if (temp >= gameS.selectedChip[i].chips)
+                if (remaining >= gameS.selectedChip[i].chips)
                 {
-                    arr[i]++;
-                    temp -= gameS.selectedChip[i].chips;
+                    count[i]++;
+                    remaining -= gameS.selectedChip[i].chips;
                 }
             }
             // Destroy is deferred to the end of the frame, so childCount stays the same while this
@@ -137,9 +137,9 @@ namespace STW1
                 Destroy(ChipContainer.transform.GetChild(i).gameObject);
             }
 
-            for (int i = 0; i < arr.Length; i++)
+            for (int i = 0; i < count.Length; i++)
             {
-                for (int j = 0; j < arr[i]; j++)
+                for (int j = 0; j < count[i]; j++)
                 {
                     GameObject obj = Instantiate(chipImage, new Vector3(-50, -40f, 0.0f), Quaternion.identity, ChipContainer.transform);
                     // chipSprite is indexed in step with selectedChip, so both arrays need the

@@ -69,8 +69,8 @@ namespace STW2 {
     /// push its own step back onto the history.
     /// </summary>
     public void valueUpdates(int chip, bool undo = false) {
-      transform.GetChild(0).GetComponent<Text>().text = (name);
-      string showChipValue = (chip).ToString();
+      transform.GetChild(0).GetComponent<Text>().text = name;
+      string showChipValue = chip.ToString();
       transform.GetChild(1).GetChild(0).GetComponent<Text>().text = showChipValue;
       chipValue = chip;
       BetButtonChipUpdate();
@@ -90,16 +90,16 @@ namespace STW2 {
       RefreshSuggestionBox();
     }
 
-    int temp;
+    int remaining;
     private void BetButtonChipUpdate() {
-      temp = chipValue;
+      remaining = chipValue;
       // Greedy split walking selectedChip from last to first, using each value as often as it fits:
       // with chips 1, 5, 10 and 50, a stake of 66 shows 50, 10, 5 and 1, and 12 shows 10, 1 and 1.
       int[] count = new int[gameS.selectedChip.Length];
       for (int i = gameS.selectedChip.Length - 1; i > -1; i--) {
-        while (temp >= gameS.selectedChip[i].chips) {
+        while (remaining >= gameS.selectedChip[i].chips) {
           count[i]++;
-          temp -= gameS.selectedChip[i].chips;
+          remaining -= gameS.selectedChip[i].chips;
         }
       }
 
@@ -111,7 +111,7 @@ namespace STW2 {
 
       for (int i = 0; i < count.Length; i++) {
         for (int j = 0; j < count[i]; j++) {
-          GameObject chip = Instantiate(chipImage, new Vector3(-50f, -40f, 0f), Quaternion.identity, ChipContainer.transform) as GameObject;
+          GameObject chip = Instantiate(chipImage, new Vector3(-50f, -40f, 0f), Quaternion.identity, ChipContainer.transform);
           chip.GetComponent<Image>().sprite = gameS.selectedChip[i].GetComponent<Image>().sprite;
           chip.transform.localPosition = new Vector3(-40f, -40f, 0f);
         }
