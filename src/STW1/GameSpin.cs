@@ -2087,9 +2087,8 @@ namespace STW1
                     }
                 }
                 foreach (string tseat in tempList) {
-                    int curChipTemp = curChip;
                     try {
-                        ValidateSingleBet (curChipTemp, tseat, false);
+                        ValidateSingleBet (curChip, tseat, false);
                     } catch (Exception e) {
                         Debug.Log (e.ToString ());
                         throw e;
@@ -2114,7 +2113,6 @@ namespace STW1
                     throw new NotEnoughCoinsException ();
                 } else {
                     for (int i = 0; i < 10; i++) {
-                        int curChipTemp = curChip;
                         bet = null;
                         if (row) {
                             if (section == 2) {
@@ -2133,7 +2131,7 @@ namespace STW1
                         }
                         try {
                             
-                            ValidateSingleBet (curChipTemp, bet, false);
+                            ValidateSingleBet (curChip, bet, false);
                         } catch (Exception e) {
                             Debug.Log (e.ToString ());
                             throw e;

@@ -2160,10 +2160,9 @@ namespace STW2
 
             foreach (string seat in seatlist)
             {
-                int totalBetVal = curChip;
                 try
                 {
-                    ValidateSingleBet(totalBetVal, seat);
+                    ValidateSingleBet(curChip, seat);
                 }
                 catch (Exception ex)
                 {
@@ -2188,7 +2187,6 @@ namespace STW2
 
                         for (int i = 0; i < 10; i++)
                         {
-                            int totalBetVal = curChip;
                             seat = null;
                             if (row)
                             {
@@ -2223,7 +2221,7 @@ namespace STW2
 
                             try
                             {
-                                ValidateSingleBet(totalBetVal, seat);
+                                ValidateSingleBet(curChip, seat);
                             }
                             catch (Exception ex)
                             {
