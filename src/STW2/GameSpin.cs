@@ -1836,25 +1836,25 @@ namespace STW2
                     int totalDeductionVal = 0;
                     ISFSArray array = new SFSArray();
                     int curBet = curChip;
-                    string tNo = null;
+                    string newSeat = null;
                     ValidateOEBet(section, row, tab, name);
                     for (int i = 0; i < 10; i++)
                     {
-                        tNo = null;
+                        newSeat = null;
                         // Evens are 0, 2, 4, 6 and 8; odds are 1, 3, 5, 7 and 9. Each adds curChip
                         // to whatever is already on the seat.
                         if (name == "E")
                         {
                             if (i % 2 == 0)
                             {
-                                tNo = i.ToString();
+                                newSeat = i.ToString();
                                 curBet = curChip;
-                                if (seatBetDict.ContainsKey(tNo))
+                                if (seatBetDict.ContainsKey(newSeat))
                                 {
-                                    curBet += seatBetDict[tNo];
+                                    curBet += seatBetDict[newSeat];
                                 }
-                                UpdateChipsOnSeat(tNo, curBet);
-                                seatBetDict[tNo] = curBet;
+                                UpdateChipsOnSeat(newSeat, curBet);
+                                seatBetDict[newSeat] = curBet;
                                 totalDeductionVal += curChip;
                             }
                         }
@@ -1862,14 +1862,14 @@ namespace STW2
                         {
                             if (i % 2 != 0)
                             {
-                                tNo = i.ToString();
+                                newSeat = i.ToString();
                                 curBet = curChip;
-                                if (seatBetDict.ContainsKey(tNo))
+                                if (seatBetDict.ContainsKey(newSeat))
                                 {
-                                    curBet += seatBetDict[tNo];
+                                    curBet += seatBetDict[newSeat];
                                 }
-                                UpdateChipsOnSeat(tNo, curBet);
-                                seatBetDict[tNo] = curBet;
+                                UpdateChipsOnSeat(newSeat, curBet);
+                                seatBetDict[newSeat] = curBet;
                                 totalDeductionVal += curChip;
                             }
                         }
@@ -1931,13 +1931,13 @@ namespace STW2
 
                 balance += prevRandBets;
                 inPlay -= prevRandBets;
-                int all = 0;
+                int netBet = 0;
                 bool MaxLimitReached = false;
                 if (betArray != null && betArray.Count > 0)
                 {
                     foreach (SFSObject obj in betArray)
                     {
-                        bool tLimit = false;
+                        bool seatBetLimitReached = false;
                         int chips = obj.GetInt("bet");
                         string seat = obj.GetText("seat");
                         // Limits are chosen by key length: one character is a single bet, two is a
@@ -1949,7 +1949,7 @@ namespace STW2
                                 {
                                     if (chips > singleBetLimit)
                                     {
-                                        tLimit = true;
+                                        seatBetLimitReached = true;
                                     }
                                     break;
                                 }
@@ -1957,7 +1957,7 @@ namespace STW2
                                 {
                                     if (chips > doubleBetLimit)
                                     {
-                                        tLimit = true;
+                                        seatBetLimitReached = true;
                                     }
                                     break;
                                 }
@@ -1965,26 +1965,26 @@ namespace STW2
                                 {
                                     if (chips > tripleBetLimit)
                                     {
-                                        tLimit = true;
+                                        seatBetLimitReached = true;
                                     }
                                     break;
                                 }
                         }
-                        if (!tLimit)
+                        if (!seatBetLimitReached)
                         {
                             seatBetDict[seat] = chips;
                             UpdateChipsOnSeat(seat, chips);
-                            all += chips;
+                            netBet += chips;
                         }
                         else
                         {
-                            MaxLimitReached = tLimit;
+                            MaxLimitReached = seatBetLimitReached;
                         }
                     }
                 }
                 // Only the chips of the seats actually placed are charged.
-                balance -= all;
-                inPlay += all;
+                balance -= netBet;
+                inPlay += netBet;
                 UpdateBalance(balance);
                 UpdatePlayForChips(inPlay);
 
