@@ -138,7 +138,7 @@ namespace STW1
         public bool powerSpinMode { get; set; }
         public int powerSpinValue { get; set; }
         #endregion game data
-        #endregion game data
+        #endregion play history
         #region Callback Functions
         /// <summary>
         /// Returns null when Result is not assigned.
@@ -476,9 +476,9 @@ namespace STW1
             winDialog.GetComponent<Animator> ().Play ("WindialogClose");
         }
 
-        public void EnablePlayButton (GameUtils.ButtonType bttonType, bool enable)
+        public void EnablePlayButton (GameUtils.ButtonType buttonType, bool enable)
         {
-            switch (bttonType) {
+            switch (buttonType) {
             case GameUtils.ButtonType.CLEAR:
                 if (enable) {
                     clearBtn.GetComponent<Image> ().sprite = clearBtnEnabled;
@@ -767,8 +767,7 @@ namespace STW1
         {
             this.gameStarted = gameStarted;
             this.gameTime = gameTime;
-            var responceTime = DateTime.Now;
-            GameController.Instance.responceTime = responceTime;
+            GameController.Instance.responceTime = DateTime.Now;
 
             TimeSpan span = GameController.Instance.responceTime.Subtract (GameController.Instance.requesTime);
             if (gameTime > 0) {
@@ -792,8 +791,7 @@ namespace STW1
 
                     if (index == 0) {
                         luckyNumber = item.luckyNo;
-                        int temp = Convert.ToInt32 (luckyNumber);
-                        spinScriptCS3.temp = temp;
+                        spinScriptCS3.temp = Convert.ToInt32 (luckyNumber);
                         spinScriptCS3.startRotationImmediate (luckyNumber, 3);
                     }
                     index++;
@@ -810,8 +808,7 @@ namespace STW1
 
                     if (index == 0) {
                         luckyNumber = item.luckyNo;
-                        int temp = Convert.ToInt32 (luckyNumber);
-                        spinScriptCS3.temp = temp;
+                        spinScriptCS3.temp = Convert.ToInt32 (luckyNumber);
                         spinScriptCS3.startRotationImmediate (luckyNumber, 3);
                     }
                     index++;
@@ -1321,14 +1318,13 @@ namespace STW1
         public void StartWheelRotation (string luckyNo, int totalWon, int single, int doubleW, int triple)
         {
             wheel.GetComponent<WheelSTW> ().CancelTweens ();
-            string stdNumbers = luckyNo;
-            int outer = int.Parse (stdNumbers.ToString ());
-            int mid = int.Parse (stdNumbers.ToString ());
-            int inner = int.Parse (stdNumbers.ToString ());
+            int outer = int.Parse (luckyNo);
+            int mid = int.Parse (luckyNo);
+            int inner = int.Parse (luckyNo);
             GameController.Instance.wheelSpinSound.Play ();
             this.Result.text = " ";
             spinScriptCS3.temp = inner;
-            ShowResultTxt (stdNumbers.ToString (), totalWon);
+            ShowResultTxt (luckyNo, totalWon);
             spinScriptCS3.startRotation (inner.ToString (), 3);
 
             if (GameController.Instance.playerBonus) {
@@ -2091,9 +2087,8 @@ namespace STW1
                     }
                 }
                 foreach (string tseat in tempList) {
-                    int curChipTemp = curChip;
                     try {
-                        ValidateSingleBet (curChipTemp, tseat, false);
+                        ValidateSingleBet (curChip, tseat, false);
                     } catch (Exception e) {
                         Debug.Log (e.ToString ());
                         throw e;
@@ -2118,26 +2113,25 @@ namespace STW1
                     throw new NotEnoughCoinsException ();
                 } else {
                     for (int i = 0; i < 10; i++) {
-                        int curChipTemp = curChip;
                         bet = null;
                         if (row) {
                             if (section == 2) {
                                 bet = (i + (Convert.ToInt32 (name) * 10)).ToString ("D2");
                             } else if (section == 3) {
-                                int totalChipTemp = tab == 0 ? 0 : tab * 100;
-                                bet = (totalChipTemp + (i + (Convert.ToInt32 (name) * 10))).ToString ("D3");
+                                int tabOffset = tab == 0 ? 0 : tab * 100;
+                                bet = (tabOffset + (i + (Convert.ToInt32 (name) * 10))).ToString ("D3");
                             }
                         } else {
                             if (section == 2) {
                                 bet = ((i * 10) + Convert.ToInt32 (name)).ToString ("D2");
                             } else if (section == 3) {
-                                int totalChipTemp = tab == 0 ? 0 : tab * 100;
-                                bet = (totalChipTemp + ((i * 10) + Convert.ToInt32 (name))).ToString ("D3");
+                                int tabOffset = tab == 0 ? 0 : tab * 100;
+                                bet = (tabOffset + ((i * 10) + Convert.ToInt32 (name))).ToString ("D3");
                             }
                         }
                         try {
                             
-                            ValidateSingleBet (curChipTemp, bet, false);
+                            ValidateSingleBet (curChip, bet, false);
                         } catch (Exception e) {
                             Debug.Log (e.ToString ());
                             throw e;
@@ -2325,22 +2319,22 @@ namespace STW1
                 chipsRequired += item.Value;
 
             }
-            int chipsRequired1 = 0;
-            foreach (KeyValuePair<string, int> item1 in previousBet) {
-                chipsRequired1 += item1.Value;
+            int prevChipsRequired = 0;
+            foreach (KeyValuePair<string, int> item in previousBet) {
+                prevChipsRequired += item.Value;
             }
 
             foreach (KeyValuePair<string, int> item in groupBetDict) {
                 chipsRequired += item.Value;
             }
-            foreach (KeyValuePair<string, int> item1 in previousGroupBet) {
-                chipsRequired1 += item1.Value;
+            foreach (KeyValuePair<string, int> item in previousGroupBet) {
+                prevChipsRequired += item.Value;
             }
 
-            if (chipsRequired1 > balance) {
+            if (prevChipsRequired > balance) {
                 throw new NotEnoughCoinsException ();
             } 
         }
-        #endregion Updated Callbacks
+        #endregion new Callbacks
     }
 }

@@ -339,18 +339,18 @@ namespace STW2
                 Destroy(obj.gameObject);
             }
 
-            string tofrom = string.Empty;
+            string prevClr = string.Empty;
             for (int i = 1; i < 10; i++)
             {
                 if (i % 2 == 0)
                 {
-                    if (tofrom == string.Empty)
+                    if (prevClr == string.Empty)
                     {
-                        tofrom = "red";
+                        prevClr = "red";
                     }
                     else
                     {
-                        tofrom = string.Empty;
+                        prevClr = string.Empty;
                     }
                 }
                 GameObject newInstance = Instantiate(singleBetSlotPrefab);
@@ -406,7 +406,7 @@ namespace STW2
 
             // lastDigit must name a slot built by InitSingleBetContainer ("0" to "9").
             // Transform.Find returns null for any other name, and .gameObject would then throw.
-            GameObject oBT = singleBetContainer.transform.Find(lastDigit).gameObject;
+            GameObject panelTab = singleBetContainer.transform.Find(lastDigit).gameObject;
 
             GameController gc = GameController.Instance;
 
@@ -466,9 +466,9 @@ namespace STW2
             GameController gc = GameController.Instance;
         }
 
-        public void EnablePlayButton(ButtonType bttonType, bool enable)
+        public void EnablePlayButton(ButtonType buttonType, bool enable)
         {
-            switch (bttonType)
+            switch (buttonType)
             {
                 case ButtonType.CLEAR:
                     if (enable)
@@ -781,8 +781,7 @@ namespace STW2
                 if (counter == 0)
                 {
                     lucky = sp.luckyNo;
-                    int luckyInt = Convert.ToInt32(lucky);
-                    spinScriptCS3.temp = luckyInt;
+                    spinScriptCS3.temp = Convert.ToInt32(lucky);
                     spinScriptCS3.startRotationImmediate(lucky, 3);
                 }
                 counter++;
@@ -990,12 +989,12 @@ namespace STW2
             int sTotal = 0;
             // Totals the chips still recorded on the registered buttons. After Clear has emptied
             // seatBetDict this is 0, so Clear and Double are disabled.
-            foreach (ButtonSTW g in clearbtnSTW)
+            foreach (ButtonSTW btn in clearbtnSTW)
             {
-                g.clear();
-                if (seatBetDict.ContainsKey(g.seat))
+                btn.clear();
+                if (seatBetDict.ContainsKey(btn.seat))
                 {
-                    sTotal += seatBetDict[g.seat];
+                    sTotal += seatBetDict[btn.seat];
                 }
             }
             OnClearLeftRandom();
@@ -1095,57 +1094,57 @@ namespace STW2
             {
                 ValidateRandBet(section, chip);
 
-                List<string> x = null;
-                List<string> xx = new List<string>();
-                int xMin = 0;
-                int xMax = 0;
+                List<string> sectionSlots = null;
+                List<string> randomBetSlots = new List<string>();
+                int startIndex = 0;
+                int endIndex = 0;
 
                 if (section == 1)
                 {
-                    xMin = 0;
-                    xMax = section1Slots.Count;
-                    x = new List<string>(section1Slots);
+                    startIndex = 0;
+                    endIndex = section1Slots.Count;
+                    sectionSlots = new List<string>(section1Slots);
                 }
                 else if (section == 2)
                 {
-                    xMin = 0;
-                    xMax = section2Slots.Count;
-                    x = new List<string>(section2Slots);
+                    startIndex = 0;
+                    endIndex = section2Slots.Count;
+                    sectionSlots = new List<string>(section2Slots);
                 }
                 else if (section == 3)
                 {
                     // Section 3 is limited to the current tab's 100 slots. Tab 2 covers "200" to
                     // "299". section3Slots holds 1000 entries, so tripleBetTabIndex must stay
                     // between 0 and 9.
-                    xMin = tripleBetTabIndex * 100;
-                    xMax = (tripleBetTabIndex + 1) * 100;
+                    startIndex = tripleBetTabIndex * 100;
+                    endIndex = (tripleBetTabIndex + 1) * 100;
 
-                    x = new List<string>();
-                    for (int i = xMin; i < xMax; i++)
+                    sectionSlots = new List<string>();
+                    for (int i = startIndex; i < endIndex; i++)
                     {
-                        x.Add(section3Slots[i].ToString());
+                        sectionSlots.Add(section3Slots[i]);
                     }
                 }
                 else if (section == 4)
                 {
-                    xMin = 0;
-                    xMax = section4Slots.Count;
-                    x = new List<string>(section4Slots);
+                    startIndex = 0;
+                    endIndex = section4Slots.Count;
+                    sectionSlots = new List<string>(section4Slots);
                 }
                 else if (section == 5)
                 {
-                    xMin = 0;
-                    xMax = section5Slots.Count;
-                    x = new List<string>(section5Slots);
+                    startIndex = 0;
+                    endIndex = section5Slots.Count;
+                    sectionSlots = new List<string>(section5Slots);
                 }
                 else if (section == 6)
                 {
-                    xMin = 0;
-                    xMax = section6Slots.Count;
-                    x = new List<string>(section6Slots);
+                    startIndex = 0;
+                    endIndex = section6Slots.Count;
+                    sectionSlots = new List<string>(section6Slots);
                 }
                 List<string> prevBetSeatList = new List<string>();
-                foreach (string s in x)
+                foreach (string s in sectionSlots)
                 {
                     if (seatBetDict.ContainsKey(s))
                     {
@@ -1155,18 +1154,18 @@ namespace STW2
                 }
 
                 // Draws `chip` distinct slots without replacement; each drawn slot is removed from
-                // x. Random.Range with int bounds excludes the maximum, so the index is always
-                // valid while x is non-empty. `chip` must not exceed the slot count. Otherwise the
-                // draw indexes an empty list, and the resulting exception reaches onError.
+                // sectionSlots. Random.Range with int bounds excludes the maximum, so the index is
+                // always valid while sectionSlots is non-empty. `chip` must not exceed the slot count.
+                // Otherwise the draw indexes an empty list, and the resulting exception reaches onError.
                 for (int i = 0; i < chip; i++)
                 {
-                    var r = Random.Range(0, x.Count);
-                    var w = x[r];
-                    xx.Add(w);
-                    x.Remove(w);
+                    var randomIndex = Random.Range(0, sectionSlots.Count);
+                    var randomSeat = sectionSlots[randomIndex];
+                    randomBetSlots.Add(randomSeat);
+                    sectionSlots.Remove(randomSeat);
                 }
 
-                foreach (var s in xx)
+                foreach (var s in randomBetSlots)
                 {
                     totalRandBetVal += curChip;
                     // Chips already on this section's slots count as available, because
@@ -1253,16 +1252,15 @@ namespace STW2
         public void StartWheelRotation(string luckyNo, int totalWon, int single, int doubleW, int triple)
         {
             wheel.GetComponent<WheelSTW>().CancelTweens();
-            string num = luckyNo;
 
-            int outer = int.Parse(num.ToString());
-            int mid = int.Parse(num.ToString());
-            int inner = int.Parse(num.ToString());
+            int outer = int.Parse(luckyNo);
+            int mid = int.Parse(luckyNo);
+            int inner = int.Parse(luckyNo);
 
             GameController.Instance.wheelSpinSound.Play();
             Result.text = " ";
             spinScriptCS3.temp = inner;
-            ShowResultTxt(num.ToString(), totalWon);
+            ShowResultTxt(luckyNo, totalWon);
             spinScriptCS3.startRotation(inner.ToString(), 3);
             if (GameController.Instance.playerBonus)
             {
@@ -1496,18 +1494,18 @@ namespace STW2
                     // The seat must already exist in the chosen dictionary, or the indexer throws.
                     // Balance and inPlay are adjusted before the lastBet check, so a zero lastBet
                     // changes nothing.
-                    int gInt = groupBetDict[seat];
-                    Debug.Log(gInt + " netCHip" + seat + " " + groupBetDict[seat]);
-                    gInt -= lastBet;
-                    groupBetDict[seat] = gInt;
-                    OnUndo(seat, gInt);
+                    int netChip = groupBetDict[seat];
+                    Debug.Log(netChip + " netCHip" + seat + " " + groupBetDict[seat]);
+                    netChip -= lastBet;
+                    groupBetDict[seat] = netChip;
+                    OnUndo(seat, netChip);
                 }
                 else
                 {
-                    int bInt = seatBetDict[seat];
-                    bInt -= lastBet;
-                    seatBetDict[seat] = bInt;
-                    OnUndo(seat, bInt);
+                    int netChip = seatBetDict[seat];
+                    netChip -= lastBet;
+                    seatBetDict[seat] = netChip;
+                    OnUndo(seat, netChip);
                 }
             }
         }
@@ -1515,27 +1513,27 @@ namespace STW2
         public void SendUndoGroupBetRequest(ISFSArray betArray)
         {
             ISFSObject o = new SFSObject();
-            int bet1 = 0;
+            int seatBet = 0;
             o.PutSFSArray("undobets", betArray);
             o.PutUtfString("cmd", "clrmb");
-            int neChip = 0;
+            int netBetChips = 0;
             if (betArray != null && betArray.Count > 0)
             {
                 foreach (ISFSObject obj in betArray)
                 {
                     int nBet = obj.GetInt("bet");
                     string seat = obj.GetText("seat");
-                    neChip += nBet;
+                    netBetChips += nBet;
                     // Every seat in betArray must already be in seatBetDict. Amounts are reduced
                     // but the keys are kept.
-                    bet1 = seatBetDict[seat];
-                    bet1 -= nBet;
-                    seatBetDict[seat] = bet1;
-                    OnUndo(seat, bet1);
+                    seatBet = seatBetDict[seat];
+                    seatBet -= nBet;
+                    seatBetDict[seat] = seatBet;
+                    OnUndo(seat, seatBet);
                 }
             }
-            balance += neChip;
-            inPlay -= neChip;
+            balance += netBetChips;
+            inPlay -= netBetChips;
             UpdateBalance(balance);
             UpdatePlayForChips(inPlay);
             if (seatBetDict.Count <= 0)
@@ -1838,25 +1836,25 @@ namespace STW2
                     int totalDeductionVal = 0;
                     ISFSArray array = new SFSArray();
                     int curBet = curChip;
-                    string tNo = null;
+                    string newSeat = null;
                     ValidateOEBet(section, row, tab, name);
                     for (int i = 0; i < 10; i++)
                     {
-                        tNo = null;
+                        newSeat = null;
                         // Evens are 0, 2, 4, 6 and 8; odds are 1, 3, 5, 7 and 9. Each adds curChip
                         // to whatever is already on the seat.
                         if (name == "E")
                         {
                             if (i % 2 == 0)
                             {
-                                tNo = i.ToString();
+                                newSeat = i.ToString();
                                 curBet = curChip;
-                                if (seatBetDict.ContainsKey(tNo))
+                                if (seatBetDict.ContainsKey(newSeat))
                                 {
-                                    curBet += seatBetDict[tNo];
+                                    curBet += seatBetDict[newSeat];
                                 }
-                                UpdateChipsOnSeat(tNo, curBet);
-                                seatBetDict[tNo] = curBet;
+                                UpdateChipsOnSeat(newSeat, curBet);
+                                seatBetDict[newSeat] = curBet;
                                 totalDeductionVal += curChip;
                             }
                         }
@@ -1864,14 +1862,14 @@ namespace STW2
                         {
                             if (i % 2 != 0)
                             {
-                                tNo = i.ToString();
+                                newSeat = i.ToString();
                                 curBet = curChip;
-                                if (seatBetDict.ContainsKey(tNo))
+                                if (seatBetDict.ContainsKey(newSeat))
                                 {
-                                    curBet += seatBetDict[tNo];
+                                    curBet += seatBetDict[newSeat];
                                 }
-                                UpdateChipsOnSeat(tNo, curBet);
-                                seatBetDict[tNo] = curBet;
+                                UpdateChipsOnSeat(newSeat, curBet);
+                                seatBetDict[newSeat] = curBet;
                                 totalDeductionVal += curChip;
                             }
                         }
@@ -1933,13 +1931,13 @@ namespace STW2
 
                 balance += prevRandBets;
                 inPlay -= prevRandBets;
-                int all = 0;
+                int netBet = 0;
                 bool MaxLimitReached = false;
                 if (betArray != null && betArray.Count > 0)
                 {
                     foreach (SFSObject obj in betArray)
                     {
-                        bool tLimit = false;
+                        bool seatBetLimitReached = false;
                         int chips = obj.GetInt("bet");
                         string seat = obj.GetText("seat");
                         // Limits are chosen by key length: one character is a single bet, two is a
@@ -1951,7 +1949,7 @@ namespace STW2
                                 {
                                     if (chips > singleBetLimit)
                                     {
-                                        tLimit = true;
+                                        seatBetLimitReached = true;
                                     }
                                     break;
                                 }
@@ -1959,7 +1957,7 @@ namespace STW2
                                 {
                                     if (chips > doubleBetLimit)
                                     {
-                                        tLimit = true;
+                                        seatBetLimitReached = true;
                                     }
                                     break;
                                 }
@@ -1967,26 +1965,26 @@ namespace STW2
                                 {
                                     if (chips > tripleBetLimit)
                                     {
-                                        tLimit = true;
+                                        seatBetLimitReached = true;
                                     }
                                     break;
                                 }
                         }
-                        if (!tLimit)
+                        if (!seatBetLimitReached)
                         {
                             seatBetDict[seat] = chips;
                             UpdateChipsOnSeat(seat, chips);
-                            all += chips;
+                            netBet += chips;
                         }
                         else
                         {
-                            MaxLimitReached = tLimit;
+                            MaxLimitReached = seatBetLimitReached;
                         }
                     }
                 }
                 // Only the chips of the seats actually placed are charged.
-                balance -= all;
-                inPlay += all;
+                balance -= netBet;
+                inPlay += netBet;
                 UpdateBalance(balance);
                 UpdatePlayForChips(inPlay);
 
@@ -2162,10 +2160,9 @@ namespace STW2
 
             foreach (string seat in seatlist)
             {
-                int totalBetVal = curChip;
                 try
                 {
-                    ValidateSingleBet(totalBetVal, seat);
+                    ValidateSingleBet(curChip, seat);
                 }
                 catch (Exception ex)
                 {
@@ -2190,7 +2187,6 @@ namespace STW2
 
                         for (int i = 0; i < 10; i++)
                         {
-                            int totalBetVal = curChip;
                             seat = null;
                             if (row)
                             {
@@ -2206,8 +2202,8 @@ namespace STW2
                                 {
                                     // Section 3 offsets by the tab. Tab 2, row "4" covers "240" to
                                     // "249".
-                                    int xx = tab == 0 ? 0 : tab * 100;
-                                    seat = (xx + (i + (Convert.ToInt32(name) * 10))).ToString("D3");
+                                    int tabOffset = tab == 0 ? 0 : tab * 100;
+                                    seat = (tabOffset + (i + (Convert.ToInt32(name) * 10))).ToString("D3");
                                 }
                             }
                             else
@@ -2218,14 +2214,14 @@ namespace STW2
                                 }
                                 else if (section == 3)
                                 {
-                                    int xx = tab == 0 ? 0 : tab * 100;
-                                    seat = (xx + (i * 10 + Convert.ToInt32(name))).ToString("D3");
+                                    int tabOffset = tab == 0 ? 0 : tab * 100;
+                                    seat = (tabOffset + (i * 10 + Convert.ToInt32(name))).ToString("D3");
                                 }
                             }
 
                             try
                             {
-                                ValidateSingleBet(totalBetVal, seat);
+                                ValidateSingleBet(curChip, seat);
                             }
                             catch (Exception ex)
                             {
@@ -2344,54 +2340,54 @@ namespace STW2
 
         public void ValidateRandBet(int section, int randBetChip)
         {
-            List<string> x = null;
-            List<string> xx = new List<string>();
-            int xMin = 0;
-            int xMax = 0;
+            List<string> sectionSlots = null;
+            List<string> randomBetSlots = new List<string>();
+            int startIndex = 0;
+            int endIndex = 0;
 
             if (section == 1)
             {
-                xMin = 0;
-                xMax = section1Slots.Count;
-                x = new List<string>(section1Slots);
+                startIndex = 0;
+                endIndex = section1Slots.Count;
+                sectionSlots = new List<string>(section1Slots);
             }
             else if (section == 2)
             {
-                xMin = 0;
-                xMax = section2Slots.Count;
-                x = new List<string>(section2Slots);
+                startIndex = 0;
+                endIndex = section2Slots.Count;
+                sectionSlots = new List<string>(section2Slots);
             }
             else if (section == 3)
             {
-                xMin = tripleBetTabIndex * 100;
-                xMax = (tripleBetTabIndex + 1) * 100;
+                startIndex = tripleBetTabIndex * 100;
+                endIndex = (tripleBetTabIndex + 1) * 100;
 
-                x = new List<string>();
-                for (int i = xMin; i < xMax; i++)
+                sectionSlots = new List<string>();
+                for (int i = startIndex; i < endIndex; i++)
                 {
-                    x.Add(section3Slots[i].ToString());
+                    sectionSlots.Add(section3Slots[i]);
                 }
             }
             else if (section == 4)
             {
-                xMin = 0;
-                xMax = section4Slots.Count;
-                x = new List<string>(section4Slots);
+                startIndex = 0;
+                endIndex = section4Slots.Count;
+                sectionSlots = new List<string>(section4Slots);
             }
             else if (section == 5)
             {
-                xMin = 0;
-                xMax = section5Slots.Count;
-                x = new List<string>(section5Slots);
+                startIndex = 0;
+                endIndex = section5Slots.Count;
+                sectionSlots = new List<string>(section5Slots);
             }
             else if (section == 6)
             {
-                xMin = 0;
-                xMax = section6Slots.Count;
-                x = new List<string>(section6Slots);
+                startIndex = 0;
+                endIndex = section6Slots.Count;
+                sectionSlots = new List<string>(section6Slots);
             }
             int randPrevbetTotal = 0;
-            foreach (string s in x)
+            foreach (string s in sectionSlots)
             {
                 if (seatBetDict.ContainsKey(s))
                 {
@@ -2404,16 +2400,16 @@ namespace STW2
             // curChip 50, balance 20 and prior 20 throws.
             for (int i = 0; i < randBetChip; i++)
             {
-                var r = Random.Range(0, x.Count);
-                var w = x[r];
-                xx.Add(w);
-                x.Remove(w);
+                var randomIndex = Random.Range(0, sectionSlots.Count);
+                var randomSeat = sectionSlots[randomIndex];
+                randomBetSlots.Add(randomSeat);
+                sectionSlots.Remove(randomSeat);
             }
 
             int totalRandBetVal = 0;
             int howManyValidBet = 0;
             ISFSArray array = new SFSArray();
-            foreach (var s in xx)
+            foreach (var s in randomBetSlots)
             {
                 totalRandBetVal += curChip;
                 if (totalRandBetVal <= (balance + randPrevbetTotal))
