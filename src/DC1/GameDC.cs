@@ -744,9 +744,9 @@ namespace DC1
         /// Only the enabled sprite is assigned. Disabling changes interactable and leaves the
         /// sprite as it is.
         /// </summary>
-        public void EnablePlayButton(ButtonType bttonType, bool enable)
+        public void EnablePlayButton(ButtonType buttonType, bool enable)
         {
-            switch (bttonType)
+            switch (buttonType)
             {
                 case ButtonType.CLEAR:
                     {

@@ -542,9 +542,9 @@ namespace FC1
             }
         }
 
-        public void EnablePlayButton(GameUtils.ButtonType bttonType, bool enable)
+        public void EnablePlayButton(GameUtils.ButtonType buttonType, bool enable)
         {
-            switch (bttonType)
+            switch (buttonType)
             {
                 case GameUtils.ButtonType.CLEAR:
                     // The enabled sprite is set only when enabling. Disabling leaves the sprite as

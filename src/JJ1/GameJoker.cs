@@ -500,9 +500,9 @@ namespace JJ1
             }
         }
 
-        public void EnablePlayButton(ButtonType bttonType, bool enable)
+        public void EnablePlayButton(ButtonType buttonType, bool enable)
         {
-            switch (bttonType)
+            switch (buttonType)
             {
                 case ButtonType.CLEAR:
                     // Enabling swaps in BtnEnabled. Disabling only clears interactable and leaves

@@ -841,9 +841,9 @@ namespace JJ3
             winDialog.GetComponent<Windialog2X>().EnableDialog(false);
         }
 
-        public void EnablePlayButton(GameUtils.ButtonType bttonType, bool enable)
+        public void EnablePlayButton(GameUtils.ButtonType buttonType, bool enable)
         {
-            switch(bttonType)
+            switch(buttonType)
             {
                 case GameUtils.ButtonType.CLEAR:
                     clearBtn.interactable = enable;

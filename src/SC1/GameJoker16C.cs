@@ -540,9 +540,9 @@ namespace SC1
             }
         }
 
-        public void EnablePlayButton(ButtonType bttonType, bool enable)
+        public void EnablePlayButton(ButtonType buttonType, bool enable)
         {
-            switch (bttonType)
+            switch (buttonType)
             {
                 case ButtonType.CLEAR:
                     {

@@ -786,9 +786,9 @@ namespace TC1
 		/// The enabled sprite is set only when enabling, so a disabled button relies on its
 		/// disabled look.
 		/// </summary>
-		public void EnablePlayButton(ButtonType bttonType, bool enable)
+		public void EnablePlayButton(ButtonType buttonType, bool enable)
 		{
-			switch (bttonType)
+			switch (buttonType)
 			{
 				case ButtonType.CLEAR:
 					{
