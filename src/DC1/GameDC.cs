@@ -130,7 +130,7 @@ namespace DC1
         /// Counts of random seats for the left random buttons, in button order. Each seat gets
         /// curChip, so button 10 with curChip 2 stakes 20.
         /// </summary>
-        private int[] sec2RandBetChips = {5, 10, 15, 20, 25, 50, 75};
+        private int[] randBetChips = {5, 10, 15, 20, 25, 50, 75};
 
         private Dictionary<int, SpinHistory> spinHistoryDict = new Dictionary<int, SpinHistory>();
 
@@ -276,7 +276,7 @@ namespace DC1
             InitSlotInfo();
 
 
-            initRandomBetUI(secLeftRandom, sec2RandBetChips, 2);
+            initRandomBetUI(secLeftRandom, randBetChips, 2);
 
 
             selectedChip[0].transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -383,7 +383,7 @@ namespace DC1
         }
 
         /// <summary>
-        /// The sprite index follows the order of sec2RandBetChips. Resetting the left buttons first
+        /// The sprite index follows the order of randBetChips. Resetting the left buttons first
         /// leaves only the pressed one lit.
         /// </summary>
         public void RandBet(int section, int randomChip, Button button)

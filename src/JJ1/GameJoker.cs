@@ -67,7 +67,7 @@ namespace JJ1
         public GameObject balAnimPanel;
         public static List<ButtonJJ> betButtons = new();
         public static List<GroupButtonJJ> grpButtons = new();
-        int[] sec2RandBetChips = {4,6,8,10}; //chips needed to place for random bet for each section
+        int[] randBetChips = {4,6,8,10}; //chips needed to place for random bet for each section
 
         bool playstatus;
         bool gameStarted;
@@ -188,7 +188,7 @@ namespace JJ1
             curChip = selectedChip[0].chips;
             // Every random button draws from section 4: the twelve slots 00 to 03, 10 to 13 and 20
             // to 23.
-            initRandomBetUI(secLeftRandom, sec2RandBetChips, 4);
+            initRandomBetUI(secLeftRandom, randBetChips, 4);
 
             // These child names must exist under the wheel; Find returns null otherwise and the
             // next line throws.

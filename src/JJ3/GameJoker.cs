@@ -132,7 +132,7 @@ namespace JJ3
         /// <summary>
         /// Number of random seats for each left random button, in button order.
         /// </summary>
-        private int[] sec2RandBetChips = new int[] { 4, 6, 8, 10 };
+        private int[] randBetChips = new int[] { 4, 6, 8, 10 };
         public Sprite randSpritesDisabled;
         public GameObject chipVPrefab;
         public Transform rowButtonPanel;
@@ -477,7 +477,7 @@ namespace JJ3
             selectedChip[0].SelectChip(curChip);
 
 
-            initRandomBetUI(this.secLeftRandom, this.sec2RandBetChips, 4);
+            initRandomBetUI(this.secLeftRandom, this.randBetChips, 4);
 
             chipSprite = new Sprite[selectedChip.Length];
             for (int i = 0; i < selectedChip.Length; i++)

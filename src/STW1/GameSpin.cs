@@ -129,7 +129,7 @@ namespace STW1
         /// The number of seats each left random button picks, in button order: 2, 4, 6 and 8. There
         /// must be at least as many entries as buttons.
         /// </summary>
-        private int[] sec2RandBetChips = new int[]{ 2, 4, 6, 8 };
+        private int[] randBetChips = new int[]{ 2, 4, 6, 8 };
 
         private IEnumerator countdownTimerCo;
         private IEnumerator waitForGame;
@@ -223,7 +223,7 @@ namespace STW1
             highlight.EnablePanel (false);
 
             selectedChip [0].selected = true;
-            initRandomBetUI (secLeftRandom, sec2RandBetChips, 1);
+            initRandomBetUI (secLeftRandom, randBetChips, 1);
             chipSprite = new Sprite[selectedChip.Length];
             for (int i = 0; i < selectedChip.Length; i++) {
                 chipSprite [i] = selectedChip [i].GetComponent<Image> ().sprite;

@@ -71,7 +71,7 @@ namespace STW2
         /// The number of slots each random button picks, in button order: the second button picks 4
         /// slots. The array needs at least as many entries as secLeftRandom has buttons.
         /// </summary>
-        private int[] sec2RandBetChips = new int[] { 2, 4, 6, 8 };
+        private int[] randBetChips = new int[] { 2, 4, 6, 8 };
 
         [HideInInspector]
         public GameObject spinWheelCtrl3;
@@ -194,7 +194,7 @@ namespace STW2
             // curChip below.
             selectedChip[0].selected = true;
 
-            initRandomBetUI(secLeftRandom, sec2RandBetChips, 1);
+            initRandomBetUI(secLeftRandom, randBetChips, 1);
 
             // chipSprite is indexed in the same order as selectedChip.
             chipSprite = new Sprite[selectedChip.Length];

@@ -139,7 +139,7 @@ namespace TC1
 
 		private string rules;
 
-		int[] sec2RandBetChips = new int[] { 5, 10, 15, 20, 25, 50, 75 };
+		int[] randBetChips = new int[] { 5, 10, 15, 20, 25, 50, 75 };
 		int[] sec3RandBetChips = new int[] { 5, 10, 15, 20, 25, 50, 100 };
 
 		public List<string> section1Slots = new List<string>();
@@ -227,7 +227,7 @@ namespace TC1
 
 			InitSlotInfo();
 
-			initRandomBetUI(secLeftRandom, sec2RandBetChips, 2);
+			initRandomBetUI(secLeftRandom, randBetChips, 2);
 			initRandomBetUI(secRightRandom, sec3RandBetChips, 3);
 			selectedChip[0].transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 			selectedChip[0].selected = true;
