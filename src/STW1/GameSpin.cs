@@ -145,11 +145,11 @@ namespace STW1
         /// </summary>
         public Transform GetResult ()
         {
-            Transform actorRoot = null;
+            Transform resultTransform = null;
             if (this.Result) {
-                actorRoot = this.Result.transform;
+                resultTransform = this.Result.transform;
             }
-            return actorRoot;
+            return resultTransform;
         }
 
         private void UpdateGameVersion ()

@@ -101,12 +101,12 @@ namespace STW2
         public Transform GetResult()
         {
             // Returns null when Result is unassigned or destroyed.
-            Transform p = null;
+            Transform resultTransform = null;
             if (Result)
             {
-                p = Result.transform;
+                resultTransform = Result.transform;
             }
-            return p;
+            return resultTransform;
         }
 
         private void UpdateGameVersion()
