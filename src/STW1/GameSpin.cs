@@ -699,8 +699,6 @@ namespace STW1
         public void UpdateTimer (int sec, bool hide = false)
         {
             if (!hide) {
-                string m = Mathf.Floor (sec / 60).ToString ("00");
-                string s = Mathf.Floor (sec % 60).ToString ("00");
                 // "D2" pads to two digits, so 7 s shows as "07".
                 this.txtTimer.text = sec.ToString ("D2");
                 UpdateTimerBar (sec);
